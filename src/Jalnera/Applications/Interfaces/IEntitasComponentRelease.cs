@@ -1,0 +1,8 @@
+namespace Jalnera.Applications.Interfaces
+{
+    public interface IEntitasComponentRelease
+    {
+        void Release();
+        bool IsReleased { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using Jalnera.Framework;
+
+namespace Jalnera.Applications.Interfaces
+{
+    public interface IEventUI
+    {
+        DecoratedUIEvents UIEvents { get; }
+    }
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Jalnera.Game
+{
+	/// <summary>
+	/// slogen
+	/// </summary>
+	public class Slogen : MonoBehaviour
+	{
+		[SerializeField]
+		private float m_StayTime;
+		[SerializeField]
+		private Image[] m_Slogens;
+
+		/// <summary>
+		/// Counts down from m_StayTime to zero or below.
+		/// </summary>
+		float mStatyTimeValue;
+		private void Awake()
+		{
+			mStatyTimeValue = m_StayTime;
+		}
+
+		private void Update()
+		{
+			mStatyTimeValue -= UnityEngine.Time.deltaTime;
+			int SlogensLength = m_Slogens.Length;
+			for (var i = 0; i < SlogensLength; i++)
+			{
+				var oriColor = m_Slogens[i].color;
+				// The lerp factor is m_StayTime - remaining/m_StayTime, so it stays at 1 only when
+				// m_StayTime is 1. With a stay time of 2, it starts at 1 and then grows.
+				m_Slogens[i].color = Color.Lerp(oriColor, Color.white, m_StayTime - (mStatyTimeValue / m_StayTime));
+			}
+
+			if (mStatyTimeValue <= 0)
+			{
+				for (var i = 0; i < SlogensLength; i++)
+				{
+					m_Slogens[i].color = Color.white;
+				}
+
+				// Once the timer runs out, these lines run again on every frame until this object
+				// is destroyed.
+				UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
+				UnityEngine.SceneManagement.SceneManager.LoadScene(1, UnityEngine.SceneManagement.LoadSceneMode.Additive);
+			}
+		}
+
+		private void OnSceneLoaded(UnityEngine.SceneManagement.Scene arg0, UnityEngine.SceneManagement.LoadSceneMode arg1)
+		{
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnSceneLoaded;
+			// Destroys the slogan before scene 0 is unloaded, so nothing in it is touched while
+			// the unload runs.
+			DestroyImmediate(gameObject);
+			// 卸载不必要的资源
+			UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(0);
+		}
+	}
+}
