@@ -1,13 +1,7 @@
-using Active;
 using Jalnera.Framework;
-using Jalnera.Framework.Command;
-using Jalnera.Framework.Enum;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Models;
 using Jalnera.Framework.Tools;
-using JsonFx.Json;
-using DG.Tweening;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
@@ -145,12 +139,12 @@ public static class GExtension {
         int len = 0;
         List<T> list = new List<T>();
         for (int i = start; i < maxCount; ++i) {
-            if (target.Count < i - 1) {
+            if (i > start && start >= target.Count) {
                 break;
             }
             // Each pass removes the element at start, so the following elements shift into that
             // slot. For [a,b,c,d], Splice(1,2) returns [b,c] and leaves [a,d]. If start is at or
-            // past the end, the last element is taken instead.
+            // past the end, the last element is taken instead, once.
             len = start >= target.Count ? (target.Count - 1) : start;
             len = Mathf.Max(len, 0);
             T tk = target[len];

@@ -1,12 +1,6 @@
-using Active;
 using Jalnera.Framework;
-using Jalnera.Framework.Command;
-using Jalnera.Framework.Enum;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Models;
-using JsonFx.Json;
-using DG.Tweening;
 using System.Collections.Generic;
 using System;
 using UnityEngine;

@@ -1,0 +1,57 @@
+using Jalnera.Framework.Interfaces;
+using System.Collections.Generic;
+
+namespace Jalnera.Framework.ObjectPool
+{
+    /// <summary>
+    /// A pool of T: From hands out a kept instance or a new one, To reverts an instance (IPoolItem) and
+    /// keeps it for the next From. Only instances handed out by From count as used.
+    /// </summary>
+    public class Pooling<T> where T : class, new()
+    {
+        private static readonly Stack<T> mFree = new Stack<T>();
+        private static readonly HashSet<T> mUsed = new HashSet<T>(ReferenceComparer.Instance);
+
+        public static T From()
+        {
+            T item = mFree.Count > 0 ? mFree.Pop() : new T();
+            mUsed.Add(item);
+            return item;
+        }
+
+        /// <summary>
+        /// An instance that is not in use (null, already returned) is ignored.
+        /// </summary>
+        public static void To(T item)
+        {
+            if (item == null || !mUsed.Remove(item))
+                return;
+            if (item is IPoolItem poolItem)
+                poolItem.Revert();
+            mFree.Push(item);
+        }
+
+        public static bool IsUsed(T item)
+        {
+            return item != null && mUsed.Contains(item);
+        }
+
+        /// <summary>
+        /// Takes the instance back when it came from the pool; false when it did not.
+        /// </summary>
+        public static bool CheckAndRevert(T item)
+        {
+            if (!IsUsed(item))
+                return false;
+            To(item);
+            return true;
+        }
+
+        private class ReferenceComparer : IEqualityComparer<T>
+        {
+            public static readonly ReferenceComparer Instance = new ReferenceComparer();
+            public bool Equals(T a, T b) { return ReferenceEquals(a, b); }
+            public int GetHashCode(T item) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(item); }
+        }
+    }
+}

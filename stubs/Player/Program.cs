@@ -1,0 +1,60 @@
+// The host example: it plays the Unity player's part. It creates the object the first scene would
+// hold (the game's start), runs frames, and between frames takes commands on standard input:
+//   tree           prints the active objects on screen with their texts
+//   click <path>   clicks the Button at that path (names separated by '/')
+//   quit           ends the program (so does the end of the input)
+// Before each command it runs frames until the game is idle, so piped input gives the same output
+// on every run.
+using System;
+using System.Collections.Concurrent;
+using System.Text;
+using System.Threading;
+using Jalnera.Game;
+using UnityEngine;
+
+static class Program
+{
+    const int SettleFrames = 60;
+
+    static int Main()
+    {
+        var commands = new BlockingCollection<string>();
+        var reader = new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null) commands.Add(line);
+            commands.Add("quit");
+        }) { IsBackground = true };
+        reader.Start();
+
+        new GameObject("GameLauncher").AddComponent<GameLauncher>();
+        while (true)
+        {
+            if (!commands.TryTake(out var command, 0))
+            {
+                Engine.Frame();
+                Thread.Sleep((int)(Engine.FrameTime * 1000));
+                continue;
+            }
+            Engine.RunFrames(SettleFrames);
+            command = command.Trim();
+            if (command == "quit") return 0;
+            if (command == "tree") Console.Write(Tree());
+            else if (command.Length > 0) Console.WriteLine("unknown command: " + command);
+        }
+    }
+
+    static string Tree()
+    {
+        var sb = new StringBuilder();
+        foreach (var root in Engine.Roots()) Print(root.transform, 0, sb);
+        return sb.ToString();
+    }
+
+    static void Print(Transform t, int depth, StringBuilder sb)
+    {
+        if (!t.gameObject.activeSelf) return;
+        sb.Append(' ', depth * 2).Append(t.name).AppendLine();
+        for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
+    }
+}

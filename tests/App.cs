@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using Jalnera.Game;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The running program as the player starts it: one start object, made once for all tests.
+    /// </summary>
+    static class App
+    {
+        static GameLauncher sLauncher;
+
+        public static void Start()
+        {
+            if (sLauncher == null)
+            {
+                sLauncher = new GameObject("GameLauncher").AddComponent<GameLauncher>();
+                Engine.Frame();
+            }
+        }
+
+        /// <summary>What the action writes to standard output and standard error.</summary>
+        public static string Output(Action action)
+        {
+            var before = (Console.Out, Console.Error);
+            var writer = new StringWriter();
+            Console.SetOut(writer);
+            Console.SetError(writer);
+            try { action(); }
+            finally { Console.SetOut(before.Item1); Console.SetError(before.Item2); }
+            return writer.ToString();
+        }
+    }
+}
