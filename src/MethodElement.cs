@@ -1,13 +1,7 @@
-using Active;
 using Jalnera.Framework;
-using Jalnera.Framework.Command;
-using Jalnera.Framework.Enum;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Models;
 using Jalnera.Framework.Tools;
-using JsonFx.Json;
-using DG.Tweening;
 using UnityEngine;
 /// <summary>
 /// 方法元素重新包装

@@ -28,6 +28,14 @@ public static class NoticeManagerExtensions
     }
 
     /// <summary>
+    /// Sends a notice of that name on the IOC path, to the handlers added through AddNotices.
+    /// </summary>
+    public static void SendByAppoint(this int noticeName)
+    {
+        Jalnera.AppointerIOC.IOC.IOCManager.SendNotice(noticeName);
+    }
+
+    /// <summary>
     /// 添加通知监听
     /// </summary>
     /// <param name="noticeName"></param>

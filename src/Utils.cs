@@ -1,5 +1,6 @@
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -18,6 +19,53 @@ public static class Utils
             GameUpdater.Instance.AddUpdater(target);
         else
             GameUpdater.Instance.RemoveUpdater(target);
+    }
+
+    #region Reclaim
+    /// <summary>
+    /// Disposes the object; null is ignored.
+    /// </summary>
+    public static void Reclaim(IDispose target)
+    {
+        if (target != null)
+            target.Dispose();
+    }
+
+    /// <summary>
+    /// Empties the array and lets the caller's reference go.
+    /// </summary>
+    public static void Reclaim<T>(ref T[] target)
+    {
+        target.Clean();
+        target = null;
+    }
+
+    public static void Reclaim<T>(ref List<T> target)
+    {
+        if (target != null)
+            target.Clear();
+        target = null;
+    }
+
+    public static void Reclaim<K, V>(ref KeyValueList<K, V> target)
+    {
+        if (target != null)
+            target.Clear(true);
+        target = null;
+    }
+    #endregion
+
+    /// <summary>
+    /// Puts the elements of from into target in place of its own; isClearFrom empties from.
+    /// </summary>
+    public static void CloneFrom<T>(ref List<T> target, ref List<T> from, bool isClearFrom)
+    {
+        if (target == null)
+            target = new List<T>();
+        target.Clear();
+        target.AddRange(from);
+        if (isClearFrom)
+            from.Clear();
     }
 
     public static Vector3 V3(float x, float y, float z)

@@ -36,12 +36,23 @@ static class Program
                 Thread.Sleep((int)(Engine.FrameTime * 1000));
                 continue;
             }
-            Engine.RunFrames(SettleFrames);
+            Settle();
             command = command.Trim();
-            if (command == "quit") return 0;
+            if (command == "quit")
+            {
+                Engine.Quit();
+                return 0;
+            }
             if (command == "tree") Console.Write(Tree());
             else if (command.Length > 0) Console.WriteLine("unknown command: " + command);
         }
+    }
+
+    /// <summary>Runs frames until no work is in flight and SettleFrames frames went by without any.</summary>
+    static void Settle()
+    {
+        for (int quiet = 0; quiet < SettleFrames; quiet = Engine.PendingOperations == 0 ? quiet + 1 : 0)
+            Engine.Frame();
     }
 
     static string Tree()

@@ -58,7 +58,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != stop && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(Fields))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
                     if (!all && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (TryCopy(f.GetValue(from), f.FieldType, map, 0, out var value)) f.SetValue(to, value);
                 }
@@ -90,7 +90,7 @@ namespace UnityEngine
                 result = list;
                 return true;
             }
-            if (vt.IsClass && vt.IsSerializable && vt.Assembly != typeof(object).Assembly && vt.GetConstructor(Type.EmptyTypes) != null)
+            if (vt.IsClass && vt.GetCustomAttribute<SerializableAttribute>() != null && vt.Assembly != typeof(object).Assembly && vt.GetConstructor(Type.EmptyTypes) != null)
             {
                 var copy = Activator.CreateInstance(vt);
                 CopyFields(value, copy, vt, typeof(object), map, false);

@@ -21,6 +21,9 @@ namespace UnityEngine
         static readonly List<Action> sFrameHooks = new List<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> sMessages = new Dictionary<(Type, string), MethodInfo>();
 
+        /// <summary>Work in flight (web requests); the host waits for 0 before it reads the screen.</summary>
+        public static int PendingOperations { get; internal set; }
+
         /// <summary>Runs once at the start of every frame (input, finished downloads, tweens).</summary>
         public static void AddFrameHook(Action hook) { sFrameHooks.Add(hook); }
 
@@ -57,6 +60,13 @@ namespace UnityEngine
             SendAll(behaviours, "LateUpdate");
             SendAll(behaviours, "FixedUpdate");
             DestroyPending();
+        }
+
+        /// <summary>The player quits: every live behaviour gets OnApplicationQuit.</summary>
+        public static void Quit()
+        {
+            foreach (var b in sBehaviours.ToArray())
+                if (!b.mDestroyed) Send(b, "OnApplicationQuit");
         }
 
         static void SendAll(MonoBehaviour[] behaviours, string message)

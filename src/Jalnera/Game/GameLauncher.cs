@@ -1,19 +1,50 @@
+using Jalnera.AppointerIOC.IOC;
+using Jalnera.Framework.Loaders;
+using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using UnityEngine;
 
 namespace Jalnera.Game
 {
     /// <summary>
-    /// The program's start: the object the first scene holds. It makes the framework's singletons and
-    /// hands the engine's frames to GameUpdater.
+    /// The program's start: the object the first scene holds. It makes the framework's singletons,
+    /// hands the engine's frames to GameUpdater, adds the containers to IOCManager and loads the
+    /// bundle manifest.
     /// </summary>
     public class GameLauncher : MonoBehaviour
     {
+        /// <summary>
+        /// The bundle that holds the manifest of all bundles.
+        /// </summary>
+        public const string MANIFEST_AB = "res";
+        public const int NOTICE_APPLICATION_EXIT = -1000;
+
         private void Awake()
         {
             Tester tester = Singletons<Tester>.Instance;
             GameUpdater updater = Singletons<GameUpdater>.Instance;
+            NoticeManager noticeManager = Singletons<NoticeManager>.Instance;
             tester.Log(-1, "log: Game launcher started.");
+
+            var notification = new NotificationContainer();
+            IOCManager.Instance.NotificationContainer = notification;
+            IOCManager.Add(notification);
+            IOCManager.OnContainersReady(OnContainersReady);
+
+            var manifestLoader = new SimpleLoader { OnLoaded = OnManifestLoaded, IsAutoRelease = true };
+            manifestLoader.AddABUpdate(MANIFEST_AB);
+        }
+
+        private void OnContainersReady()
+        {
+            Singletons<Tester>.Instance.Log(-1, "log: IOC containers ready.");
+        }
+
+        private void OnManifestLoaded(SimpleLoader loader)
+        {
+            var manager = Singletons<AssetBundlesManager>.Instance;
+            manager.ABManifest = manager.GetAsset<AssetBundleManifest>(MANIFEST_AB, "AssetBundleManifest");
+            Singletons<Tester>.Instance.Log(-1, "log: Bundle manifest loaded.");
         }
 
         private void Update()
@@ -29,6 +60,11 @@ namespace Jalnera.Game
         private void FixedUpdate()
         {
             GameUpdater.Instance.OnFixedUpdate();
+        }
+
+        private void OnApplicationQuit()
+        {
+            IOCManager.SendNotice(NOTICE_APPLICATION_EXIT);
         }
     }
 }

@@ -149,6 +149,7 @@ namespace Jalnera.AppointerIOC.IOC
                     item.Finish();
                 }
             }
+            mWillSortContainers.Clear();
             // Ready waiters run once and are then cleared. Later callers of OnContainersReady run
             // at once while IsContainersFinished stays true.
             IsContainersFinished = true;

@@ -1,17 +1,12 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Jalnera.Framework.Cores.Configs;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using UnityEngine.Networking;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.Tools.Platforms;
-using Jalnera.Framework.UI;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Cores.States;
-using Jalnera.Applications.Special;
 
 namespace Jalnera.Framework.Loaders
 {
@@ -254,6 +249,7 @@ namespace Jalnera.Framework.Loaders
         //检测加载结果
         void CheckLoadedResult()
         {
+            mCurrentCoroutine = null;
             //真正加载完或发生参数配置错误
             if (IsRequesterError())
             {
@@ -277,10 +273,11 @@ namespace Jalnera.Framework.Loaders
                 }
                 else
                 {
+                    // A sent request cannot be sent again, so the retry gets a new one.
+                    ResetLoader();
                     mCurrentCoroutine = mCoroutine.NormalCoroutine(StartLoad());
                 }
             }
-            mCurrentCoroutine = null;
         }
 
         //开始加载
@@ -315,6 +312,7 @@ namespace Jalnera.Framework.Loaders
         {
             AssetsLoaderNotice notice = Pooling<AssetsLoaderNotice>.From();
             notice.Reinit(noticeName, this);
+            SendNotice(notice);
             Pooling<AssetsLoaderNotice>.To(notice);
         }
 

@@ -1,7 +1,6 @@
 using Jalnera.Applications.Data;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;
-using Jalnera.Framework.UI;
 
 namespace Jalnera.Framework.Loaders
 {

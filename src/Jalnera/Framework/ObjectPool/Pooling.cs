@@ -7,8 +7,12 @@ namespace Jalnera.Framework.ObjectPool
     /// A pool of T: From hands out a kept instance or a new one, To reverts an instance (IPoolItem) and
     /// keeps it for the next From. Only instances handed out by From count as used.
     /// </summary>
-    public class Pooling<T> where T : class, new()
+    public class Pooling<T> : IPoolingCommon where T : class, new()
     {
+        /// <summary>
+        /// The pool as an IPoolingCommon, for containers that register T.
+        /// </summary>
+        public static readonly Pooling<T> Instance = new Pooling<T>();
         private static readonly Stack<T> mFree = new Stack<T>();
         private static readonly HashSet<T> mUsed = new HashSet<T>(ReferenceComparer.Instance);
 
@@ -45,6 +49,16 @@ namespace Jalnera.Framework.ObjectPool
                 return false;
             To(item);
             return true;
+        }
+
+        public object FromPooling()
+        {
+            return From();
+        }
+
+        public void ToPooling(ref IPoolItem item)
+        {
+            To(item as T);
         }
 
         private class ReferenceComparer : IEqualityComparer<T>

@@ -55,7 +55,7 @@ namespace Jalnera.Framework.Tools
         /// <summary>
         /// Removes every entry; isRelease also lets go of the storage, for a list that is done with.
         /// </summary>
-        public void Clear(bool isRelease)
+        public void Clear(bool isRelease = false)
         {
             if (isRelease)
             {

@@ -1,0 +1,28 @@
+using Jalnera.Framework.Interfaces;
+
+namespace Jalnera.Framework.Cores.Notices
+{
+    /// <summary>
+    /// A notice that carries one value; it is also the value holder that Emit hands to a handler.
+    /// </summary>
+    public class CommonValueNotice<T> : Notice, IValueHolder<T>
+    {
+        public T Value;
+
+        public T GetValue()
+        {
+            return Value;
+        }
+
+        public void SetValue(T value)
+        {
+            Value = value;
+        }
+
+        protected override void Purge()
+        {
+            base.Purge();
+            Value = default(T);
+        }
+    }
+}

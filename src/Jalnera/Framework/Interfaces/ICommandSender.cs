@@ -1,0 +1,7 @@
+namespace Jalnera.Framework.Interfaces
+{
+    public interface ICommandSender
+    {
+        void SendCommand(int controllerName, int subCommandName, ICommandParam param = null);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Jalnera.Framework.Interfaces
+{
+    public interface INoticeSender
+    {
+        void SendNotice(INotice notice);
+    }
+}

@@ -1,0 +1,4 @@
+namespace Jalnera.Framework.Interfaces
+{
+    public delegate void QueueUnitCompleted(IQueueExecuter unit);
+}

@@ -1,0 +1,9 @@
+namespace Jalnera.Framework.Loaders
+{
+    /// <summary>
+    /// A loader that WWWLoaderDone reports.
+    /// </summary>
+    public interface IWWWLoader
+    {
+    }
+}

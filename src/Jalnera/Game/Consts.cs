@@ -1,0 +1,29 @@
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// Names shared by the app.
+    /// </summary>
+    public static class Consts
+    {
+        /// <summary>
+        /// The folder of the UI bundles.
+        /// </summary>
+        private const string UI_AB_DIR = "ui/";
+
+        /// <summary>
+        /// The bundle name of a UI view: "ui/name", with the ".ab" tail when asked.
+        /// </summary>
+        public static string GetUIABName(string name, bool isTailWithDotAB = false)
+        {
+            return UI_AB_DIR + (isTailWithDotAB ? TailWithDotAB(name) : name);
+        }
+
+        /// <summary>
+        /// The name with the ".ab" tail, added when it is missing.
+        /// </summary>
+        public static string TailWithDotAB(string name)
+        {
+            return name.EndsWith(".ab") ? name : name + ".ab";
+        }
+    }
+}
