@@ -32,25 +32,47 @@ public static class Utils
     }
 
     /// <summary>
-    /// Empties the array and lets the caller's reference go.
+    /// Empties the array (disposing its items first when asked) and lets the caller's reference go.
     /// </summary>
-    public static void Reclaim<T>(ref T[] target)
+    public static void Reclaim<T>(ref T[] target, bool isDisposeItems = false, bool isKeep = false)
     {
+        if (target != null && isDisposeItems)
+            foreach (var item in target)
+                Reclaim(item as IDispose);
         target.Clean();
-        target = null;
+        if (!isKeep)
+            target = null;
     }
 
-    public static void Reclaim<T>(ref List<T> target)
+    public static void Reclaim<T>(ref List<T> target, bool isDisposeItems = false, bool isKeep = false)
     {
         if (target != null)
+        {
+            if (isDisposeItems)
+                foreach (var item in target)
+                    Reclaim(item as IDispose);
             target.Clear();
-        target = null;
+        }
+        if (!isKeep)
+            target = null;
     }
 
-    public static void Reclaim<K, V>(ref KeyValueList<K, V> target)
+    /// <summary>
+    /// Empties the list, disposing its values and keys first when asked, and lets the reference go.
+    /// </summary>
+    public static void Reclaim<K, V>(ref KeyValueList<K, V> target, bool isDisposeValues = false, bool isDisposeKeys = false)
     {
         if (target != null)
+        {
+            foreach (var key in target.Keys)
+            {
+                if (isDisposeValues)
+                    Reclaim(target[key] as IDispose);
+                if (isDisposeKeys)
+                    Reclaim(key as IDispose);
+            }
             target.Clear(true);
+        }
         target = null;
     }
     #endregion

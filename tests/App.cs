@@ -25,6 +25,14 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Clicks the button at the path under the UI root, as the player's click does.</summary>
+        public static void Click(string path)
+        {
+            var button = Jalnera.Framework.UI.UIService<Jalnera.Framework.UI.UIManager>.Instance.UIRootTransform.Find(path).GetComponent<UnityEngine.UI.Button>();
+            Assert.True(button.isActiveAndEnabled && button.interactable, path);
+            button.onClick.Invoke();
+        }
+
         /// <summary>What the action writes to standard output and standard error.</summary>
         public static string Output(Action action)
         {

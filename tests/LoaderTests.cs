@@ -189,6 +189,11 @@ namespace Game.Tests
             Assert.Single(moved);
             executer.QueueNext();
             Assert.Same(executer, moved[1]);
+
+            var finished = new List<AssetsLoader>();
+            new FileWriteFinishChecker().StartCheck(executer, null, finished.Add);
+            Assert.Same(executer, moved[2]);
+            Assert.Single(finished);
         }
     }
 }

@@ -9,8 +9,10 @@ using System;
 using System.Collections.Concurrent;
 using System.Text;
 using System.Threading;
+using Jalnera.Framework.UI;
 using Jalnera.Game;
 using UnityEngine;
+using UnityEngine.UI;
 
 static class Program
 {
@@ -44,6 +46,7 @@ static class Program
                 return 0;
             }
             if (command == "tree") Console.Write(Tree());
+            else if (command.StartsWith("click ")) Click(command.Substring(6).Trim());
             else if (command.Length > 0) Console.WriteLine("unknown command: " + command);
         }
     }
@@ -55,17 +58,34 @@ static class Program
             Engine.Frame();
     }
 
+    static Transform UIRoot { get { return UIService<UIManager>.Instance.UIRootTransform; } }
+
+    /// <summary>The active objects under the UI root, one a line, indented by depth, with their texts.</summary>
     static string Tree()
     {
         var sb = new StringBuilder();
-        foreach (var root in Engine.Roots()) Print(root.transform, 0, sb);
+        for (int i = 0; i < UIRoot.childCount; i++) Print(UIRoot.GetChild(i), 0, sb);
         return sb.ToString();
     }
 
     static void Print(Transform t, int depth, StringBuilder sb)
     {
         if (!t.gameObject.activeSelf) return;
-        sb.Append(' ', depth * 2).Append(t.name).AppendLine();
+        sb.Append(' ', depth * 2).Append(t.name);
+        var text = t.GetComponent<Text>();
+        if (text != null && text.text.Length > 0) sb.Append(" \"").Append(text.text).Append('"');
+        sb.AppendLine();
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
+    }
+
+    /// <summary>Clicks the button at the path under the UI root, as a touch would: only an active,
+    /// interactable one.</summary>
+    static void Click(string path)
+    {
+        var button = UIRoot.Find(path)?.GetComponent<Button>();
+        if (button == null || !button.isActiveAndEnabled || !button.interactable)
+            Console.WriteLine("no button to click at " + path);
+        else
+            button.onClick.Invoke();
     }
 }

@@ -18,6 +18,8 @@
 // itself for a GameObject field). Every serialized field (public or [SerializeField]) of a Unity-object
 // type that is still null is then filled with a blank of its declared type named after the field: a
 // child object holding that component (filled the same way), a child GameObject, or a blank asset.
+// Other null serialized fields get what Unity gives them: "", an empty array or list, a new
+// [Serializable] object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -213,10 +215,25 @@ namespace UnityEngine
                 {
                     var declared = f.FieldType;
                     bool serialized = f.IsPublic || f.GetCustomAttribute<SerializeField>() != null;
-                    if (!serialized || f.IsInitOnly || !typeof(Object).IsAssignableFrom(declared) || declared.IsAbstract || f.GetValue(component) != null)
+                    if (!serialized || f.IsInitOnly || f.GetValue(component) != null)
                         continue;
-                    f.SetValue(component, Blank(declared, f.Name, component.transform, depth));
+                    if (typeof(Object).IsAssignableFrom(declared))
+                    {
+                        if (!declared.IsAbstract) f.SetValue(component, Blank(declared, f.Name, component.transform, depth));
+                    }
+                    else f.SetValue(component, Empty(declared));
                 }
+        }
+
+        /// <summary>What Unity gives a serialized field that holds no data: "", an empty array or list,
+        /// a new serializable object; null for what Unity does not serialize.</summary>
+        static object Empty(Type type)
+        {
+            if (type == typeof(string)) return string.Empty;
+            if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+            bool serializable = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)
+                || type.GetCustomAttribute<SerializableAttribute>() != null && type.Assembly != typeof(object).Assembly;
+            return serializable && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null;
         }
 
         static Object Blank(Type type, string name, Transform parent, int depth)

@@ -22,8 +22,10 @@ namespace UnityEngine
         public Rect rect { get; private set; } = new Rect(0, 0, 4, 4);
     }
 
+    /// <summary>A blank clip; it lasts one second.</summary>
     public class AudioClip : Object
     {
+        public float length { get { return 1f; } }
     }
 
     public enum AudioType

@@ -1,15 +1,19 @@
+using Jalnera.Applications.UI;
 using Jalnera.AppointerIOC.IOC;
+using Jalnera.Framework.Audios;
+using Jalnera.Framework.Cores.Commands;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
+using Jalnera.Framework.UI;
 using UnityEngine;
 
 namespace Jalnera.Game
 {
     /// <summary>
     /// The program's start: the object the first scene holds. It makes the framework's singletons,
-    /// hands the engine's frames to GameUpdater, adds the containers to IOCManager and loads the
-    /// bundle manifest.
+    /// hands the engine's frames to GameUpdater, adds the containers to IOCManager, makes the UI root,
+    /// registers the commands with their controllers and loads the bundle manifest.
     /// </summary>
     public class GameLauncher : MonoBehaviour
     {
@@ -18,6 +22,7 @@ namespace Jalnera.Game
         /// </summary>
         public const string MANIFEST_AB = "res";
         public const int NOTICE_APPLICATION_EXIT = -1000;
+        public const int UI_CONTROLLER = 102;
 
         private void Awake()
         {
@@ -29,7 +34,14 @@ namespace Jalnera.Game
             var notification = new NotificationContainer();
             IOCManager.Instance.NotificationContainer = notification;
             IOCManager.Add(notification);
+            IOCManager.Add(new UIAgentsContainer());
+            IOCManager.Add(new SoundContainer());
             IOCManager.OnContainersReady(OnContainersReady);
+
+            new GameObject("UIRoot", typeof(RectTransform), typeof(Canvas), typeof(UIManager));
+            var uiController = new Controller(UI_CONTROLLER);
+            uiController.AddCommand(gameObject.AddComponent<GameUICommand>());
+            noticeManager.AddController(uiController);
 
             var manifestLoader = new SimpleLoader { OnLoaded = OnManifestLoaded, IsAutoRelease = true };
             manifestLoader.AddABUpdate(MANIFEST_AB);

@@ -1,5 +1,4 @@
 using Jalnera.Framework.Cores.Commands;
-using Jalnera.Framework.Extensions.NGUI;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;

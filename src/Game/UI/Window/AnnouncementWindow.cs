@@ -54,7 +54,7 @@ namespace Game.UI.Window
             if(arg is AnnouncementWindowParam param)
             {
                 _mCompletion = param.backAction;
-                contentText.text = param.content;
+                contentText.text = param.Content;
             }
         }
     }

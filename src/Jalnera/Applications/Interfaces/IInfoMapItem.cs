@@ -1,4 +1,3 @@
-using Jalnera.Framework.Cores.Notifications;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework;

@@ -1,4 +1,5 @@
 using Jalnera.Framework.Interfaces;
+using System;
 using System.Collections.Generic;
 
 namespace Jalnera.Framework.ObjectPool
@@ -16,22 +17,28 @@ namespace Jalnera.Framework.ObjectPool
         private static readonly Stack<T> mFree = new Stack<T>();
         private static readonly HashSet<T> mUsed = new HashSet<T>(ReferenceComparer.Instance);
 
-        public static T From()
+        /// <summary>
+        /// A kept instance or a new one; onFrom, when given, sets it up.
+        /// </summary>
+        public static T From(Action<T> onFrom = null)
         {
             T item = mFree.Count > 0 ? mFree.Pop() : new T();
             mUsed.Add(item);
+            onFrom?.Invoke(item);
             return item;
         }
 
         /// <summary>
-        /// An instance that is not in use (null, already returned) is ignored.
+        /// Reverts the instance and keeps it; onTo, when given, runs after the revert. An instance that
+        /// is not in use (null, already returned) is ignored.
         /// </summary>
-        public static void To(T item)
+        public static void To(T item, Action<T> onTo = null)
         {
             if (item == null || !mUsed.Remove(item))
                 return;
             if (item is IPoolItem poolItem)
                 poolItem.Revert();
+            onTo?.Invoke(item);
             mFree.Push(item);
         }
 

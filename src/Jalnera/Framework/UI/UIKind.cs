@@ -1,0 +1,8 @@
+namespace Jalnera.Framework.UI
+{
+    public enum UIKind
+    {
+        None = 0,
+        Widget = 1
+    }
+}

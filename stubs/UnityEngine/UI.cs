@@ -1,0 +1,110 @@
+// Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.EventSystems.UIBehaviour, Canvas) and
+// AudioSource / AnimationCurve. Nothing is drawn or played: graphics keep their colour, sprite and
+// text; a Button's onClick runs when the host clicks it (stubs/Player, the tests); an AudioSource
+// keeps its clip and reads as playing until the clip's length has passed (always, when looping).
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour { }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : EventSystems.UIBehaviour
+    {
+        [SerializeField] Color m_Color = Color.white;
+        public Color color { get { return m_Color; } set { m_Color = value; } }
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public class MaskableGraphic : Graphic
+    {
+        [SerializeField] bool m_RaycastTarget = true;
+        public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        [SerializeField] Sprite m_Sprite;
+        [SerializeField] float m_FillAmount = 1;
+        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+
+        /// <summary>Sizes the rect to the sprite.</summary>
+        public void SetNativeSize()
+        {
+            if (m_Sprite != null && rectTransform != null) rectTransform.sizeDelta = m_Sprite.rect.size;
+        }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] string m_Text = string.Empty;
+        public string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
+    }
+
+    public class Selectable : EventSystems.UIBehaviour
+    {
+        [SerializeField] bool m_Interactable = true;
+        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        [SerializeField] bool m_IsOn;
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float> { }
+        [SerializeField] float m_Value;
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public float value
+        {
+            get { return m_Value; }
+            set { if (m_Value == value) return; m_Value = value; onValueChanged.Invoke(value); }
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public class Canvas : Behaviour
+    {
+        public Camera worldCamera { get; set; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        float mStartTime = -1;
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1;
+        public bool loop { get; set; }
+        public bool isPlaying { get { return mStartTime >= 0 && clip != null && (loop || time < clip.length); } }
+        public float time { get { return mStartTime < 0 ? 0 : Time.time - mStartTime; } }
+        public void Play() { mStartTime = Time.time; }
+        public void Stop() { mStartTime = -1; }
+    }
+
+    /// <summary>A curve with no keys: it evaluates to 0 everywhere.</summary>
+    [Serializable]
+    public class AnimationCurve
+    {
+        public float Evaluate(float time) { return 0; }
+    }
+}
