@@ -1,14 +1,26 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Jalnera.Game;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
 
-// The engine stand-in is one static world, so the tests run one at a time.
+// The engine stand-in is one static world, so the tests run one at a time, and the app's exit last.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("Game.Tests.ExitLastOrderer", "Game.Tests")]
 
 namespace Game.Tests
 {
+    public class ExitLastOrderer : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+        {
+            return collections.OrderBy(c => c.DisplayName == "Exit").ThenBy(c => c.DisplayName);
+        }
+    }
+
     /// <summary>
     /// The running program as the player starts it: one start object, made once for all tests.
     /// </summary>

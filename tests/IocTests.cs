@@ -82,25 +82,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ExitNoticeDisposesContainersAndTheRegistryFillsAgain()
-        {
-            var log = new List<string>();
-            new TestContainer("exiting", log).Added();
-            var containers = new List<Jalnera.AppointerIOC.Interfaces.IContainerIOC>();
-            foreach (var name in IOCManager.Instance.Containers.Keys)
-                if (name != "exiting") containers.Add(IOCManager.Instance.Containers[name]);
-
-            IOCManager.SendNotice(-1000);
-            Assert.Contains("exiting purge", log);
-            Assert.Equal(0, IOCManager.Instance.Containers.Size);
-            Assert.Null(IOCManager.Resolve<INotice>("Notice"));
-
-            foreach (var container in containers) IOCManager.Add(container);
-            Assert.True(Engine.RunUntil(() => IOCManager.Instance.IsContainersFinished));
-            Assert.NotNull(IOCManager.Resolve<INotice>("Notice"));
-        }
-
-        [Fact]
         public void ResolveByAliasAndStoreBack()
         {
             var notice = IOCManager.Resolve<INotice>("Notice");
@@ -181,6 +162,36 @@ namespace Game.Tests
             NoticeManager.Instance.AddController(controller);
             Pooling<Notice>.From().SendCommand(88, 9, 4);
             Assert.Equal(4, command.SubCommandSeen);
+        }
+    }
+
+    /// <summary>The app's exit ends the containers, so it runs after every other test.</summary>
+    [Collection("Exit")]
+    public class ExitTests
+    {
+        public ExitTests()
+        {
+            App.Start();
+            Assert.True(Engine.RunUntil(() => IOCManager.Instance.IsContainersFinished));
+        }
+
+        [Fact]
+        public void ExitNoticeDisposesContainersAndTheRegistryFillsAgain()
+        {
+            var log = new List<string>();
+            new TestContainer("exiting", log).Added();
+            var containers = new List<Jalnera.AppointerIOC.Interfaces.IContainerIOC>();
+            foreach (var name in IOCManager.Instance.Containers.Keys)
+                if (name != "exiting") containers.Add(IOCManager.Instance.Containers[name]);
+
+            IOCManager.SendNotice(-1000);
+            Assert.Contains("exiting purge", log);
+            Assert.Equal(0, IOCManager.Instance.Containers.Size);
+            Assert.Null(IOCManager.Resolve<INotice>("Notice"));
+
+            foreach (var container in containers) IOCManager.Add(container);
+            Assert.True(Engine.RunUntil(() => IOCManager.Instance.IsContainersFinished));
+            Assert.NotNull(IOCManager.Resolve<INotice>("Notice"));
         }
     }
 }

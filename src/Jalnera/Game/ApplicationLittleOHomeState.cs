@@ -1,4 +1,3 @@
-using Jalnera.AppointerIOC.Framework;
 using Jalnera.Applications;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Framework.Cores.Notices;

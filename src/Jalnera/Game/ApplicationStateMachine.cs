@@ -1,4 +1,3 @@
-using Jalnera.AppointerIOC.Framework;
 using Jalnera.Framework.StateMachines;
 using Jalnera.Framework.StateMachines.States;
 using Jalnera.Framework.Cores.Notices;

@@ -13,7 +13,8 @@ namespace Jalnera.Game
     /// <summary>
     /// The program's start: the object the first scene holds. It makes the framework's singletons,
     /// hands the engine's frames to GameUpdater, adds the containers to IOCManager, makes the UI root,
-    /// registers the commands with their controllers and loads the bundle manifest.
+    /// registers the commands with their controllers, loads the bundle manifest and runs the app's state
+    /// machine ("appFSM") from the main screen.
     /// </summary>
     public class GameLauncher : MonoBehaviour
     {
@@ -23,6 +24,7 @@ namespace Jalnera.Game
         public const string MANIFEST_AB = "res";
         public const int NOTICE_APPLICATION_EXIT = -1000;
         public const int UI_CONTROLLER = 102;
+        public const string APP_FSM = "appFSM";
 
         private void Awake()
         {
@@ -36,6 +38,8 @@ namespace Jalnera.Game
             IOCManager.Add(notification);
             IOCManager.Add(new UIAgentsContainer());
             IOCManager.Add(new SoundContainer());
+            IOCManager.Add(new StateMachineIOC());
+            IOCManager.Add(new ViewProcessContainer());
             IOCManager.OnContainersReady(OnContainersReady);
 
             new GameObject("UIRoot", typeof(RectTransform), typeof(Canvas), typeof(UIManager));
@@ -45,6 +49,15 @@ namespace Jalnera.Game
 
             var manifestLoader = new SimpleLoader { OnLoaded = OnManifestLoaded, IsAutoRelease = true };
             manifestLoader.AddABUpdate(MANIFEST_AB);
+
+            var appFSM = new GameObject(APP_FSM).AddComponent<AppFSMComponent>();
+            var stateMachine = new ApplicationStateMachine();
+            appFSM.SearchName = APP_FSM;
+            appFSM.FSM = stateMachine;
+            FinessECS.UpdateEntitas(APP_FSM, new string[] { "FSMSystem" }, appFSM);
+            stateMachine.Run();
+            appFSM.StateName = (int)EnumApplicationState.MainestPage;
+            gameObject.AddComponent<Temp>();
         }
 
         private void OnContainersReady()

@@ -67,7 +67,10 @@ namespace Jalnera.Game
             item.StateParam = null;
             item.SubStateParam = null;
             if (item.OnFSMChanged != null)
+            {
+                FSM.OnFSMChanged -= item.OnFSMChanged;
                 FSM.OnFSMChanged += item.OnFSMChanged;
+            }
             // The sub-state is passed in before ChangeState so the new state can enter it during
             // the switch.
             FSM.SubStateWillChange = subState;

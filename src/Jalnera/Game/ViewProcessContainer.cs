@@ -101,15 +101,14 @@ namespace Jalnera.Game
 
         void RemoveViewProcessMapper(ref INotice target)
         {
-            // Removal reads its name from the same key that adding uses.
-            var mapperName = mAddViewProcessMapperMethod.GetVar<string>(null);
-            mAddViewProcessMapperMethod.ReleaseVars();
+            var mapperName = nameof(RemoveViewProcessMapper).GetVar<string>(null);
+            nameof(RemoveViewProcessMapper).ReleaseVars();
 
+            STester.Log(-1, mViewProcessMpper == null || !mViewProcessMpper.IsContainsKey(mapperName), "error: View process UI info is null or collection is empty.");
             if (mViewProcessMpper != null)
             {
                 mViewProcessMpper.Remove(mapperName);
             }
-            STester.Log(-1, mViewProcessMpper != null && !mViewProcessMpper.IsContainsKey(mapperName), "error: View process UI info is null or collection is empty.");
         }
         #endregion
     }

@@ -12,8 +12,8 @@ namespace Jalnera.Framework.Loaders
     /// <summary>
     /// A queue of bundle and config loads. Each bundle is read from the app's writable folder when an
     /// update put it there, else from the shipped data, and handed to AssetBundlesManager. OnLoaded
-    /// runs each time the started queue has run out and every load has ended; an auto-release loader
-    /// then disposes itself.
+    /// runs each time the started queue has run out and every load has ended (on the next frame); an
+    /// auto-release loader then disposes itself.
     /// </summary>
     public class SimpleLoader : ICommonLoader
     {
@@ -130,9 +130,24 @@ namespace Jalnera.Framework.Loaders
             CheckLoaded();
         }
 
+        private bool IsLoaded
+        {
+            get { return mIsStarted && mWaitingCount == 0 && mQueue.QueueSize == 0; }
+        }
+
+        /// <summary>
+        /// OnLoaded comes on the next frame, so the loads added in this one (after a bundle that was
+        /// loaded already) are part of the same batch.
+        /// </summary>
         private void CheckLoaded()
         {
-            if (!mIsStarted || mWaitingCount > 0 || mQueue.QueueSize > 0)
+            if (IsLoaded)
+                GameUpdater.Instance.CallLater(OnQueueLoaded);
+        }
+
+        private void OnQueueLoaded(int time)
+        {
+            if (!IsLoaded)
                 return;
             mIsStarted = false;
             OnLoaded?.Invoke(this);

@@ -28,6 +28,11 @@ namespace Jalnera.Framework.Tools
             // queue to Tester
             _instance.AddTester(this);
             // register
+            _instance.AddLogger(this, LOG0, "log: Interface type cached by its alias: {0}");
+            _instance.AddLogger(this, 1, "error: No container serves the interface to appoint {0}");
+            _instance.AddLogger(this, LOG2, "error: Nothing is appointed under the name id {0}");
+            _instance.AddLogger(this, LOG3, "warning: Container key to remove is not found, id {0}");
+            _instance.AddLogger(this, LOG4, "error: Container key is taken already, id {0}, container {1}");
             _instance.AddLogger(this, LOG14, "error: This need a interface type. but the type is {0}");
         }
 

@@ -1,0 +1,9 @@
+namespace Jalnera.Framework.Interfaces
+{
+    /// <summary>
+    /// What a state is entered with.
+    /// </summary>
+    public interface IStateParam
+    {
+    }
+}
