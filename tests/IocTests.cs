@@ -47,6 +47,13 @@ namespace Game.Tests
         [RegisterNotification(7001)] public void Last(ref INotice n) { Got.Add("last " + n.Name); }
     }
 
+    class CommandContainer : TestContainer
+    {
+        public CommandContainer() : base("commander") { }
+        public override void Finish() { base.Finish(); SetAppoint<ICommandParam>(this, AskTestCommand); }
+        [CommandSender(88, 9, 5)] void AskTestCommand(ref ICommandParam target) { target = new Notice(); }
+    }
+
     class TestCommand : Command
     {
         public int SubCommandSeen = -1;
@@ -162,6 +169,9 @@ namespace Game.Tests
             NoticeManager.Instance.AddController(controller);
             Pooling<Notice>.From().SendCommand(88, 9, 4);
             Assert.Equal(4, command.SubCommandSeen);
+            new CommandContainer().Added();
+            Assert.IsType<Notice>(IOCManager.Appoint<ICommandParam>("AskTestCommand"));
+            Assert.Equal(5, command.SubCommandSeen);
         }
     }
 

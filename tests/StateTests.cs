@@ -89,6 +89,9 @@ namespace Game.Tests
             GoTo(EnumApplicationState.ParentsCenterPage, "ParentCenterPage");
             Assert.False(AppFSM.IsTransitionBack);
             Assert.Equal((int)EnumApplicationState.PictureBookPage, AppFSM.TransitionFromStateName);
+
+            Input.PressKey(KeyCode.J);
+            Assert.True(Engine.RunUntil(() => View("LessonsPage") != null, 30));
         }
 
         [Fact]

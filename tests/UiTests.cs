@@ -134,6 +134,45 @@ namespace Game.Tests
             Assert.Equal(0, PlayingCount());
         }
 
+        [Fact]
+        public void EffectsMoveTheirRectsThenComplete()
+        {
+            var group = new GameObject("effects", typeof(RectTransform)).AddComponent<Jalnera.Applications.UI.UIEffectGroup>();
+            var effect = new GameObject("Enter", typeof(RectTransform)).AddComponent<Jalnera.Applications.UI.UIEffectComponent>();
+            effect.transform.SetParent(group.transform);
+            effect.EffectCreaterType = Jalnera.Applications.UI.EffectCreaterType.RectPosition;
+            effect.SetEffectInfoByCreateType();
+            var info = (Jalnera.Applications.UI.RectEffectInfo)effect.ChoosenEffectInfo;
+            info.start = new Vector2(0, 0);
+            info.end = new Vector2(90, 30);
+            info.totalTime = 0.3f;
+            info.delayStartTime = 0.1f;
+            var done = new List<string>();
+            group.Init();
+            group.StartEffect("Enter", () => done.Add("enter"));
+            group.StartEffect("Missing", () => done.Add("missing"));
+            Assert.Equal(new[] { "missing" }, done);
+            Engine.RunFrames(7);
+            var position = ((RectTransform)effect.transform).anchoredPosition;
+            Assert.InRange(position.x, 20f, 70f);
+            Engine.RunFrames(6);
+            Assert.Equal(new Vector2(90, 30), ((RectTransform)effect.transform).anchoredPosition);
+            Assert.Equal(new[] { "missing", "enter" }, done);
+        }
+
+        [Fact]
+        public void LoadingWidgetShowsUntilEveryLoadEnded()
+        {
+            NormalLoadingWidget.Loading();
+            NormalLoadingWidget.Loading();
+            Engine.RunFrames(3);
+            Assert.True(Root.Find("NormalLoadingWidget").gameObject.activeSelf);
+            NormalLoadingWidget.Loaded();
+            Assert.True(Root.Find("NormalLoadingWidget").gameObject.activeSelf);
+            NormalLoadingWidget.Loaded();
+            Assert.False(Root.Find("NormalLoadingWidget").gameObject.activeSelf);
+        }
+
         static int PlayingCount()
         {
             int playing = 0;

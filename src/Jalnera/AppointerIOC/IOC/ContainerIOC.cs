@@ -1,9 +1,11 @@
+using Jalnera.AppointerIOC.Attributes;
 using Jalnera.AppointerIOC.Interfaces;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace Jalnera.AppointerIOC.IOC
 {
@@ -108,7 +110,8 @@ namespace Jalnera.AppointerIOC.IOC
 
         /// <summary>
         /// Calls the handler of the key with the target and gives back the target, which the handler
-        /// may have replaced. A handler written for another interface gets the target when it fits.
+        /// may have replaced. A handler written for another interface gets the target when it fits. A
+        /// handler marked CommandSender has its param sent to that command afterwards.
         /// </summary>
         public InterfaceT Appoint<InterfaceT>(string key, InterfaceT target)
         {
@@ -121,11 +124,18 @@ namespace Jalnera.AppointerIOC.IOC
             if (appointer is ContainerIOCDelegate<InterfaceT> typed)
             {
                 typed(ref target);
-                return target;
             }
-            object[] args = { target };
-            appointer.DynamicInvoke(args);
-            return args[0] is InterfaceT result ? result : target;
+            else
+            {
+                object[] args = { target };
+                appointer.DynamicInvoke(args);
+                if (args[0] is InterfaceT result)
+                    target = result;
+            }
+            CommandSender sender = appointer.Method.GetCustomAttribute<CommandSender>();
+            if (sender != null && target is ICommandParam param)
+                param.SendCommand(sender.ControllerName, sender.CommandName, sender.SubCommand);
+            return target;
         }
 
         public InterfaceT AppointAndRemove<InterfaceT>(string key, InterfaceT target)
