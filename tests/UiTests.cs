@@ -176,7 +176,7 @@ namespace Game.Tests
         static int PlayingCount()
         {
             int playing = 0;
-            foreach (var source in GameObject.Find("Sounds").GetComponentsInChildren<AudioSource>())
+            foreach (var source in System.Linq.Enumerable.Last(Engine.Roots(), go => go.name == "Sounds").GetComponentsInChildren<AudioSource>())
                 if (source.isPlaying) playing++;
             return playing;
         }

@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -164,12 +163,6 @@ namespace UnityEngine
             }
         }
 
-        public static GameObject Find(string name)
-        {
-            foreach (var go in Engine.SceneObjects())
-                if (go.mName == name && go.activeInHierarchy) return go;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -206,17 +199,9 @@ namespace UnityEngine
         internal bool mAwoken, mStarted, mEnabledCalled;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutine(this, null, null); }
 
         public void Invoke(string methodName, float time) { Engine.InvokeLater(this, methodName, time); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
     }
 }

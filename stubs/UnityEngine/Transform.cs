@@ -1,13 +1,12 @@
 // Stand-in for Unity's Transform and RectTransform: the hierarchy (parent, children, sibling order)
 // and the local/world position, rotation and scale, kept as state; nothing is laid out or drawn.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World = 0, Self = 1 }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform mParent;
         internal readonly List<Transform> mChildren = new List<Transform>();
@@ -18,7 +17,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale { get { return mParent == null ? m_LocalScale : Vector3.Scale(mParent.lossyScale, m_LocalScale); } }
         public Quaternion rotation
@@ -49,10 +47,8 @@ namespace UnityEngine
         }
 
         public Transform parent { get { return mParent; } set { SetParent(value, true); } }
-        public Transform root { get { var t = this; while (t.mParent != null) t = t.mParent; return t; } }
         public int childCount { get { return mChildren.Count; } }
         public Transform GetChild(int index) { return mChildren[index]; }
-        public int GetSiblingIndex() { return mParent == null ? 0 : mParent.mChildren.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             if (mParent == null) return;
@@ -60,8 +56,6 @@ namespace UnityEngine
             mParent.mChildren.Insert(System.Math.Max(0, System.Math.Min(index, mParent.mChildren.Count)), this);
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
 
         /// <summary>A child by name, or a path of names separated by '/'.</summary>
         public Transform Find(string n)
@@ -118,7 +112,6 @@ namespace UnityEngine
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
         public Vector2 size { get { return new Vector2(width, height); } }
-        public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
     }
 
     public sealed class RectTransform : Transform
@@ -130,7 +123,6 @@ namespace UnityEngine
 
         public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; localPosition = new Vector3(value.x, value.y, localPosition.z); } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
         public Rect rect { get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); } }
 
         /// <summary>Places the rect at an inset from one edge of its parent, with the given size along that axis.</summary>
