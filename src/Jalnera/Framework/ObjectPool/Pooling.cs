@@ -1,6 +1,7 @@
 using Jalnera.Framework.Interfaces;
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace Jalnera.Framework.ObjectPool
 {
@@ -15,7 +16,10 @@ namespace Jalnera.Framework.ObjectPool
         /// </summary>
         public static readonly Pooling<T> Instance = new Pooling<T>();
         private static readonly Stack<T> mFree = new Stack<T>();
-        private static readonly HashSet<T> mUsed = new HashSet<T>(ReferenceComparer.Instance);
+        /// <summary>
+        /// The instances handed out, by reference; one that is never returned is not kept alive here.
+        /// </summary>
+        private static readonly ConditionalWeakTable<T, object> mUsed = new ConditionalWeakTable<T, object>();
 
         /// <summary>
         /// A kept instance or a new one; onFrom, when given, sets it up.
@@ -23,7 +27,7 @@ namespace Jalnera.Framework.ObjectPool
         public static T From(Action<T> onFrom = null)
         {
             T item = mFree.Count > 0 ? mFree.Pop() : new T();
-            mUsed.Add(item);
+            mUsed.AddOrUpdate(item, null);
             onFrom?.Invoke(item);
             return item;
         }
@@ -44,7 +48,7 @@ namespace Jalnera.Framework.ObjectPool
 
         public static bool IsUsed(T item)
         {
-            return item != null && mUsed.Contains(item);
+            return item != null && mUsed.TryGetValue(item, out _);
         }
 
         /// <summary>
@@ -66,13 +70,6 @@ namespace Jalnera.Framework.ObjectPool
         public void ToPooling(ref IPoolItem item)
         {
             To(item as T);
-        }
-
-        private class ReferenceComparer : IEqualityComparer<T>
-        {
-            public static readonly ReferenceComparer Instance = new ReferenceComparer();
-            public bool Equals(T a, T b) { return ReferenceEquals(a, b); }
-            public int GetHashCode(T item) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(item); }
         }
     }
 }
