@@ -33,7 +33,8 @@ namespace Jalnera.Game
         private void WaitForNextState(int time)
         {
             IState current = mAppFSM.FSM.Current;
-            if (current == this)
+            // Still here once the machine took the request: the next state was refused.
+            if (current == this && mAppFSM.StateName != int.MaxValue)
                 return;
             INotice notice = null;
             if (current != null && current.StateName == mNextState && current is ITransableWaitLoadingState state)
