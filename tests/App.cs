@@ -32,6 +32,7 @@ namespace Game.Tests
         {
             if (sLauncher == null)
             {
+                Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
                 sLauncher = new GameObject("GameLauncher").AddComponent<GameLauncher>();
                 Engine.Frame();
             }

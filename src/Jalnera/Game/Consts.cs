@@ -6,6 +6,11 @@ namespace Jalnera.Game
     public static class Consts
     {
         /// <summary>
+        /// The id of the English missions' data proxy.
+        /// </summary>
+        public const int E_Proxy_EnMissions = (int)DataProxyType.EnvelopMission;
+
+        /// <summary>
         /// The folder of the UI bundles.
         /// </summary>
         private const string UI_AB_DIR = "ui/";

@@ -25,6 +25,8 @@ namespace Jalnera.Game
         public const int NOTICE_APPLICATION_EXIT = -1000;
         public const int UI_CONTROLLER = 102;
         public const string APP_FSM = "appFSM";
+        public const string MAIN_CONFS_AB = "main_confs/main_confs.ab";
+        public const string LOCALS_AB = "locals/locals.ab";
 
         private void Awake()
         {
@@ -41,6 +43,14 @@ namespace Jalnera.Game
             IOCManager.Add(new StateMachineIOC());
             IOCManager.Add(new ViewProcessContainer());
             IOCManager.OnContainersReady(OnContainersReady);
+
+            DataManager dataManager = Singletons<DataManager>.Instance;
+            dataManager.AddProxy(new ProfileProxy());
+            dataManager.AddProxy(new ProxyGameSettings());
+            dataManager.AddProxy(new ProxyModulesData());
+            dataManager.AddProxy(new ProxyEnMissions());
+            dataManager.AddProxy(new ProxyApplicatoin());
+            tester.Log(-1, "log: Player logged in: " + Singletons<PlayerLocalData>.Instance.IsLogined);
 
             new GameObject("UIRoot", typeof(RectTransform), typeof(Canvas), typeof(UIManager));
             var uiController = new Controller(UI_CONTROLLER);
@@ -70,6 +80,23 @@ namespace Jalnera.Game
             var manager = Singletons<AssetBundlesManager>.Instance;
             manager.ABManifest = manager.GetAsset<AssetBundleManifest>(MANIFEST_AB, "AssetBundleManifest");
             Singletons<Tester>.Instance.Log(-1, "log: Bundle manifest loaded.");
+            var dataLoader = new SimpleLoader { OnLoaded = OnDataLoaded, IsAutoRelease = true };
+            dataLoader.AddConfigUpdate(MAIN_CONFS_AB, "main_confs", false);
+            dataLoader.AddABUpdate(LOCALS_AB, "", false);
+            dataLoader.StartLoad();
+        }
+
+        /// <summary>
+        /// Hands the config tables to DataManager and the texts to LocalsManager.
+        /// </summary>
+        private void OnDataLoaded(SimpleLoader loader)
+        {
+            var manager = Singletons<AssetBundlesManager>.Instance;
+            string name = MAIN_CONFS_AB;
+            Singletons<DataManager>.Instance.AddConfigs(manager.GetAB(ref name));
+            name = LOCALS_AB;
+            Singletons<LocalsManager>.Instance.AddTexts(manager.GetAB(ref name));
+            Singletons<Tester>.Instance.Log(-1, "log: Configs and texts loaded.");
         }
 
         private void Update()

@@ -1,0 +1,8 @@
+namespace Jalnera.Game
+{
+    public enum LanguageType
+    {
+        Chinese,
+        English
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using Jalnera.Framework.Tools;
+using UnityEngine;
+
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// The player's data on this device, kept in the app's writable folder and read back at the next
+    /// start.
+    /// </summary>
+    public class PlayerLocalData : Singletons<PlayerLocalData>
+    {
+        private const string FILE_NAME = "player_local_data.json";
+
+        public PlayerLocalData()
+        {
+            string path = FilePath;
+            PlayerInfo = File.Exists(path) ? JsonUtility.FromJson<PlayerInfo>(File.ReadAllText(path)) : new PlayerInfo();
+        }
+
+        public PlayerInfo PlayerInfo { get; private set; }
+
+        /// <summary>
+        /// True while the player holds a login token.
+        /// </summary>
+        public bool IsLogined
+        {
+            get { return !string.IsNullOrEmpty(PlayerInfo.access_token); }
+        }
+
+        private static string FilePath
+        {
+            get { return Path.Combine(Application.persistentDataPath, FILE_NAME); }
+        }
+
+        public void Save()
+        {
+            File.WriteAllText(FilePath, JsonUtility.ToJson(PlayerInfo));
+        }
+
+        /// <summary>
+        /// Forgets the user (the login and the lesson level chosen), keeps the device's settings, saves,
+        /// then runs onCleaned.
+        /// </summary>
+        public void CleanUserInfos(Action onCleaned)
+        {
+            PlayerInfo.access_token = null;
+            PlayerInfo.lesson_level_selected = 0;
+            Save();
+            onCleaned?.Invoke();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Jalnera.Framework.Managers;
+
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// The data of the app's modules and their config tables.
+    /// </summary>
+    public class ProxyModulesData : DataProxy
+    {
+        public ProxyModulesData() : base((int)DataProxyType.Modules)
+        {
+        }
+    }
+}
