@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Jalnera.Framework.UI;
 using Jalnera.Game;
 using UnityEngine;
 using Xunit;
@@ -28,22 +29,43 @@ namespace Game.Tests
     {
         static GameLauncher sLauncher;
 
+        public static GameLauncher Launcher => sLauncher;
+
         public static void Start()
         {
             if (sLauncher == null)
             {
                 Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServerStandIn.Start());
+                string answers = Path.Combine(Path.GetTempPath(), "game-tests-answers-" + Guid.NewGuid());
+                foreach (var file in Directory.GetFiles(GameServerStandIn.AnswersDir, "*.json", SearchOption.AllDirectories))
+                {
+                    string copy = Path.Combine(answers, Path.GetRelativePath(GameServerStandIn.AnswersDir, file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                    File.Copy(file, copy);
+                }
+                GameServerStandIn.AnswersDir = answers;
                 sLauncher = new GameObject("GameLauncher").AddComponent<GameLauncher>();
-                Engine.Frame();
+                Assert.True(Engine.RunUntil(() => UIService<UIManager>.Instance.GetView<MainestPage>("MainestPage", true) != null));
             }
         }
 
         /// <summary>Clicks the button at the path under the UI root, as the player's click does.</summary>
         public static void Click(string path)
         {
-            var button = Jalnera.Framework.UI.UIService<Jalnera.Framework.UI.UIManager>.Instance.UIRootTransform.Find(path).GetComponent<UnityEngine.UI.Button>();
+            var button = UIService<UIManager>.Instance.UIRootTransform.Find(path).GetComponent<UnityEngine.UI.Button>();
             Assert.True(button.isActiveAndEnabled && button.interactable, path);
             button.onClick.Invoke();
+        }
+
+        /// <summary>Runs the action while the server stand-in answers the server action with the JSON.</summary>
+        public static void WithAnswer(string serverAction, string json, Action action)
+        {
+            string file = Path.Combine(GameServerStandIn.AnswersDir, serverAction + ".json");
+            string old = File.ReadAllText(file);
+            File.WriteAllText(file, json);
+            try { action(); }
+            finally { File.WriteAllText(file, old); }
         }
 
         /// <summary>What the action writes to standard output and standard error.</summary>

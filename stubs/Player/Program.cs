@@ -1,5 +1,5 @@
 // The host example: it plays the Unity player's part. It creates the object the first scene would
-// hold (the game's start), runs frames, and between frames takes commands on standard input:
+// hold (the game's start), starts the server stand-in (unless GAME_SERVER_URL names a server), runs frames, and between frames takes commands on standard input:
 //   tree           prints the active objects on screen with their texts
 //   click <path>   clicks the Button at that path (names separated by '/')
 //   quit           ends the program (so does the end of the input)
@@ -29,6 +29,8 @@ static class Program
         }) { IsBackground = true };
         reader.Start();
 
+        if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null)
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServerStandIn.Start());
         new GameObject("GameLauncher").AddComponent<GameLauncher>();
         while (true)
         {

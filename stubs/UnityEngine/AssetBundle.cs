@@ -225,6 +225,18 @@ namespace UnityEngine
                 }
         }
 
+        /// <summary>Gives the component's null serialized fields that hold no Unity object what Unity's
+        /// serializer gives a new component (see Empty).</summary>
+        internal static void FillEmpties(Component component)
+        {
+            if (component.GetType().Assembly == typeof(Object).Assembly) return;
+            for (var type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+                foreach (var f in type.GetFields(Fields))
+                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsInitOnly
+                        && !typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(component) == null)
+                        f.SetValue(component, Empty(f.FieldType));
+        }
+
         /// <summary>What Unity gives a serialized field that holds no data: "", an empty array or list,
         /// a new serializable object; null for what Unity does not serialize.</summary>
         static object Empty(Type type)

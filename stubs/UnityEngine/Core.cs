@@ -34,6 +34,12 @@ namespace UnityEngine
 
     public static class Application
     {
+        /// <summary>The player's version, as its build settings give it.</summary>
+        public static string version { get { return "100"; } }
+
+        /// <summary>No browser here: the URL is logged.</summary>
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+
         public static string streamingAssetsPath
         {
             get { return Environment.GetEnvironmentVariable("GAME_STREAMING_ASSETS") ?? Path.Combine(RepositoryRoot(), "StreamingAssets"); }

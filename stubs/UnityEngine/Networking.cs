@@ -25,7 +25,15 @@ namespace UnityEngine.Networking
         int mSentFrame;
         bool mDisposed;
 
+        byte[] mPostData;
+
         public UnityWebRequest(string url) { this.url = url; }
+
+        /// <summary>A POST of the form's fields (application/x-www-form-urlencoded).</summary>
+        public static UnityWebRequest Post(string uri, WWWForm form)
+        {
+            return new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerBuffer(), mPostData = form.data };
+        }
 
         public string url { get; set; }
         public DownloadHandler downloadHandler { get; set; }
@@ -42,20 +50,22 @@ namespace UnityEngine.Networking
                 throw new InvalidOperationException("UnityWebRequest has already been sent; its request cannot be sent again");
             mOperation = new UnityWebRequestAsyncOperation(this);
             mSentFrame = Time.frameCount;
-            mTask = Fetch(url);
+            mTask = Fetch(url, mPostData);
             sPending.Add(this);
             Engine.PendingOperations++;
             return mOperation;
         }
 
-        static Task<(long, byte[], string)> Fetch(string url)
+        static Task<(long, byte[], string)> Fetch(string url, byte[] postData)
         {
             if (url.StartsWith("http://") || url.StartsWith("https://"))
                 return Task.Run(async () =>
                 {
                     try
                     {
-                        using (var response = await sClient.GetAsync(url))
+                        var content = postData == null ? null : new ByteArrayContent(postData);
+                        content?.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
+                        using (var response = await (content == null ? sClient.GetAsync(url) : sClient.PostAsync(url, content)))
                         {
                             var data = await response.Content.ReadAsByteArrayAsync();
                             var code = (long)response.StatusCode;

@@ -107,6 +107,7 @@ namespace UnityEngine
                 return mTransform;
             }
             var c = (Component)Activator.CreateInstance(componentType, true);
+            View.FillEmpties(c);
             Attach(c);
             Engine.ComponentAdded(c);
             return c;

@@ -1,5 +1,6 @@
 using Jalnera.Applications.Interfaces;
 using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Tools;
 using System;
 using UnityEngine;
 

@@ -1,9 +1,13 @@
 using Jalnera.Applications.UI;
+using Jalnera.AppointerIOC.Attributes;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework.Audios;
 using Jalnera.Framework.Cores.Commands;
+using Jalnera.Framework.Cores.Notices;
+using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Managers;
+using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using UnityEngine;
@@ -25,8 +29,9 @@ namespace Jalnera.Game
         public const int NOTICE_APPLICATION_EXIT = -1000;
         public const int UI_CONTROLLER = 102;
         public const string APP_FSM = "appFSM";
-        public const string MAIN_CONFS_AB = "main_confs/main_confs.ab";
         public const string LOCALS_AB = "locals/locals.ab";
+
+        private PreloadResNotice mPreloadNotice;
 
         private void Awake()
         {
@@ -42,6 +47,7 @@ namespace Jalnera.Game
             IOCManager.Add(new SoundContainer());
             IOCManager.Add(new StateMachineIOC());
             IOCManager.Add(new ViewProcessContainer());
+            IOCManager.Add(new AppStartContainer());
             IOCManager.OnContainersReady(OnContainersReady);
 
             DataManager dataManager = Singletons<DataManager>.Instance;
@@ -56,6 +62,12 @@ namespace Jalnera.Game
             var uiController = new Controller(UI_CONTROLLER);
             uiController.AddCommand(gameObject.AddComponent<GameUICommand>());
             noticeManager.AddController(uiController);
+            var netController = new Controller(AppStartContainer.NET_CONTROLLER);
+            netController.AddCommand(gameObject.AddComponent<NetAppVersionCommand>());
+            netController.AddCommand(gameObject.AddComponent<ResVersionsCommand>());
+            netController.AddCommand(gameObject.AddComponent<NetActivityCommand>());
+            noticeManager.AddController(netController);
+            noticeManager.Register(LoadingWidget.NOTICE_RES_UPDATED, OnResUpdated);
 
             var manifestLoader = new SimpleLoader { OnLoaded = OnManifestLoaded, IsAutoRelease = true };
             manifestLoader.AddABUpdate(MANIFEST_AB);
@@ -66,7 +78,6 @@ namespace Jalnera.Game
             appFSM.FSM = stateMachine;
             FinessECS.UpdateEntitas(APP_FSM, new string[] { "FSMSystem" }, appFSM);
             stateMachine.Run();
-            appFSM.StateName = (int)EnumApplicationState.MainestPage;
             gameObject.AddComponent<Temp>();
         }
 
@@ -80,23 +91,69 @@ namespace Jalnera.Game
             var manager = Singletons<AssetBundlesManager>.Instance;
             manager.ABManifest = manager.GetAsset<AssetBundleManifest>(MANIFEST_AB, "AssetBundleManifest");
             Singletons<Tester>.Instance.Log(-1, "log: Bundle manifest loaded.");
-            var dataLoader = new SimpleLoader { OnLoaded = OnDataLoaded, IsAutoRelease = true };
-            dataLoader.AddConfigUpdate(MAIN_CONFS_AB, "main_confs", false);
-            dataLoader.AddABUpdate(LOCALS_AB, "", false);
-            dataLoader.StartLoad();
+            var configLoader = new SimpleLoader { OnLoaded = OnClientConfigLoaded, IsAutoRelease = true };
+            configLoader.AddConfigUpdate(AssetBundlesManager.CLIENT_CONFIG_AB, "client_confs");
+        }
+
+        private void OnClientConfigLoaded(SimpleLoader loader)
+        {
+            IOCManager.OnContainersReady(CheckAppVersion);
         }
 
         /// <summary>
-        /// Hands the config tables to DataManager and the texts to LocalsManager.
+        /// The app version check (1028); when it lets the app go on, the resource versions (1030).
         /// </summary>
-        private void OnDataLoaded(SimpleLoader loader)
+        private void CheckAppVersion()
+        {
+            Singletons<Tester>.Instance.Log(-1, "log: Checking the app version.");
+            IOCExtensions.AddNotices(OnResVersionsChecked);
+            new ResVersionGetNotice { Completion = CheckResVersions }.Call(AppStartContainer.NET_CONTROLLER, 1028, NetAppVersionCommand.SUB_CHECK_APP_VERSION);
+        }
+
+        private void CheckResVersions()
+        {
+            Singletons<Tester>.Instance.Log(-1, "log: Checking the resource versions.");
+            new ResVersionGetNotice().Call(AppStartContainer.NET_CONTROLLER, 1030, ResVersionsCommand.SUB_GET_VERSIONS_IN_INIT);
+        }
+
+        /// <summary>
+        /// The resource versions are checked: the first batch preloads.
+        /// </summary>
+        [RegisterNotification(2036, true)]
+        private void OnResVersionsChecked(ref INotice notice)
+        {
+            Singletons<Tester>.Instance.Log(-1, "log: Resource versions checked; preloading.");
+            mPreloadNotice = Pooling<PreloadResNotice>.From();
+            mPreloadNotice.GetPreloadRes(OnFirstResLoaded);
+        }
+
+        /// <summary>
+        /// Hands the preloaded config tables to DataManager and the texts to LocalsManager, then
+        /// opens the loading screen for the version loader (1030, sub 3).
+        /// </summary>
+        private void OnFirstResLoaded(SimpleLoader loader)
         {
             var manager = Singletons<AssetBundlesManager>.Instance;
-            string name = MAIN_CONFS_AB;
-            Singletons<DataManager>.Instance.AddConfigs(manager.GetAB(ref name));
-            name = LOCALS_AB;
-            Singletons<LocalsManager>.Instance.AddTexts(manager.GetAB(ref name));
-            Singletons<Tester>.Instance.Log(-1, "log: Configs and texts loaded.");
+            foreach (var item in mPreloadNotice.Value)
+            {
+                string name = item.resName;
+                if (item.loadType == PreloadItem.LoadType.CONFIG_ASSET_BUNDLE && manager.GetAB(ref name) != null)
+                    Singletons<DataManager>.Instance.AddConfigs(manager.GetAB(ref name));
+            }
+            string locals = LOCALS_AB;
+            Singletons<LocalsManager>.Instance.AddTexts(manager.GetAB(ref locals));
+            Singletons<Tester>.Instance.Log(-1, "log: Configs and texts loaded; loading the updates.");
+            new Notice().Call(AppStartContainer.NET_CONTROLLER, 1030, ResVersionsCommand.SUB_START_LOAD_RES);
+        }
+
+        /// <summary>
+        /// The updates are loaded: the first screen.
+        /// </summary>
+        private void OnResUpdated(ref INotice notice)
+        {
+            Singletons<Tester>.Instance.Log(-1, "log: Start-up done; opening the main screen.");
+            var appFSM = FinessECS.SearchComponent<AppFSMComponent>(APP_FSM);
+            appFSM.StateName = (int)EnumApplicationState.MainestPage;
         }
 
         private void Update()

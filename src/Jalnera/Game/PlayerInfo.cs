@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Jalnera.Game
 {
@@ -9,8 +10,12 @@ namespace Jalnera.Game
     public class PlayerInfo
     {
         public string access_token;
+        public string user_id;
         public int lesson_level_selected;
         public float music_vol = 1f;
         public float sound_vol = 1f;
+        public List<string> res_dirs = new List<string>();
+        public List<string> res_versions = new List<string>();
+        public List<string> priv_res = new List<string>();
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;
 using UnityEngine;
 
@@ -32,6 +33,36 @@ namespace Jalnera.Game
         private static string FilePath
         {
             get { return Path.Combine(Application.persistentDataPath, FILE_NAME); }
+        }
+
+        /// <summary>
+        /// The version of the resource at that path that the app holds, or the default (with
+        /// isSucc 0) when it holds none of its own.
+        /// </summary>
+        public string GetResVersionFromLocal(string dir, out int isSucc, string defaultVersion)
+        {
+            int index = PlayerInfo.res_dirs.IndexOf(dir);
+            isSucc = index < 0 ? 0 : 1;
+            return index < 0 ? defaultVersion : PlayerInfo.res_versions[index];
+        }
+
+        /// <summary>
+        /// Records a resource as the player's own (downloaded), by its private key.
+        /// </summary>
+        public void AddResToPriv(ref string key)
+        {
+            if (!PlayerInfo.priv_res.Contains(key))
+                PlayerInfo.priv_res.Add(key);
+        }
+
+        public bool HasPrivRes(ref IResVersionInfo info)
+        {
+            return PlayerInfo.priv_res.Contains(PathUtils.GetResVersionPrivKey(info.IsConfigFile, info.ResourceName));
+        }
+
+        public void RemovePrivRes(string key)
+        {
+            PlayerInfo.priv_res.Remove(key);
         }
 
         public void Save()

@@ -1,3 +1,4 @@
+using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 
 namespace Jalnera.Game
@@ -9,6 +10,21 @@ namespace Jalnera.Game
     {
         public ProfileProxy() : base((int)DataProxyType.Profile)
         {
+            UserOverview = new UserOverviewInfo();
+        }
+
+        /// <summary>
+        /// The user's lessons: bought and given.
+        /// </summary>
+        public UserOverviewInfo UserOverview { get; private set; }
+
+        /// <summary>
+        /// Forgets the signed-out user's profile and tells the observers.
+        /// </summary>
+        public void OnClearDataInfo()
+        {
+            UserOverview = new UserOverviewInfo();
+            this.DataChanged();
         }
     }
 }

@@ -10,5 +10,10 @@ namespace Jalnera.Game
         public ProxyApplicatoin() : base((int)DataProxyType.Application)
         {
         }
+
+        /// <summary>
+        /// The user's activities, as the server last listed them.
+        /// </summary>
+        public JSONObject Activities { get; set; }
     }
 }

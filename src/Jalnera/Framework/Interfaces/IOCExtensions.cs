@@ -10,9 +10,9 @@ namespace Jalnera.Framework.Interfaces
     /// </summary>
     public static class IOCExtensions
     {
-        public static T Resolve<T>(string alias = "")
+        public static T Resolve<T>(string alias = "", string resolverName = "")
         {
-            return IOCManager.Resolve<T>(alias);
+            return IOCManager.Resolve<T>(alias, resolverName);
         }
 
         public static bool Store<T>(string alias, T item)

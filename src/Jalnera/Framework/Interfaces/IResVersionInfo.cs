@@ -6,5 +6,10 @@ namespace Jalnera.Framework.Interfaces
     public interface IResVersionInfo
     {
         string ResourceName { get; }
+        string ResourceDir { get; }
+        string VersionCode { get; }
+        bool IsAutoUpdate { get; }
+        bool IsConfigFile { get; }
+        bool IsNeedDynamicUpdate { get; set; }
     }
 }

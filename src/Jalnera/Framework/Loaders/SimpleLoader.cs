@@ -17,6 +17,7 @@ namespace Jalnera.Framework.Loaders
     /// </summary>
     public class SimpleLoader : ICommonLoader
     {
+        private const string ART_DIR = "AB_Res/res/";
         private static int mLoaderCount;
         private LoadQueue mQueue = new LoadQueue();
         private List<AssetsLoader> mLoaders = new List<AssetsLoader>();
@@ -68,6 +69,28 @@ namespace Jalnera.Framework.Loaders
         public void AddConfigUpdate(string abName, string resVersionName, bool isStartLoad = true, bool isLoadAlway = false)
         {
             AddABUpdate(abName, resVersionName, isStartLoad, isLoadAlway);
+        }
+
+        /// <summary>
+        /// Queues a resource of the server's version list, loaded again even when it is loaded: its
+        /// bundle is its path without the art folder "AB_Res/res/". Started with the queue.
+        /// </summary>
+        public void AddLoad(ref IResVersionInfo info)
+        {
+            string dir = info.ResourceDir;
+            int art = dir.IndexOf(ART_DIR, StringComparison.Ordinal);
+            AddABUpdate(art < 0 ? dir : dir.Substring(art + ART_DIR.Length), info.ResourceName, false, true);
+        }
+
+        /// <summary>
+        /// Queues a bundle by name (load type 0: config, else bundle), started with the queue.
+        /// </summary>
+        public void AddLoad(int loadType, string abName)
+        {
+            if (loadType == 0)
+                AddConfigUpdate(abName, abName, false);
+            else
+                AddABUpdate(abName, abName, false);
         }
 
         public void StartLoad()

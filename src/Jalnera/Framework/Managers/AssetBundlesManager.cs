@@ -11,7 +11,19 @@ namespace Jalnera.Framework.Managers
     {
         private KeyValueList<string, AssetBundle> mBundles = new KeyValueList<string, AssetBundle>();
 
+        public const string CLIENT_CONFIG_AB = "client_confs/client_confs.ab";
+
         public AssetBundleManifest ABManifest { get; set; }
+
+        /// <summary>
+        /// The section of the client config (the "client_config" table of the client config bundle);
+        /// null while the bundle is not loaded.
+        /// </summary>
+        public JSONObject GetClientConfig(string section)
+        {
+            TextAsset config = GetAsset<TextAsset>(CLIENT_CONFIG_AB, "client_config");
+            return config == null ? null : JSONObject.Create(config.text)[section];
+        }
 
         /// <summary>
         /// Keeps a loaded bundle under its name; one already kept under that name is unloaded first.

@@ -88,5 +88,14 @@ namespace Jalnera.Framework.Tools
             if (condition)
                 Log(id, args);
         }
+
+        /// <summary>
+        /// Runs the test with the value when the condition holds.
+        /// </summary>
+        public void ExpressionTestValue<T>(T value, Action<T> test, bool condition)
+        {
+            if (condition)
+                test(value);
+        }
     }
 }

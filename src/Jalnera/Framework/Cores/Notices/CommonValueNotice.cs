@@ -25,4 +25,18 @@ namespace Jalnera.Framework.Cores.Notices
             Value = default(T);
         }
     }
+
+    /// <summary>
+    /// A notice that carries a value and the result a handler gives for it.
+    /// </summary>
+    public class CommonValueNotice<T, R> : CommonValueNotice<T>, IValueHolder<T, R>
+    {
+        public R Result { get; set; }
+
+        protected override void Purge()
+        {
+            base.Purge();
+            Result = default(R);
+        }
+    }
 }
