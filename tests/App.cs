@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using Jalnera.Game;
 using UnityEngine;
@@ -45,6 +46,7 @@ namespace Game.Tests
                     File.Copy(file, copy);
                 }
                 GameServerStandIn.AnswersDir = answers;
+                Singletons<Jalnera.Applications.SDK.SDKManager>.Instance.AddSDK(new TalkingDataStandIn());
                 sLauncher = new GameObject("GameLauncher").AddComponent<GameLauncher>();
                 Assert.True(Engine.RunUntil(() => UIService<UIManager>.Instance.GetView<MainestPage>("MainestPage", true) != null));
             }

@@ -35,7 +35,7 @@ namespace Game.Tests
         static void GoTo(EnumApplicationState state, string view)
         {
             AppFSM.StateName = (int)state;
-            Assert.True(Engine.RunUntil(() => View(view) != null, 30));
+            Assert.True(Engine.RunUntil(() => CurrentState == (int)state && View(view) != null, 30));
         }
 
         [Fact]
@@ -47,7 +47,7 @@ namespace Game.Tests
             ((INotice)notice).Send((int)ALLNotice.MissionFSMChangeStateById);
             Engine.RunFrames(5);
             Assert.NotNull(View("LessonsPage"));
-            Assert.Null(Root.Find("MainestPage"));
+            Assert.NotNull(Root.Find("MainestPage"));
 
             var plain = new CommonValueNotice<int> { Value = (int)EnumApplicationState.WordsCardPage };
             plain.NoticeSender = new Jalnera.Framework.Loaders.GLoader();

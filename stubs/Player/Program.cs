@@ -1,5 +1,5 @@
 // The host example: it plays the Unity player's part. It creates the object the first scene would
-// hold (the game's start), starts the server stand-in (unless GAME_SERVER_URL names a server), runs frames, and between frames takes commands on standard input:
+// hold (the game's start), starts the server stand-in (unless GAME_SERVER_URL names a server), hands in the SDK stand-ins, runs frames, and between frames takes commands on standard input:
 //   tree           prints the active objects on screen with their texts
 //   click <path>   clicks the Button at that path (names separated by '/')
 //   quit           ends the program (so does the end of the input)
@@ -31,6 +31,7 @@ static class Program
 
         if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null)
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServerStandIn.Start());
+        Jalnera.Framework.Tools.Singletons<Jalnera.Applications.SDK.SDKManager>.Instance.AddSDK(new TalkingDataStandIn());
         new GameObject("GameLauncher").AddComponent<GameLauncher>();
         while (true)
         {

@@ -8,16 +8,19 @@ namespace Jalnera.Game
 {
     /// <summary>
     /// A screen's state: entering it opens the screen's view through its UI agent (its bundle is
-    /// loaded first); leaving it releases the view and unloads the bundle.
+    /// loaded first); leaving it releases the view and unloads the bundle, unless the screen stays
+    /// under the screens opened from it (isKeepView).
     /// </summary>
     public class ApplicationViewState : FState
     {
         private string mViewName;
         private string mABName;
         private IUIAgent mUIAgent;
+        private bool mIsKeepView;
 
-        public ApplicationViewState(int stateName, string viewName, string abKey) : base(stateName)
+        public ApplicationViewState(int stateName, string viewName, string abKey, bool isKeepView = false) : base(stateName)
         {
+            mIsKeepView = isKeepView;
             mViewName = viewName;
             mABName = Consts.GetUIABName(abKey, true);
         }
@@ -35,7 +38,7 @@ namespace Jalnera.Game
         public override void DeinitState()
         {
             base.DeinitState();
-            if (mUIAgent != null)
+            if (mUIAgent != null && !mIsKeepView)
             {
                 mUIAgent.WillRelease = true;
                 mUIAgent.Vaild = true;

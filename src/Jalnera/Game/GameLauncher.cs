@@ -48,6 +48,7 @@ namespace Jalnera.Game
             IOCManager.Add(new StateMachineIOC());
             IOCManager.Add(new ViewProcessContainer());
             IOCManager.Add(new AppStartContainer());
+            IOCManager.Add(new LessonDataContainer());
             IOCManager.OnContainersReady(OnContainersReady);
 
             DataManager dataManager = Singletons<DataManager>.Instance;

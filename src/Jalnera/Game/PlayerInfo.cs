@@ -12,6 +12,7 @@ namespace Jalnera.Game
         public string access_token;
         public string user_id;
         public int lesson_level_selected;
+        public List<int> learned_lessons = new List<int>();
         public float music_vol = 1f;
         public float sound_vol = 1f;
         public List<string> res_dirs = new List<string>();

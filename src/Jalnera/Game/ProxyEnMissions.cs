@@ -16,5 +16,10 @@ namespace Jalnera.Game
         /// The narration's language: English, else Chinese.
         /// </summary>
         public bool IsSpeakEnglish { get; set; }
+
+        /// <summary>
+        /// The lesson the player learns next.
+        /// </summary>
+        public int CurrentLessonID { get; set; }
     }
 }

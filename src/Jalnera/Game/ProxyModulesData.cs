@@ -10,5 +10,10 @@ namespace Jalnera.Game
         public ProxyModulesData() : base((int)DataProxyType.Modules)
         {
         }
+
+        /// <summary>
+        /// The lesson level the player chose.
+        /// </summary>
+        public int CurrentLevelId { get; set; }
     }
 }

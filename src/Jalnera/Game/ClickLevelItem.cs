@@ -1,0 +1,7 @@
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// A level card was tapped.
+    /// </summary>
+    public delegate void ClickLevelItem(int levelID);
+}

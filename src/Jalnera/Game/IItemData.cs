@@ -1,0 +1,9 @@
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// The data a list item shows.
+    /// </summary>
+    public interface IItemData
+    {
+    }
+}
