@@ -351,11 +351,11 @@ public static class GExtension {
         return Physics.Raycast(RayForMainCamera, out hitInfo, distance, layerMask);
     }
 
-    public static void Visible(this MonoBehaviour target, bool visibleValue) {
+    public static void Visible(this MonoBehaviour target, bool v) {
         // Unity's == also treats a destroyed object as null, so destroyed targets are skipped as
         // well.
         if (target != null) {
-            target.gameObject.SetActive(visibleValue);
+            target.gameObject.SetActive(v);
         }
     }
     public static void Visible(this Transform target, bool visibleValue) {

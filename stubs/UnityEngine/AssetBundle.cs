@@ -13,9 +13,10 @@
 //   { "name": "Page", "active": true,
 //     "components": [ "Full.Type.Name", { "type": "Full.Type.Name", "fields": { "m_Field": <value> } } ],
 //     "children": [ <view>, ... ] }
-// A field value is a number, string (an enum by name), bool, array, or { "link": "Child/Path" }: the
+// A field value is a number, string (an enum by name), bool, array, { "link": "Child/Path" }: the
 // object at that path under the view's root (the component of the field's type there, or the object
-// itself for a GameObject field). Every serialized field (public or [SerializeField]) of a Unity-object
+// itself for a GameObject field), { "asset": "name" }: a blank asset of the field's type (a sprite,
+// an audio clip) carrying that name, or an object of fields for a [Serializable] class. Every serialized field (public or [SerializeField]) of a Unity-object
 // type that is still null is then filled with a blank of its declared type named after the field: a
 // child object holding that component (filled the same way), a child GameObject, or a blank asset.
 // Other null serialized fields get what Unity gives them: "", an empty array or list, a new
@@ -179,6 +180,18 @@ namespace UnityEngine
                 if (type == typeof(GameObject)) return target.gameObject;
                 var component = value.TryGetProperty("component", out var c) ? target.gameObject.GetComponent(AssetBundle.FindType(c.GetString())) : target.gameObject.GetComponent(type);
                 return component ?? throw new ArgumentException("No " + type.Name + " at " + link.GetString());
+            }
+            if (value.ValueKind == JsonValueKind.Object && value.TryGetProperty("asset", out var asset))
+                return Blank(type, asset.GetString(), null, 0);
+            if (value.ValueKind == JsonValueKind.Object)
+            {
+                var obj = Activator.CreateInstance(type);
+                foreach (var p in value.EnumerateObject())
+                {
+                    var f = FindField(type, p.Name);
+                    f.SetValue(obj, Convert(p.Value, f.FieldType, root));
+                }
+                return obj;
             }
             if (value.ValueKind == JsonValueKind.Array)
             {

@@ -13,6 +13,7 @@ namespace Jalnera.Game
         public string user_id;
         public int lesson_level_selected;
         public List<int> learned_lessons = new List<int>();
+        public List<string> seen_word_cards = new List<string>();
         public float music_vol = 1f;
         public float sound_vol = 1f;
         public List<string> res_dirs = new List<string>();

@@ -267,7 +267,7 @@ namespace Jalnera.Game
 			NormalLoadingWidget.Loaded();
 			// Dispatches notice 3083, which OnEnterGameLoading is registered for. That handler
 			// hides the main page, releases both card pages and enters the game.
-			NoticeManagerExtensions.Dispatch(3083, false);
+			NoticeManagerExtensions.Dispatch(3083, true);
 		}
 
 		[RegisterNotification(3083, true, 4, false)]

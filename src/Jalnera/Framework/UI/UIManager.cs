@@ -114,7 +114,7 @@ namespace Jalnera.Framework.UI
         }
 
         /// <summary>
-        /// Closes the view if it is open, purges and destroys it.
+        /// Purges and destroys the view, open or not (it is not closed first).
         /// </summary>
         public void ReleaseUI(string name)
         {
@@ -125,8 +125,6 @@ namespace Jalnera.Framework.UI
                 Tester.Instance.Log(TesterUI.Instance, TesterUI.LOG0, name);
                 return;
             }
-            if (view.IsOpen)
-                view.Close();
             view.Release();
         }
         #endregion

@@ -32,9 +32,13 @@ namespace Jalnera.Framework.UI
             OnOpen(sender, arg);
         }
 
+        /// <summary>
+        /// Closes the view: OnClose decides how it looks; it is no longer open either way.
+        /// </summary>
         public void Close(object sender = null, IUIEventArg arg = null)
         {
             OnClose(sender, arg);
+            IsOpen = false;
         }
 
         protected virtual void Init()

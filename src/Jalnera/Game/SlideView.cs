@@ -1,0 +1,69 @@
+using System;
+using UnityEngine;
+
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// A carousel: its units sit in a row UnitSpace apart around the centre one, each showing the data
+    /// of its ItemDataIndex (onUnitChange; null past the ends of a plain list, wrapped in a loop).
+    /// A slide (what a drag does) moves the data across the units: onBeginSlide, onSliding, then
+    /// onChange with the centre unit's index, and onStop. It is refused while forbidden, and past
+    /// the ends of a plain list.
+    /// </summary>
+    public class SlideView : MonoBehaviour
+    {
+        [SerializeField] float m_UnitSpace = 400f;
+        ISlideUnit[] mItems;
+        ISlideData[] mDatas;
+        bool mIsLoop;
+        int mCenter;
+
+        public event Action<ISlideUnit[]> onBeginSlide;
+        public event Action<ISlideUnit[]> onSliding;
+        public event Action<int> onChange;
+        public event Action onStop;
+        public event Action<ISlideUnit, ISlideData> onUnitChange;
+
+        public float UnitSpace { get { return m_UnitSpace; } }
+
+        public bool IsForbiddenSlide { get; set; }
+
+        public void InitSlider(ref ISlideUnit[] items, ISlideData[] datas, bool isLoop)
+        {
+            mItems = items;
+            mDatas = datas;
+            mIsLoop = isLoop;
+            mCenter = items.Length / 2;
+            for (int i = 0; i < items.Length; i++)
+            {
+                var unit = (SlideUnit)items[i];
+                unit.transform.SetParent(transform, false);
+                unit.Position2D = new Vector2((i - mCenter) * m_UnitSpace, unit.Position2D.y);
+                Bind(unit);
+            }
+            onSliding?.Invoke(mItems);
+        }
+
+        public void Slide(int count)
+        {
+            int centerIndex = ((SlideUnit)mItems[mCenter]).ItemDataIndex + count;
+            if (IsForbiddenSlide || count == 0 || !mIsLoop && (centerIndex < 0 || centerIndex >= mDatas.Length))
+                return;
+            onBeginSlide?.Invoke(mItems);
+            foreach (SlideUnit unit in mItems)
+            {
+                unit.ItemDataIndex += count;
+                Bind(unit);
+            }
+            onSliding?.Invoke(mItems);
+            onChange?.Invoke(mCenter);
+            onStop?.Invoke();
+        }
+
+        private void Bind(SlideUnit unit)
+        {
+            int index = mIsLoop ? ((unit.ItemDataIndex % mDatas.Length) + mDatas.Length) % mDatas.Length : unit.ItemDataIndex;
+            onUnitChange?.Invoke(unit, index >= 0 && index < mDatas.Length ? mDatas[index] : null);
+        }
+    }
+}

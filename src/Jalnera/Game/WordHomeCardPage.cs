@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using Jalnera.Applications.Interfaces;
+using Jalnera.Applications.UI;
+using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.UI;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// The word cards' home: a button for each category (named after it) that opens the category's
+    /// cards in WordCardTablePage. The categories' card sounds can play while it is up.
+    /// </summary>
+    public class WordHomeCardPage : UIPage
+    {
+        [SerializeField] List<ClassifyInfoResource> m_Classifies;
+        [SerializeField] Button m_ClassifyButton;
+        List<AudioClip> mClips = new List<AudioClip>();
+
+        protected override void Init()
+        {
+            base.Init();
+            foreach (var classify in m_Classifies)
+            {
+                Button button = Instantiate(m_ClassifyButton, m_ClassifyButton.transform.parent, false);
+                button.name = classify.typeName;
+                button.GetComponentInChildren<Text>().text = classify.typeName;
+                button.onClick.AddListener(() => OpenCardTable(classify));
+                classify.classifyList.ForEach(card => mClips.Add(card.cardWordAudio));
+            }
+            m_ClassifyButton.gameObject.SetActive(false);
+            "ActiveAudioList".Var(mClips).VarEnd<ISoundNotice>("SoundNotice");
+        }
+
+        protected override void Purge()
+        {
+            base.Purge();
+            "DeactiveAudioList".Var(mClips).VarEnd<ISoundNotice>("SoundNotice");
+        }
+
+        private void OpenCardTable(ClassifyInfoResource classify)
+        {
+            UIWordCardArg arg = UIWordCardArg.Create();
+            arg.typeID = classify.typeID;
+            arg.cardInfoRes = classify;
+            IUIAgent agent = FinessECS.GetUIAgent<PartsUIAgent>("WordCardTablePage", "UISystem");
+            agent.ABName = arg.UIABName;
+            agent.ABUnloads = new List<string> { Consts.TailWithDotAB(arg.UIABName) };
+            agent.UIEventArg = arg;
+            agent.IsOpen = true;
+            agent.Vaild = true;
+            Close();
+        }
+    }
+}

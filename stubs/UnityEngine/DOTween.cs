@@ -1,0 +1,137 @@
+// Stand-in for DOTween (DG.Tweening): a tween changes a value from where it is to its end over its
+// duration, on the engine's frames (Time.deltaTime, so every run is the same), linearly, then
+// completes and calls OnComplete. Only the members the game calls are here.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+    public delegate T DOGetter<out T>();
+    public delegate void DOSetter<in T>(T pNewValue);
+
+    public class Tween
+    {
+        static readonly List<Tween> sRunning = new List<Tween>();
+
+        static Tween() { Engine.AddFrameHook(UpdateAll); }
+
+        readonly object mTarget;
+        readonly float mDuration;
+        readonly Action<float> mApply;
+        float mElapsed;
+        bool mComplete;
+        internal TweenCallback mOnComplete;
+
+        internal Tween(object target, float duration, Action<float> apply)
+        {
+            mTarget = target;
+            mDuration = duration;
+            mApply = apply;
+            active = true;
+            sRunning.Add(this);
+        }
+
+        /// <summary>False once the tween completed or was killed.</summary>
+        public bool active { get; private set; }
+        public bool playedOnce { get; private set; }
+        public float position { get { return mElapsed; } }
+        public bool IsComplete() { return mComplete; }
+        public int CompletedLoops() { return mComplete ? 1 : 0; }
+
+        public void Kill(bool complete = false)
+        {
+            if (!active) return;
+            if (complete) Finish();
+            active = false;
+            sRunning.Remove(this);
+        }
+
+        static void UpdateAll()
+        {
+            foreach (var tween in sRunning.ToArray())
+                if (tween.active) tween.Step(Time.deltaTime);
+        }
+
+        void Step(float deltaTime)
+        {
+            playedOnce = true;
+            mElapsed = Mathf.Min(mElapsed + deltaTime, mDuration);
+            if (mElapsed >= mDuration) Finish();
+            else mApply(mElapsed / mDuration);
+        }
+
+        void Finish()
+        {
+            mComplete = true;
+            mElapsed = mDuration;
+            mApply(1f);
+            active = false;
+            sRunning.Remove(this);
+            mOnComplete?.Invoke();
+        }
+
+        internal static int KillTarget(object target, bool complete)
+        {
+            var tweens = sRunning.FindAll(t => t.mTarget == target);
+            foreach (var tween in tweens) tween.Kill(complete);
+            return tweens.Count;
+        }
+    }
+
+    public class Tweener : Tween
+    {
+        internal Tweener(object target, float duration, Action<float> apply) : base(target, duration, apply) { }
+
+        /// <summary>A tween of the value from start to end.</summary>
+        internal static Tweener Of<T>(object target, T start, T end, Func<T, T, float, T> lerp, Action<T> set, float duration)
+        {
+            return new Tweener(target, duration, t => set(lerp(start, end, t)));
+        }
+    }
+
+    public static class DOTween
+    {
+        public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
+        {
+            return Tweener.Of(setter.Target, getter(), endValue, Color.Lerp, c => setter(c), duration);
+        }
+    }
+
+    public static class TweenSettingsExtensions
+    {
+        public static T OnComplete<T>(this T tween, TweenCallback action) where T : Tween
+        {
+            tween.mOnComplete = action;
+            return tween;
+        }
+    }
+
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
+        {
+            Color end = target.color;
+            end.a = endValue;
+            return Tweener.Of(target, target.color, end, Color.Lerp, c => target.color = c, duration);
+        }
+
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            return Tweener.Of(target, target.localScale, Vector3.one * endValue, Vector3.Lerp, v => target.localScale = v, duration);
+        }
+
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
+        {
+            return Tweener.Of(target, target.position.x, endValue, Mathf.Lerp, x => target.position = new Vector3(x, target.position.y, target.position.z), duration);
+        }
+
+        /// <summary>Kills the tweens of this target (not those of its transform); the number killed.</summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return Tween.KillTarget(target, complete);
+        }
+    }
+}

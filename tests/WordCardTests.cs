@@ -1,0 +1,85 @@
+using System.Linq;
+using Jalnera;
+using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
+using Jalnera.Framework.Tools;
+using Jalnera.Framework.UI;
+using Jalnera.Game;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class WordCardTests
+    {
+        const string Table = "WordCardTablePage/m_ScrollView/";
+        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
+        static AppFSMComponent AppFSM => FinessECS.SearchComponent<AppFSMComponent>("appFSM");
+        static SlideView Slider => Root.Find("WordCardTablePage/m_ScrollView").GetComponent<SlideView>();
+        static bool Active(string path) => Root.Find(path).gameObject.activeSelf;
+
+        /// <summary>Opens the word-card home page from the main screen, then a category's cards.</summary>
+        static void OpenCategory(string category)
+        {
+            App.Start();
+            AppFSM.StateName = (int)EnumApplicationState.MainestPage;
+            Assert.True(Engine.RunUntil(() => AppFSM.FSM.Current.StateName == (int)EnumApplicationState.MainestPage && Root.Find("WordCardTablePage") == null && Root.Find("WordHomeCardPage") == null && Active("MainestPage")));
+            App.Click("MainestPage/m_Topics/WordsCardPage");
+            Assert.True(Engine.RunUntil(() => Root.Find("WordHomeCardPage/buttons/" + category) != null));
+            App.Click("WordHomeCardPage/buttons/" + category);
+            Assert.True(Engine.RunUntil(() => Root.Find(Table + "2") != null));
+            Engine.RunFrames(30);
+        }
+
+        [Fact]
+        public void CardsShowOwnedMaskedLockedAndNewThenNewOnesAreSeenOnClose()
+        {
+            Singletons<PlayerLocalData>.Instance.PlayerInfo.seen_word_cards.Clear();
+            OpenCategory("Fruit");
+            Assert.False(Active(Table + "2/MaskGround"));
+            Assert.False(Active(Table + "2/lockIcon"));
+            Assert.True(Active(Table + "3/MaskGround"));
+            Slider.Slide(4);
+            Assert.True(Active(Table + "3/newIcon"));
+            Assert.True(Active(Table + "4/lockIcon"));
+            Assert.Contains("peach", ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).GetNewContentData("WordCard"));
+            App.Click("WordCardTablePage/m_btnGoBack");
+            Assert.Empty(ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).GetNewContentData("WordCard"));
+            Assert.True(Engine.RunUntil(() => Root.Find("WordHomeCardPage") != null && Active("WordHomeCardPage") && Root.Find("WordCardTablePage") == null));
+        }
+
+        [Fact]
+        public void SlidingPlaysTheCentreCardOnlyWhenOwned()
+        {
+            OpenCategory("Fruit");
+            string output = App.Output(() => Slider.Slide(1));
+            Assert.Contains("m_CardAudioName : banana_audio", output);
+            Assert.DoesNotContain("No active audio clip", output);
+            output = App.Output(() => Slider.Slide(5));
+            Assert.Contains("word card is locked !", output);
+            Assert.DoesNotContain("m_CardAudioName", output);
+            App.Click("WordCardTablePage/m_btnGoBack");
+        }
+
+        [Fact]
+        public void TheCardGameNeedsSixOwnedCardsAndStartsOnce()
+        {
+            OpenCategory("Animals");
+            Assert.False(Active("WordCardTablePage/m_EnterWordCardGame"));
+            App.Click("WordCardTablePage/m_btnGoBack");
+            OpenCategory("Fruit");
+            int ready = 0;
+            NoticeDelegate onReady = (ref INotice n) => ready++;
+            Singletons<NoticeManager>.Instance.Register(40002, onReady);
+            App.Click("WordCardTablePage/m_EnterWordCardGame");
+            App.Click("WordCardTablePage/m_EnterWordCardGame");
+            Assert.True(Engine.RunUntil(() => ready > 0 && Root.Find("WordCardTablePage") == null));
+            Singletons<NoticeManager>.Instance.Unregister(40002, onReady);
+            Engine.RunFrames(5);
+            Assert.Equal(1, ready);
+            Assert.Null(Root.Find("WordHomeCardPage"));
+            Assert.Single(Engine.Roots(), go => go.name.StartsWith("Game400002") && go.activeSelf);
+            FinessECS.GetUIAgent<Jalnera.Applications.UI.PartsUIAgent>("MainestPage").IsViewVisible = true;
+        }
+    }
+}
