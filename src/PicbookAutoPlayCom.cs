@@ -4,7 +4,6 @@ using UnityEngine;
 using Jalnera.Framework.Cores.Notices;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 using Jalnera.Game;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;

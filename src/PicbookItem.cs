@@ -1,4 +1,3 @@
-using Jalnera.Framework.DataProxy;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;

@@ -84,11 +84,12 @@ namespace Game.Tests
             Assert.True(AppFSM.IsTransitionBack);
             Assert.Equal((int)EnumApplicationState.MainestPage, AppFSM.TransitionFromStateName);
 
+            Assert.True(Engine.RunUntil(() => View("PicbookSelectPage").transform.Find("m_btnGoBack").GetComponent<UnityEngine.UI.Button>().interactable, 60));
             App.Click("PicbookSelectPage/m_btnGoBack");
-            Assert.Null(View("PicbookSelectPage"));
+            Assert.True(Engine.RunUntil(() => View("PicbookSelectPage") == null, 30));
             GoTo(EnumApplicationState.ParentsCenterPage, "ParentCenterPage");
             Assert.False(AppFSM.IsTransitionBack);
-            Assert.Equal((int)EnumApplicationState.PictureBookPage, AppFSM.TransitionFromStateName);
+            Assert.Equal((int)EnumApplicationState.MainestPage, AppFSM.TransitionFromStateName);
 
             Input.PressKey(KeyCode.J);
             Assert.True(Engine.RunUntil(() => View("LessonsPage") != null, 30));

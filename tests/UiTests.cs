@@ -137,7 +137,7 @@ namespace Game.Tests
         [Fact]
         public void EffectsMoveTheirRectsThenComplete()
         {
-            var group = new GameObject("effects", typeof(RectTransform)).AddComponent<Jalnera.Applications.UI.UIEffectGroup>();
+            var group = new GameObject("effects", typeof(RectTransform)).AddComponent<Jalnera.Framework.Tools.UIEffectGroup>();
             var effect = new GameObject("Enter", typeof(RectTransform)).AddComponent<Jalnera.Applications.UI.UIEffectComponent>();
             effect.transform.SetParent(group.transform);
             effect.EffectCreaterType = Jalnera.Applications.UI.EffectCreaterType.RectPosition;

@@ -1,6 +1,7 @@
 // Stand-in for DOTween (DG.Tweening): a tween changes a value from where it is to its end over its
 // duration, on the engine's frames (Time.deltaTime, so every run is the same), linearly, then
-// completes and calls OnComplete. Only the members the game calls are here.
+// completes and calls OnComplete. A tween whose target was destroyed is killed (DOTween's safe mode).
+// Only the members the game calls are here.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -57,6 +58,11 @@ namespace DG.Tweening
 
         void Step(float deltaTime)
         {
+            if (mTarget is UnityEngine.Object unityObject && unityObject == null)
+            {
+                Kill();
+                return;
+            }
             playedOnce = true;
             mElapsed = Mathf.Min(mElapsed + deltaTime, mDuration);
             if (mElapsed >= mDuration) Finish();

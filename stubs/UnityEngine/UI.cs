@@ -101,6 +101,12 @@ namespace UnityEngine
         public void Stop() { mStartTime = -1; }
     }
 
+    /// <summary>Text drawn in the world (nothing is drawn here).</summary>
+    public class TextMesh : Component
+    {
+        public string text { get; set; } = string.Empty;
+    }
+
     /// <summary>A curve with no keys: it evaluates to 0 everywhere.</summary>
     [Serializable]
     public class AnimationCurve

@@ -49,6 +49,8 @@ namespace Jalnera.Game
             IOCManager.Add(new ViewProcessContainer());
             IOCManager.Add(new AppStartContainer());
             IOCManager.Add(new LessonDataContainer());
+            IOCManager.Add(new PictureBookContainer());
+            IOCManager.Add(new ProfileContainer());
             IOCManager.OnContainersReady(OnContainersReady);
 
             DataManager dataManager = Singletons<DataManager>.Instance;

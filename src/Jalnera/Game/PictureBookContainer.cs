@@ -1,10 +1,8 @@
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework.Interfaces;
 using UnityEngine;
-using cn.sharesdk.unity3d;
 using Jalnera.AppointerIOC;
 using Jalnera.Framework.Audios;
-using Jalnera.Framework.Sockets;
 using Jalnera.Framework.Voices;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Cores.Notices;
@@ -61,9 +59,8 @@ namespace Jalnera.Game
 
 		void OnPicStopVoiceAbnormal<T>(ref T param)
 		{
-			// The code is read from the variables stored under OnPicStopVoice, not under this
-			// method's name, and defaults to 0.
-			int noticeCode = nameof(OnPicStopVoice).GetVar<int>(0);
+			// The code defaults to 0.
+			int noticeCode = nameof(OnPicStopVoiceAbnormal).GetVar<int>(0);
             "OnStopAbnormal".Var(noticeCode).VarEnd<INotice>("Notice", null, false);
         }
         #endregion

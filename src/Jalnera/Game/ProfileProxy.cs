@@ -19,6 +19,16 @@ namespace Jalnera.Game
         public UserOverviewInfo UserOverview { get; private set; }
 
         /// <summary>
+        /// True for a VIP, who has every book and lesson.
+        /// </summary>
+        public bool HasVipPermissions { get; set; }
+
+        /// <summary>
+        /// The child the app is used for; the child's own records are kept under it.
+        /// </summary>
+        public string ChildID { get; set; } = string.Empty;
+
+        /// <summary>
         /// Forgets the signed-out user's profile and tells the observers.
         /// </summary>
         public void OnClearDataInfo()

@@ -22,6 +22,17 @@ namespace Jalnera.Game
         public int CurrentLevelId { get; set; }
 
         /// <summary>
+        /// The picture book being read, and whether the select page opens for the first time.
+        /// </summary>
+        public PicBookHeaderdata PicbookData { get; private set; }
+        public bool IsPicbookSelectFristOpen { get; set; } = true;
+
+        public PicBookHeaderdata SetPicbookData(int bookIndex)
+        {
+            return PicbookData = new PicBookHeaderdata { bookType = bookIndex };
+        }
+
+        /// <summary>
         /// The category and the cards of the word-card game to play.
         /// </summary>
         public int WordCardGameTypeID { get; private set; }

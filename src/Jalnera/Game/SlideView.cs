@@ -5,7 +5,9 @@ namespace Jalnera.Game
 {
     /// <summary>
     /// A carousel: its units sit in a row UnitSpace apart around the centre one, each showing the data
-    /// of its ItemDataIndex (onUnitChange; null past the ends of a plain list, wrapped in a loop).
+    /// of its ItemDataIndex (onUnitChange): at first the unit's own place in a loop, which wraps,
+    /// and in a plain list its place from the centre, so that the centre shows the first data; a
+    /// unit past the ends of a plain list hides.
     /// A slide (what a drag does) moves the data across the units: onBeginSlide, onSliding, then
     /// onChange with the centre unit's index, and onStop. It is refused while forbidden, and past
     /// the ends of a plain list.
@@ -39,6 +41,7 @@ namespace Jalnera.Game
                 var unit = (SlideUnit)items[i];
                 unit.transform.SetParent(transform, false);
                 unit.Position2D = new Vector2((i - mCenter) * m_UnitSpace, unit.Position2D.y);
+                unit.ItemDataIndex = isLoop ? i : i - mCenter;
                 Bind(unit);
             }
             onSliding?.Invoke(mItems);
@@ -63,7 +66,10 @@ namespace Jalnera.Game
         private void Bind(SlideUnit unit)
         {
             int index = mIsLoop ? ((unit.ItemDataIndex % mDatas.Length) + mDatas.Length) % mDatas.Length : unit.ItemDataIndex;
-            onUnitChange?.Invoke(unit, index >= 0 && index < mDatas.Length ? mDatas[index] : null);
+            bool isInList = index >= 0 && index < mDatas.Length;
+            unit.gameObject.SetActive(isInList);
+            if (isInList)
+                onUnitChange?.Invoke(unit, mDatas[index]);
         }
     }
 }

@@ -37,11 +37,11 @@ namespace Jalnera.Framework.Managers
         /// <summary>
         /// Sends a plain notice of that name, taken from the pool and returned after the handlers ran.
         /// </summary>
-        public void SendNotice(int noticeName)
+        public void SendNotice(int noticeName, bool isIOC = false)
         {
             Notice notice = Pooling<Notice>.From();
             notice.SetNoticeName(noticeName);
-            SendNotice(notice);
+            SendNotice(notice, isIOC);
             Pooling<Notice>.To(notice);
         }
 

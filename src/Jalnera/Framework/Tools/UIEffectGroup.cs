@@ -1,8 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Jalnera.Applications.UI;
 using UnityEngine;
 
-namespace Jalnera.Applications.UI
+namespace Jalnera.Framework.Tools
 {
     /// <summary>
     /// The UIEffectComponents under this object, started by name (an effect's name is its object's).
