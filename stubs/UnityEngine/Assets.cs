@@ -13,6 +13,9 @@ namespace UnityEngine
     {
         public Texture2D() : this(4, 4) { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        /// <summary>Nothing is drawn, so the pixels are not kept.</summary>
+        public void SetPixels(Color[] colors) { }
+        public void Apply() { }
         public int width { get; private set; }
         public int height { get; private set; }
     }
@@ -20,6 +23,11 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Rect rect { get; private set; } = new Rect(0, 0, 4, 4);
+        /// <summary>A sprite of the texture's rect (nothing is drawn, so only the rect is kept).</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { rect = rect };
+        }
     }
 
     /// <summary>A blank clip; it lasts one second.</summary>

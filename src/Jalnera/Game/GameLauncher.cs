@@ -1,3 +1,4 @@
+using Jalnera.Applications.IOC;
 using Jalnera.Applications.UI;
 using Jalnera.AppointerIOC.Attributes;
 using Jalnera.AppointerIOC.IOC;
@@ -51,6 +52,9 @@ namespace Jalnera.Game
             IOCManager.Add(new LessonDataContainer());
             IOCManager.Add(new PictureBookContainer());
             IOCManager.Add(new ProfileContainer());
+            IOCManager.Add(new ParentsCenterContainer());
+            IOCManager.Add(new TopicSettingContainer());
+            IOCManager.Add(new MenusContainer());
             IOCManager.OnContainersReady(OnContainersReady);
 
             DataManager dataManager = Singletons<DataManager>.Instance;

@@ -34,6 +34,16 @@ namespace Jalnera.Game
             "AddViewProcessMapper".Var("mainest").Var(mapper).VarEnd();
         }
 
+        public void HideMainestNavWindown()
+        {
+            m_Topics.SetActive(false);
+        }
+
+        public void ShowMainestNavWindown()
+        {
+            m_Topics.SetActive(true);
+        }
+
         private void SetTopicsVisible(ref INotice target)
         {
             bool isVisible = "SetTopicsVisible".GetVar(true);

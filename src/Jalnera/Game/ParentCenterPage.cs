@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using Jalnera.Framework.UI;
 using Jalnera.Framework.ObjectPool;
 using UnityEngine.Events;
-using FinessOS.Episode;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.Interfaces;
 
@@ -73,6 +72,7 @@ namespace Jalnera.Game
         protected override void Purge()
         {
             base.Purge();
+            NoticeManagerExtensions.RemoveNotice(3107, ClosePage);
         }
         private void ChangeAppFSMToPrevState()
         {

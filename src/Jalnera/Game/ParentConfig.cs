@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Game;
-using JsonFx.Json;
 
 namespace Jalnera.Game
 {

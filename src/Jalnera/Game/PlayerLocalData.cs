@@ -23,6 +23,14 @@ namespace Jalnera.Game
         public PlayerInfo PlayerInfo { get; private set; }
 
         /// <summary>
+        /// The records of the player's own (downloaded) resources.
+        /// </summary>
+        public ResCachesInfo ResCachesInfo
+        {
+            get { return new ResCachesInfo(PlayerInfo.priv_res); }
+        }
+
+        /// <summary>
         /// True while the player holds a login token.
         /// </summary>
         public bool IsLogined

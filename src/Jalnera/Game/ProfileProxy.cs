@@ -1,5 +1,7 @@
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
+using Jalnera.Framework.Tools;
+using UnityEngine;
 
 namespace Jalnera.Game
 {
@@ -27,6 +29,22 @@ namespace Jalnera.Game
         /// The child the app is used for; the child's own records are kept under it.
         /// </summary>
         public string ChildID { get; set; } = string.Empty;
+
+        /// <summary>
+        /// The child's nickname, gender ("1" a boy), age range and avatar.
+        /// </summary>
+        public string ChildNickName { get; set; }
+        public string ChildGender { get; set; }
+        public string AgeRange { get; set; }
+        public Sprite Header { get; set; }
+
+        /// <summary>
+        /// Tells the receiver whether the user is logged in.
+        /// </summary>
+        public void AddLoginStatuReceiver(INetLoginStatuReceiver receiver)
+        {
+            receiver.LoginedStatuReceiver = Singletons<PlayerLocalData>.Instance.IsLogined;
+        }
 
         /// <summary>
         /// Forgets the signed-out user's profile and tells the observers.

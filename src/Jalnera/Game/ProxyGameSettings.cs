@@ -10,5 +10,8 @@ namespace Jalnera.Game
         public ProxyGameSettings() : base((int)DataProxyType.GameSettings)
         {
         }
+
+        public float MusicVolume { get; set; } = 1f;
+        public float SoundVolume { get; set; } = 1f;
     }
 }

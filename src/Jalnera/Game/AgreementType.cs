@@ -1,0 +1,9 @@
+namespace Jalnera.Game
+{
+    public enum AgreementType
+    {
+        Service,
+        Privacy,
+        User
+    }
+}

@@ -1,0 +1,11 @@
+using Jalnera.Framework.UI;
+
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// The shop.
+    /// </summary>
+    public class ShopPage : UIPage
+    {
+    }
+}
