@@ -31,6 +31,8 @@ namespace Game.Tests
         static GameLauncher sLauncher;
 
         public static GameLauncher Launcher => sLauncher;
+        public static readonly WechatStandIn Wechat = new WechatStandIn();
+        public static readonly AlipayStandIn Alipay = new AlipayStandIn();
 
         public static void Start()
         {
@@ -46,7 +48,8 @@ namespace Game.Tests
                     File.Copy(file, copy);
                 }
                 GameServerStandIn.AnswersDir = answers;
-                Singletons<Jalnera.Applications.SDK.SDKManager>.Instance.AddSDK(new TalkingDataStandIn());
+                foreach (object sdk in new object[] { new TalkingDataStandIn(), Wechat, Alipay, new ApplePayStandIn() })
+                    Singletons<Jalnera.Applications.SDK.SDKManager>.Instance.AddSDK(sdk);
                 sLauncher = new GameObject("GameLauncher").AddComponent<GameLauncher>();
                 Assert.True(Engine.RunUntil(() => UIService<UIManager>.Instance.GetView<MainestPage>("MainestPage", true) != null));
             }

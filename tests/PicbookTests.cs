@@ -58,14 +58,15 @@ namespace Game.Tests
             Assert.False(Active(Books + "0"));
             Assert.False(ApplicationExtensions.GetDataProxy<ProfileProxy>(200).HasVipPermissions);
 
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "player_prefs.json"), "{\"2\": 17}");
-            Root.Find("PicbookSelectPage/m_ScrollView").GetComponent<SlideView>().Slide(1);
-            Assert.Equal(new[] { true, true, true }, new[] { 0, 1, 2 }.Select(i => Active(Books + "2/book(Clone)/stars/" + i)));
             Assert.True(Active(Books + "4/book(Clone)/m_PicbookItemDataShower/m_LockMask"));
             Assert.False(Active(Books + "3/book(Clone)/m_PicbookItemDataShower/m_LockMask"));
             App.Click(Books + "4/book(Clone)/m_PicbookItemDataShower/m_LockMask/m_BuyBtn");
             Assert.True(Engine.RunUntil(() => Root.Find("SuggestBuyPage") != null));
             UIService<UIManager>.Instance.ReleaseUI("SuggestBuyPage");
+
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "player_prefs.json"), "{\"2\": 17}");
+            Root.Find("PicbookSelectPage/m_ScrollView").GetComponent<SlideView>().Slide(1);
+            Assert.Equal(new[] { true, true, true }, new[] { 0, 1, 2 }.Select(i => Active(Books + "2/book(Clone)/stars/" + i)));
         }
 
         [Fact]

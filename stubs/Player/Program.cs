@@ -31,7 +31,11 @@ static class Program
 
         if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null)
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServerStandIn.Start());
-        Jalnera.Framework.Tools.Singletons<Jalnera.Applications.SDK.SDKManager>.Instance.AddSDK(new TalkingDataStandIn());
+        var sdks = Jalnera.Framework.Tools.Singletons<Jalnera.Applications.SDK.SDKManager>.Instance;
+        sdks.AddSDK(new TalkingDataStandIn());
+        sdks.AddSDK(new WechatStandIn());
+        sdks.AddSDK(new AlipayStandIn());
+        sdks.AddSDK(new ApplePayStandIn());
         new GameObject("GameLauncher").AddComponent<GameLauncher>();
         while (true)
         {

@@ -26,6 +26,12 @@ namespace Jalnera.Game
         public bool HasVipPermissions { get; set; }
 
         /// <summary>
+        /// The lessons the user has taken, and whether no lessons were bought yet.
+        /// </summary>
+        public int hasTakedLessonNum { get; set; }
+        public bool IsFirstTimeBuyLesson { get; set; } = true;
+
+        /// <summary>
         /// The child the app is used for; the child's own records are kept under it.
         /// </summary>
         public string ChildID { get; set; } = string.Empty;

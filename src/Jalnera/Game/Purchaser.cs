@@ -6,7 +6,6 @@ using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
-using JsonFx.Json;
 using UnityEngine;
 
 namespace Jalnera.Game

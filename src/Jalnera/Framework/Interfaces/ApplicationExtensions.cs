@@ -15,6 +15,23 @@ namespace Jalnera.Framework.Interfaces
         }
 
         /// <summary>
+        /// Sends the notice, under that name, to the proxy's observers.
+        /// </summary>
+        public static void Notify(this INotice notice, IProxy proxy, int noticeName)
+        {
+            notice.SetNoticeName(noticeName);
+            proxy.Notify(notice);
+        }
+
+        /// <summary>
+        /// Sends a plain notice of that name to the proxy's observers.
+        /// </summary>
+        public static void Notify(IProxy proxy, int noticeName)
+        {
+            new Notice().Notify(proxy, noticeName);
+        }
+
+        /// <summary>
         /// Tells the proxy's observers that its data changed: a notice named after the proxy, holding
         /// the changed values.
         /// </summary>

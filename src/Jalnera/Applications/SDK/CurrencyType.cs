@@ -1,0 +1,7 @@
+namespace Jalnera.Applications.SDK
+{
+    public enum CurrencyType
+    {
+        CNY
+    }
+}

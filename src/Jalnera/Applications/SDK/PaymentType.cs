@@ -1,0 +1,9 @@
+namespace Jalnera.Applications.SDK
+{
+    public enum PaymentType
+    {
+        Wechat,
+        Alipay,
+        ApplePay
+    }
+}
