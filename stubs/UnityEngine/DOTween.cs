@@ -124,6 +124,13 @@ namespace DG.Tweening
             return Tweener.Of(target, target.color, end, Color.Lerp, c => target.color = c, duration);
         }
 
+        public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
+        {
+            Color end = target.color;
+            end.a = endValue;
+            return Tweener.Of(target, target.color, end, Color.Lerp, c => target.color = c, duration);
+        }
+
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
             return Tweener.Of(target, target.localScale, Vector3.one * endValue, Vector3.Lerp, v => target.localScale = v, duration);

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Input. The host presses a key (Input.PressKey); GetKeyDown reads it as down
 // during the next frame only. The host's touch (Input.Touch: a finger at a place, in a phase) is the
-// one touch of the next frame only.
+// one touch of the next frame only, and so is its mouse click (Input.PressMouse).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -33,6 +33,9 @@ namespace UnityEngine
                 sDown.UnionWith(sPressed);
                 sPressed.Clear();
                 sTouches = sNextTouches.ToArray();
+                sMouseDown = sHasNextMouse;
+                if (sHasNextMouse) mousePosition = sNextMouse;
+                sHasNextMouse = false;
                 sNextTouches.Clear();
             });
         }
@@ -41,6 +44,14 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { sPressed.Add(key); }
 
         public static bool GetKeyDown(KeyCode key) { return sDown.Contains(key); }
+
+        /// <summary>The host's left mouse click at the position, read by the next frame.</summary>
+        public static void PressMouse(Vector3 position) { sNextMouse = position; sHasNextMouse = true; }
+
+        static Vector3 sNextMouse;
+        static bool sHasNextMouse, sMouseDown;
+        public static Vector3 mousePosition { get; private set; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && sMouseDown; }
 
         /// <summary>The host's finger at the position in the phase, read by the next frame.</summary>
         public static void Touch(Vector2 position, TouchPhase phase) { sNextTouches.Add(new Touch { position = position, phase = phase }); }

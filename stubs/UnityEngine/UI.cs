@@ -105,6 +105,18 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text { get; set; } = string.Empty;
+        public Color color { get; set; } = Color.white;
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>The screen point in the rect's own space (no camera projection: screen space is world space).</summary>
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            Vector3 origin = rect.position;
+            localPoint = new Vector2(screenPoint.x - origin.x, screenPoint.y - origin.y);
+            return true;
+        }
     }
 
     /// <summary>A curve with no keys: it evaluates to 0 everywhere.</summary>

@@ -9,9 +9,10 @@ using UnityEngine;
 namespace Game.Manager
 {
     /// <summary>
-    /// Makes the mini-games: loads each game's bundle ("games/game_ID.ab") and makes its view
-    /// ("GameID"), hidden; sends the game's ready notice; then shows the views when the game is
-    /// entered.
+    /// Makes the mini-games: loads each game's bundle ("games/game_ID.ab", with the loading screen
+    /// between games) and makes its view
+    /// ("GameID"); sends the game's ready notice; then shows (or hides, as flagged) the views when
+    /// the game is entered.
     /// </summary>
     public class GameInstanceManager : Singletons<GameInstanceManager>
     {
@@ -31,13 +32,13 @@ namespace Game.Manager
                     GameObject prefab = Singletons<AssetBundlesManager>.Instance.GetAsset<GameObject>(GetABName(id), "Game" + id);
                     GameObject game = UnityEngine.Object.Instantiate(prefab);
                     game.transform.position = position;
-                    game.SetActive(false);
                     mGames[game] = games[id];
                 }
                 onCreated?.Invoke();
             };
             foreach (int id in games.Keys)
                 loader.AddABUpdate(GetABName(id), "", false);
+            loader.AddABUpdate(Consts.GetUIABName("ui_assets_loading_widget", true), "", false);
             loader.StartLoad();
         }
 

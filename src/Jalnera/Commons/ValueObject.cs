@@ -11,5 +11,10 @@ namespace Jalnera.Commons
         }
 
         public object Value { get; private set; }
+
+        public int AsInt
+        {
+            get { return System.Convert.ToInt32(Value); }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
@@ -105,6 +106,8 @@ namespace Jalnera.Game
                 // The pool cap is read here, so GameClientNonePSMax must be set before the assets
                 // load.
                 Singletons<GameObjectPoolManager>.Instance.SetPoolMax(302, GameClientNonePSMax);
+                Singletons<MouseInputer>.Instance.onClickNoneDown += OnClickNone;
+                Singletons<MouseInputer>.Instance.OpenInput();
             }
         }
 

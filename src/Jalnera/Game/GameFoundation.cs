@@ -5,11 +5,9 @@ using System.Collections.Generic;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.AppointerIOC.Attributes;
 using Jalnera.Commons;
-using Jalnera.Framework.Commons;
 using Jalnera.Framework.Components.Cores;
 using Jalnera.Framework.Cores.Interacters;
 using Jalnera.Framework.Cores.Notices;
-using Jalnera.Framework.Cores.SceneTransitions;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
@@ -19,14 +17,10 @@ using UnityEngine.Events;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Cores.Unity;
 using Jalnera.Timeline;
-using Jalnera.Framework.Timer;
-using JalneRa.WSTFramework.Commons;
 using Jalnera.Framework.Cores;
 using LitJson;
-using Jalnera.Framework.Network;
 using Jalnera.Applications.Interfaces;
 using Jalnera.Applications.UI;
-using Jalnera.Framework.UI.Layout;
 namespace Jalnera.Game
 {
     public class GameFoundation : MonoBehaviour,IGamePrefab,INoticeSender

@@ -31,8 +31,11 @@ namespace Jalnera.Game
         public const int UI_CONTROLLER = 102;
         public const string APP_FSM = "appFSM";
         public const string LOCALS_AB = "locals/locals.ab";
+        public const string MAIN_PREFABS_AB = "main/main_prefabs.ab";
+        public const int NOTICE_MAIN_PREFABS_LOADED = -1018;
 
         private PreloadResNotice mPreloadNotice;
+        private GameClickNoneEffecter mClickNoneEffecter;
 
         private void Awake()
         {
@@ -150,7 +153,20 @@ namespace Jalnera.Game
             string locals = LOCALS_AB;
             Singletons<LocalsManager>.Instance.AddTexts(manager.GetAB(ref locals));
             Singletons<Tester>.Instance.Log(-1, "log: Configs and texts loaded; loading the updates.");
+            LoadMainPrefabs();
             new Notice().Call(AppStartContainer.NET_CONTROLLER, 1030, ResVersionsCommand.SUB_START_LOAD_RES);
+        }
+
+        /// <summary>
+        /// The games' shared prefabs, and the tap effect on the UI root that plays once they are in.
+        /// </summary>
+        private void LoadMainPrefabs()
+        {
+            Transform root = UIService<UIManager>.Instance.UIRootTransform;
+            mClickNoneEffecter = new GameClickNoneEffecter(root) { curCanvasScaler = root.GetComponent<Canvas>(), GameClientNonePSMax = 5 };
+            GameUpdater.Instance.Add(time => mClickNoneEffecter.Update(), "ClickNoneEffecter");
+            var loader = new SimpleLoader { OnLoaded = target => NoticeManagerExtensions.Dispatch(NOTICE_MAIN_PREFABS_LOADED), IsAutoRelease = true };
+            loader.AddABUpdate(MAIN_PREFABS_AB);
         }
 
         /// <summary>

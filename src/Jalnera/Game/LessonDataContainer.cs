@@ -11,8 +11,8 @@ namespace Jalnera.Game
     /// <summary>
     /// The lessons page's data: the levels (table EnMissionCfg.Levels) and their lessons (table
     /// EnMissionCfg.Lessons) with the player's progress (the lessons learned), the chosen level,
-    /// the next lesson, the lesson setting (table EnMissionCfg.LessonSetting), and the top bar that
-    /// goes with a page.
+    /// the next lesson, the lesson setting (table EnMissionCfg.LessonSetting), the top bar that goes
+    /// with a page, and the lesson's progress when its game was played ("SavePlayedData").
     /// </summary>
     public class LessonDataContainer : ContainerIOC
     {
@@ -36,6 +36,7 @@ namespace Jalnera.Game
         {
             base.Start();
             Register<CommonValueNotice<List<IItemData>>, IValueHolder<List<IItemData>>>("GetListItemDataNotice", Pooling<CommonValueNotice<List<IItemData>>>.Instance);
+            Register<PlayedDataNotice, IPlayedData>("PlayedDataNotice", Pooling<PlayedDataNotice>.Instance);
         }
 
         public override void Finish()
@@ -49,6 +50,7 @@ namespace Jalnera.Game
             SetAppoint<IValueHolder<List<IItemData>>>(this, GetLessonListByLevel);
             SetAppoint<IValueHolder<JSONObject>>(this, GetLessonLevelSettingConfig);
             SetAppoint<INotice>(this, ChangeTopicsWithUI);
+            SetAppoint<IPlayedData>(this, SavePlayedData);
         }
 
         private void SetLessonChooseLevel(ref IValueHolder<int> target)
@@ -161,6 +163,17 @@ namespace Jalnera.Game
         private void GetLessonLevelSettingConfig(ref IValueHolder<JSONObject> target)
         {
             target.SetValue(Missions.GetTabelModel(EnMissionCfg.LessonSetting).Source[0]);
+        }
+
+        /// <summary>
+        /// A game of the current lesson was played: the lesson is learned, and the player's data saved.
+        /// </summary>
+        private void SavePlayedData(ref IPlayedData target)
+        {
+            "SavePlayedData".ReleaseVars();
+            if (!Learned.Contains(Missions.CurrentLessonID))
+                Learned.Add(Missions.CurrentLessonID);
+            Singletons<PlayerLocalData>.Instance.Save();
         }
 
         /// <summary>

@@ -12,5 +12,9 @@ namespace Jalnera.Framework.Interfaces
         /// True when the notice is for this receiver: it names no one, or names it.
         /// </summary>
         bool CheckSender(INoticeSender sender);
+        /// <summary>
+        /// Set by a receiver that handled the notice.
+        /// </summary>
+        bool IsRecivedNotice { get; set; }
     }
 }

@@ -60,6 +60,14 @@ namespace Jalnera.Framework.Interfaces
             IOCManager.AddNotices(handler);
         }
 
+        /// <summary>
+        /// The sender adds its handler for the notice its RegisterNotification names.
+        /// </summary>
+        public static void AddNotices(this INoticeSender sender, NoticeDelegate handler)
+        {
+            IOCManager.AddNotices(handler);
+        }
+
         public static void RemoveNotices(NoticeDelegate handler)
         {
             RegisterNotification attribute = handler?.Method.GetCustomAttribute<RegisterNotification>();

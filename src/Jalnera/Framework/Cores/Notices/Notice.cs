@@ -14,6 +14,8 @@ namespace Jalnera.Framework.Cores.Notices
 
         public INoticeSender NoticeSender { get; set; }
 
+        public bool IsRecivedNotice { get; set; }
+
         public int SubCommand { get; private set; }
 
         protected NoticeManager NoticeMgr
@@ -50,6 +52,7 @@ namespace Jalnera.Framework.Cores.Notices
             Name = 0;
             SubCommand = 0;
             NoticeSender = null;
+            IsRecivedNotice = false;
         }
 
         public virtual void Revert()

@@ -1,0 +1,10 @@
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// How the letters to review are chosen.
+    /// </summary>
+    public enum EnGameMode
+    {
+        Factory = 1
+    }
+}
