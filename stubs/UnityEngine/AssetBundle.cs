@@ -238,16 +238,16 @@ namespace UnityEngine
                 }
         }
 
-        /// <summary>Gives the component's null serialized fields that hold no Unity object what Unity's
-        /// serializer gives a new component (see Empty).</summary>
-        internal static void FillEmpties(Component component)
+        /// <summary>Gives the component's (or scriptable object's) null serialized fields that hold no
+        /// Unity object what Unity's serializer gives a new one (see Empty).</summary>
+        internal static void FillEmpties(Object obj)
         {
-            if (component.GetType().Assembly == typeof(Object).Assembly) return;
-            for (var type = component.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+            if (obj.GetType().Assembly == typeof(Object).Assembly) return;
+            for (var type = obj.GetType(); type != typeof(MonoBehaviour) && type != typeof(ScriptableObject) && type != null; type = type.BaseType)
                 foreach (var f in type.GetFields(Fields))
                     if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsInitOnly
-                        && !typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(component) == null)
-                        f.SetValue(component, Empty(f.FieldType));
+                        && !typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(obj) == null)
+                        f.SetValue(obj, Empty(f.FieldType));
         }
 
         /// <summary>What Unity gives a serialized field that holds no data: "", an empty array or list,

@@ -1,4 +1,5 @@
-// Stand-in for Unity's Time, Debug, Application and the serialization attributes. Time moves only
+// Stand-in for Unity's Time, Debug, Application, the serialization attributes and the script
+// attributes (CreateAssetMenu, RequireComponent: GameObject.AddComponent honours it). Time moves only
 // when Engine runs a frame; Debug writes one line per message (errors to standard error);
 // Application's folders are settings (see README: GAME_STREAMING_ASSETS, GAME_PERSISTENT_DATA).
 using System;
@@ -68,4 +69,19 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+
+    /// <summary>Offers the asset type in the editor's Create menu; nothing reads it here.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class CreateAssetMenuAttribute : Attribute
+    {
+        public string menuName { get; set; }
+    }
+
+    /// <summary>The component the type needs on its object; AddComponent adds it first when missing.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0;
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+    }
 }

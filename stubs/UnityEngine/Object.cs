@@ -1,6 +1,8 @@
 // Stand-in for Unity's scene objects: UnityEngine.Object, GameObject, Component, Behaviour and
-// MonoBehaviour. Nothing is drawn; the objects keep the state the game reads back, and the life-cycle
-// messages (Awake, OnEnable, Start, Update, ...) are sent by Engine (see Engine.cs) in Unity's order.
+// MonoBehaviour, and for ScriptableObject (an asset made in code). Nothing is drawn; the objects keep
+// the state the game reads back, and the life-cycle messages (Awake, OnEnable, Start, Update, ...) are
+// sent by Engine (see Engine.cs) in Unity's order. AddComponent first adds the components the type's
+// [RequireComponent] names, as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -106,6 +108,8 @@ namespace UnityEngine
                     mTransform.ReplaceWith(new RectTransform());
                 return mTransform;
             }
+            foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(required.m_Type0) == null) AddComponent(required.m_Type0);
             var c = (Component)Activator.CreateInstance(componentType, true);
             View.FillEmpties(c);
             Attach(c);
@@ -204,5 +208,17 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
 
         public void Invoke(string methodName, float time) { Engine.InvokeLater(this, methodName, time); }
+    }
+
+    /// <summary>An asset made in code (Unity's editor saves it to a file); it receives no messages.</summary>
+    public class ScriptableObject : Object
+    {
+        /// <summary>A new instance whose null serialized fields hold what Unity gives them (see View.FillEmpties).</summary>
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            var instance = (T)Activator.CreateInstance(typeof(T), true);
+            View.FillEmpties(instance);
+            return instance;
+        }
     }
 }

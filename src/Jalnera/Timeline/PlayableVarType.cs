@@ -1,0 +1,12 @@
+namespace Jalnera.Timeline
+{
+    /// <summary>
+    /// Which value of a PlayableVar is used.
+    /// </summary>
+    public enum PlayableVarType
+    {
+        Int,
+        Float,
+        Bool
+    }
+}
