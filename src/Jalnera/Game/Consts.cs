@@ -11,6 +11,12 @@ namespace Jalnera.Game
         public const int E_Proxy_EnMissions = (int)DataProxyType.EnvelopMission;
 
         /// <summary>
+        /// The notices of a login (2012) and of the timeline stopping or going on (2065).
+        /// </summary>
+        public const int N_START_LOGIN = 2012;
+        public const int N_STOP_TIMELINE = 2065;
+
+        /// <summary>
         /// The folder of the UI bundles.
         /// </summary>
         private const string UI_AB_DIR = "ui/";

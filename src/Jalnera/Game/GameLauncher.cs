@@ -58,6 +58,7 @@ namespace Jalnera.Game
             IOCManager.Add(new ParentsCenterContainer());
             IOCManager.Add(new TopicSettingContainer());
             IOCManager.Add(new MenusContainer());
+            IOCManager.Add(new StudyEvaluatingContainer());
             IOCManager.OnContainersReady(OnContainersReady);
 
             DataManager dataManager = Singletons<DataManager>.Instance;
@@ -77,6 +78,11 @@ namespace Jalnera.Game
             netController.AddCommand(gameObject.AddComponent<ResVersionsCommand>());
             netController.AddCommand(gameObject.AddComponent<NetActivityCommand>());
             noticeManager.AddController(netController);
+            var gameController = new Controller(ControllerName.GameTools);
+            gameController.AddCommand(gameObject.AddComponent<MissionsCommand>());
+            gameController.AddCommand(gameObject.AddComponent<GameTimeToolCommand>());
+            gameController.AddCommand(gameObject.AddComponent<FirstNavigationCommand>());
+            noticeManager.AddController(gameController);
             noticeManager.Register(LoadingWidget.NOTICE_RES_UPDATED, OnResUpdated);
 
             var manifestLoader = new SimpleLoader { OnLoaded = OnManifestLoaded, IsAutoRelease = true };

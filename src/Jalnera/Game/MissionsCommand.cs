@@ -1,9 +1,6 @@
 using Jalnera.Framework.Cores.Commands;
-using Jalnera.Framework.Extensions.NGUI;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
-using Jalnera.Framework.Messages;
-using Jalnera.Framework.Messages.NGUI;
 using Jalnera.Framework.Tools;
 
 namespace Jalnera.Game

@@ -26,6 +26,12 @@ namespace Jalnera.Game
         public bool HasVipPermissions { get; set; }
 
         /// <summary>
+        /// Whether the map shows its day look, and the time left to the user's lessons.
+        /// </summary>
+        public bool IsDaytime { get; set; } = true;
+        public float ResidueTime { get; set; }
+
+        /// <summary>
         /// The lessons the user has taken, and whether no lessons were bought yet.
         /// </summary>
         public int hasTakedLessonNum { get; set; }

@@ -35,6 +35,16 @@ namespace Jalnera.Game
         public int CurLessonStarNum { get; set; }
         public int CurLessonTotalStar { get; set; }
 
+        /// <summary>
+        /// The mission's current word; a new island starts with none.
+        /// </summary>
+        public string CurrentWord { get; set; }
+
+        public void ResetCurrentWord()
+        {
+            CurrentWord = null;
+        }
+
         public MissionDataOperater MissionDataOperater
         {
             get { return new MissionDataOperater(this); }

@@ -10,7 +10,6 @@ using Jalnera.Framework.UI;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Applications.UI;
-using cn.sharesdk.unity3d;
 using Jalnera.Framework.Loaders;
 
 namespace Jalnera.Game 

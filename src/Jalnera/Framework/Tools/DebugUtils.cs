@@ -12,5 +12,13 @@ namespace Jalnera.Framework.Tools
         {
             Debug.LogWarning("[" + location.Name + "] " + message);
         }
+
+        /// <summary>
+        /// Logs the message in the colour (orange unless given).
+        /// </summary>
+        public static void LogInColor(string message, string color = "FFA500")
+        {
+            Debug.Log(message.SetTextColor(color));
+        }
     }
 }

@@ -1,0 +1,10 @@
+namespace Jalnera.Game
+{
+    /// <summary>
+    /// The guides (GuideNotice.GuideType).
+    /// </summary>
+    public static class GuideTypes
+    {
+        public const int EvaluationEndGuide = 5;
+    }
+}
