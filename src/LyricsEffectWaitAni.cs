@@ -14,14 +14,13 @@ public class LyricsEffectWaitAni : ILyricsEffect
     private string mWaitAniName;
     public void StartRunning(float delay, float duration, TweenCallback completion = null)
     {
-        // A zero-length tween, so completion is raised almost at once and does not wait for the
-        // animation.
-        this.mWaitAni.transform.DOScale(1f, 0f).OnComplete(completion);
+        // Completion is raised when the line ends, after its delay and duration.
+        this.mWaitAni.transform.DOScale(1f, delay + duration).OnComplete(completion);
         this.mWaitAniName = this.mWaitAni.SkeletonData.animations.Items[0].name;
 
         var delayTime = 0f;
-        // If the animation is longer than duration the delay goes negative.
-        delayTime = duration - this.mWaitAni.SkeletonData.animations.Items[0].duration;
+        // The animation ends as the line ends; if it is longer than the line the delay goes negative.
+        delayTime = delay + duration - this.mWaitAni.SkeletonData.animations.Items[0].duration;
         this.mWaitAni.transform.DOScale(1f, delayTime).OnComplete(PlayWaitAni);
     }
     private void PlayWaitAni()

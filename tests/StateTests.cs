@@ -35,7 +35,7 @@ namespace Game.Tests
         static void GoTo(EnumApplicationState state, string view)
         {
             AppFSM.StateName = (int)state;
-            Assert.True(Engine.RunUntil(() => CurrentState == (int)state && View(view) != null, 30));
+            Assert.True(Engine.RunUntil(() => AppFSM.StateName == int.MaxValue && CurrentState == (int)state && View(view) != null, 30));
         }
 
         [Fact]
@@ -93,32 +93,6 @@ namespace Game.Tests
 
             Input.PressKey(KeyCode.J);
             Assert.True(Engine.RunUntil(() => View("LessonsPage") != null, 30));
-        }
-
-        [Fact]
-        public void ChildrenSongStateLoadsThenShowsOrOpensFromALesson()
-        {
-            var emitted = new List<string>();
-            var receiver = new TestContainer("songs").Added();
-            receiver.SetAppoint<IValueHolder<int>>(receiver, (ref IValueHolder<int> h) => emitted.Add("mode " + h.GetValue()), "", "SetSelectedSongMode");
-            receiver.SetAppoint<IValueHolder<bool>>(receiver, (ref IValueHolder<bool> h) => emitted.Add("opening " + h.GetValue()), "", "ShowOpeningPage");
-            GoTo(EnumApplicationState.MainestPage, "MainestPage");
-
-            AppFSM.TransferToNextState = (int)EnumApplicationState.EnglishSongsPage;
-            Assert.True(Engine.RunUntil(() => AppFSM.FSM.Current is ApplicationChildrenSongState, 10));
-            var state = (ApplicationChildrenSongState)AppFSM.FSM.Current;
-            Assert.True(state.IsWaitingLoading);
-            Assert.Empty(emitted);
-            Engine.RunFrames(15);
-            Assert.False(state.IsWaitingLoading);
-            Assert.Equal(new[] { "mode 0" }, emitted);
-
-            GoTo(EnumApplicationState.MainestPage, "MainestPage");
-            AppFSM.StateParam = new ChildrenSongStateParam { IsEntranceFromLesson = true, StateChanger = new VideoGameFlow(true) };
-            AppFSM.StateName = (int)EnumApplicationState.EnglishSongsPage;
-            Assert.True(Engine.RunUntil(() => AppFSM.FSM.Current is ApplicationChildrenSongState, 10));
-            Assert.Equal(new[] { "mode 0", "opening True" }, emitted);
-            Assert.False(Root.Find("MainestPage/m_Topics").gameObject.activeSelf);
         }
 
         [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for DOTween (DG.Tweening): a tween changes a value from where it is to its end over its
-// duration, on the engine's frames (Time.deltaTime, so every run is the same), linearly, then
-// completes and calls OnComplete. A tween whose target was destroyed is killed (DOTween's safe mode).
-// Only the members the game calls are here.
+// duration, on the engine's frames (Time.deltaTime, so every run is the same), linearly, after its
+// delay; it plays its loops (each starting over on the frame after the last ended), then completes
+// and calls OnComplete. Rewind puts it back to its start, paused. A tween whose target was destroyed
+// is killed (DOTween's safe mode). Only the members the game calls are here.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,8 +23,11 @@ namespace DG.Tweening
         readonly object mTarget;
         readonly float mDuration;
         readonly Action<float> mApply;
-        float mElapsed;
-        bool mComplete;
+        float mElapsed, mWaited;
+        int mCompletedLoops;
+        bool mComplete, mPaused;
+        internal float mDelay;
+        internal int mLoops = 1;
         internal TweenCallback mOnComplete;
 
         internal Tween(object target, float duration, Action<float> apply)
@@ -37,10 +41,12 @@ namespace DG.Tweening
 
         /// <summary>False once the tween completed or was killed.</summary>
         public bool active { get; private set; }
+        /// <summary>True once it started playing (after its delay).</summary>
         public bool playedOnce { get; private set; }
+        /// <summary>The time into the current loop.</summary>
         public float position { get { return mElapsed; } }
         public bool IsComplete() { return mComplete; }
-        public int CompletedLoops() { return mComplete ? 1 : 0; }
+        public int CompletedLoops() { return mCompletedLoops; }
 
         public void Kill(bool complete = false)
         {
@@ -48,6 +54,16 @@ namespace DG.Tweening
             if (complete) Finish();
             active = false;
             sRunning.Remove(this);
+        }
+
+        /// <summary>Back to the start (its delay to wait again, no loop done), paused there.</summary>
+        public void Rewind()
+        {
+            if (!active) return;
+            mElapsed = mWaited = 0;
+            mCompletedLoops = 0;
+            mPaused = true;
+            mApply(0f);
         }
 
         static void UpdateAll()
@@ -63,16 +79,35 @@ namespace DG.Tweening
                 Kill();
                 return;
             }
+            if (mPaused) return;
+            if (mWaited < mDelay)
+            {
+                mWaited += deltaTime;
+                if (mWaited < mDelay) return;
+                deltaTime = mWaited - mDelay;
+            }
             playedOnce = true;
             mElapsed = Mathf.Min(mElapsed + deltaTime, mDuration);
-            if (mElapsed >= mDuration) Finish();
-            else mApply(mElapsed / mDuration);
+            if (mElapsed < mDuration)
+            {
+                mApply(mElapsed / mDuration);
+                return;
+            }
+            mCompletedLoops++;
+            if (mLoops >= 0 && mCompletedLoops >= mLoops)
+            {
+                Finish();
+                return;
+            }
+            mApply(1f);
+            mElapsed = 0;
         }
 
         void Finish()
         {
             mComplete = true;
             mElapsed = mDuration;
+            mCompletedLoops = Math.Max(mCompletedLoops, mLoops);
             mApply(1f);
             active = false;
             sRunning.Remove(this);
@@ -106,8 +141,26 @@ namespace DG.Tweening
         }
     }
 
+    /// <summary>Every tween here moves linearly, the one ease the game asks for.</summary>
+    public enum Ease { Linear }
+
     public static class TweenSettingsExtensions
     {
+        public static T SetEase<T>(this T tween, Ease ease) where T : Tween { return tween; }
+
+        public static T SetDelay<T>(this T tween, float delay) where T : Tween
+        {
+            tween.mDelay = delay;
+            return tween;
+        }
+
+        /// <summary>Plays it that many times; -1 for ever.</summary>
+        public static T SetLoops<T>(this T tween, int loops) where T : Tween
+        {
+            tween.mLoops = loops;
+            return tween;
+        }
+
         public static T OnComplete<T>(this T tween, TweenCallback action) where T : Tween
         {
             tween.mOnComplete = action;
@@ -134,6 +187,16 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
             return Tweener.Of(target, target.localScale, Vector3.one * endValue, Vector3.Lerp, v => target.localScale = v, duration);
+        }
+
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        {
+            return Tweener.Of(target, target.localScale, endValue, Vector3.Lerp, v => target.localScale = v, duration);
+        }
+
+        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
+        {
+            return Tweener.Of(target, target.sizeDelta, endValue, (a, b, t) => Vector3.Lerp(a, b, t), v => target.sizeDelta = v, duration);
         }
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration)

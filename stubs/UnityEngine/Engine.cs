@@ -75,20 +75,29 @@ namespace UnityEngine
                 if (b.mStarted && !b.mDestroyed && b.isActiveAndEnabled) Send(b, message);
         }
 
-        /// <summary>Calls a message method (any access level) if the behaviour's class has one.</summary>
-        internal static object Send(MonoBehaviour b, string message)
+        /// <summary>Calls a message method (any access level) if the behaviour's class has one: one
+        /// taking the argument, or taking nothing when there is none.</summary>
+        internal static object Send(MonoBehaviour b, string message, object arg = null)
         {
-            var key = (b.GetType(), message);
+            var key = (b.GetType(), arg == null ? message : message + "(arg)");
             if (!sMessages.TryGetValue(key, out var m))
             {
+                var types = arg == null ? Type.EmptyTypes : new[] { arg.GetType() };
                 for (var t = b.GetType(); m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                    m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, types, null);
                 sMessages[key] = m;
             }
             if (m == null) return null;
             object ret = null;
-            Safe(() => ret = m.Invoke(b, null));
+            Safe(() => ret = m.Invoke(b, arg == null ? null : new[] { arg }));
             return ret;
+        }
+
+        /// <summary>Sends the message to the live behaviours on the object.</summary>
+        internal static void SendToObject(GameObject go, string message, object arg)
+        {
+            foreach (var c in go.mComponents.ToArray())
+                if (c is MonoBehaviour b && !b.mDestroyed && b.isActiveAndEnabled) Send(b, message, arg);
         }
 
         static void Safe(Action action)

@@ -1,7 +1,8 @@
 // Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.EventSystems.UIBehaviour, Canvas) and
 // AudioSource / AnimationCurve. Nothing is drawn or played: graphics keep their colour, sprite and
 // text; a Button's onClick runs when the host clicks it (stubs/Player, the tests); an AudioSource
-// keeps its clip and reads as playing until the clip's length has passed (always, when looping).
+// keeps its clip and reads as playing until the clip's length has passed (always, when looping), and
+// gives a spectrum made from its position in the clip.
 using System;
 using UnityEngine.Events;
 
@@ -94,12 +95,26 @@ namespace UnityEngine
         float mStartTime = -1;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public bool loop { get; set; }
-        public bool isPlaying { get { return mStartTime >= 0 && clip != null && (loop || time < clip.length); } }
-        public float time { get { return mStartTime < 0 ? 0 : Time.time - mStartTime; } }
+        [SerializeField] bool m_Loop;
+        public bool loop { get { return m_Loop; } set { m_Loop = value; } }
+        float Elapsed { get { return mStartTime < 0 ? 0 : Time.time - mStartTime; } }
+        public bool isPlaying { get { return mStartTime >= 0 && clip != null && (loop || Elapsed < clip.length); } }
+        /// <summary>The position in the clip: a looping clip starts over, one that ended is back at 0.</summary>
+        public float time { get { return !isPlaying ? 0 : loop ? Mathf.Repeat(Elapsed, clip.length) : Elapsed; } }
         public void Play() { mStartTime = Time.time; }
         public void Stop() { mStartTime = -1; }
+
+        /// <summary>What plays, in bands falling off from the first. No sound is made, so the loudness
+        /// is a plain function of the position: silent in the clip's first tenth, then a step louder each
+        /// tenth, to 0.09 times the volume.</summary>
+        public void GetSpectrumData(float[] samples, int channel, FFTWindow window)
+        {
+            float loudness = isPlaying ? volume * Mathf.Floor(10 * time / clip.length) / 100f : 0;
+            for (int i = 0; i < samples.Length; i++) samples[i] = loudness / (i + 1);
+        }
     }
+
+    public enum FFTWindow { BlackmanHarris }
 
     /// <summary>Text drawn in the world (nothing is drawn here).</summary>
     public class TextMesh : Component

@@ -58,6 +58,7 @@ namespace Jalnera.Game
             IOCManager.Add(new ParentsCenterContainer());
             IOCManager.Add(new TopicSettingContainer());
             IOCManager.Add(new MenusContainer());
+            IOCManager.Add(new ChildrenSongContainer());
             IOCManager.OnContainersReady(OnContainersReady);
 
             DataManager dataManager = Singletons<DataManager>.Instance;

@@ -2,6 +2,7 @@ using System;
 using Jalnera.Applications.Data;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.StateMachines;
 using Jalnera.Framework.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,11 +28,24 @@ namespace Jalnera.Game
             foreach (var button in m_Topics.GetComponentsInChildren<Button>(true))
             {
                 int state = (int)Enum.Parse(typeof(EnumApplicationState), button.name);
-                button.onClick.AddListener(() => FinessECS.SearchComponent<AppFSMComponent>(GameLauncher.APP_FSM).StateName = state);
+                button.onClick.AddListener(() => Enter(state));
             }
             var mapper = new InfosMapper<string, ViewProcessUIInfo>();
             mapper.Add(new ViewProcessUIInfo { name = "lightMainestBg", viewProcess = m_LightMainestBg });
             "AddViewProcessMapper".Var("mainest").Var(mapper).VarEnd();
+        }
+
+        /// <summary>
+        /// Goes to the screen; one that waits for its loading (ITransableWaitLoadingState) is entered
+        /// through the transition, which shows its content once it is loaded.
+        /// </summary>
+        private static void Enter(int state)
+        {
+            var appFSM = FinessECS.SearchComponent<AppFSMComponent>(GameLauncher.APP_FSM);
+            if (Array.Find(((StateMachine)appFSM.FSM).StateInfos, item => item.StateName == state) is ITransableWaitLoadingState)
+                appFSM.TransferToNextState = state;
+            else
+                appFSM.StateName = state;
         }
 
         public void HideMainestNavWindown()

@@ -29,9 +29,8 @@ namespace Jalnera.Game
 			for (var i = 0; i < SlogensLength; i++)
 			{
 				var oriColor = m_Slogens[i].color;
-				// The lerp factor is m_StayTime - remaining/m_StayTime, so it stays at 1 only when
-				// m_StayTime is 1. With a stay time of 2, it starts at 1 and then grows.
-				m_Slogens[i].color = Color.Lerp(oriColor, Color.white, m_StayTime - (mStatyTimeValue / m_StayTime));
+				// The lerp factor is the share of the stay time gone, so the slogans fade in to white.
+				m_Slogens[i].color = Color.Lerp(oriColor, Color.white, 1 - (mStatyTimeValue / m_StayTime));
 			}
 
 			if (mStatyTimeValue <= 0)
