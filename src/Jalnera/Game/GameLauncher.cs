@@ -59,6 +59,7 @@ namespace Jalnera.Game
             IOCManager.Add(new TopicSettingContainer());
             IOCManager.Add(new MenusContainer());
             IOCManager.Add(new StudyEvaluatingContainer());
+            IOCManager.Add(new ChildrenSongContainer());
             IOCManager.OnContainersReady(OnContainersReady);
 
             DataManager dataManager = Singletons<DataManager>.Instance;
