@@ -5,10 +5,10 @@ namespace Jalnera.Game
     /// </summary>
     public enum AppDataProxyType
     {
-        AppProfileProxy = 200,
-        AppGameSettingsProxy = 206,
-        AppModulesDataProxy = 207,
-        AppEnglishTeacherDataProxy = 208,
-        AppApplicationProxy = 210
+        AppProfileProxy = DataProxyType.Profile,
+        AppGameSettingsProxy = DataProxyType.GameSettings,
+        AppModulesDataProxy = DataProxyType.Modules,
+        AppEnglishTeacherDataProxy = DataProxyType.EnvelopMission,
+        AppApplicationProxy = DataProxyType.Application
     }
 }

@@ -48,12 +48,7 @@ namespace Jalnera.Game
             target.SetValue(items);
             var loader = new SimpleLoader { OnLoaded = target.OnFirstResLoadCompleted, IsAutoRelease = true };
             foreach (var item in items)
-            {
-                if (item.loadType == PreloadItem.LoadType.CONFIG_ASSET_BUNDLE)
-                    loader.AddConfigUpdate(item.resName, item.resName.Substring(item.resName.LastIndexOf('/') + 1), false);
-                else
-                    loader.AddABUpdate(item.resName, "", false);
-            }
+                loader.AddLoad((int)item.loadType, item.resName);
             loader.StartLoad();
         }
 

@@ -6,6 +6,6 @@ namespace Jalnera.Game
     public static class ControllerName
     {
         public const int GameTools = 103;
-        public const int GetTileMapBeforeGame = 103;
+        public const int GetTileMapBeforeGame = GameTools;
     }
 }

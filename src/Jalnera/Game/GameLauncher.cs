@@ -154,8 +154,9 @@ namespace Jalnera.Game
             foreach (var item in mPreloadNotice.Value)
             {
                 string name = item.resName;
-                if (item.loadType == PreloadItem.LoadType.CONFIG_ASSET_BUNDLE && manager.GetAB(ref name) != null)
-                    Singletons<DataManager>.Instance.AddConfigs(manager.GetAB(ref name));
+                AssetBundle ab = item.loadType == PreloadItem.LoadType.CONFIG_ASSET_BUNDLE ? manager.GetAB(ref name) : null;
+                if (ab != null)
+                    Singletons<DataManager>.Instance.AddConfigs(ab);
             }
             string locals = LOCALS_AB;
             Singletons<LocalsManager>.Instance.AddTexts(manager.GetAB(ref locals));

@@ -34,7 +34,7 @@ namespace Jalnera.Game
 
         public bool HasToken
         {
-            get { return !string.IsNullOrEmpty(Singletons<PlayerLocalData>.Instance.PlayerInfo.access_token); }
+            get { return Singletons<PlayerLocalData>.Instance.IsLogined; }
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 
 namespace Jalnera.Game
@@ -13,7 +14,7 @@ namespace Jalnera.Game
         {
             mLoadingCount++;
             if (mLoadingCount == 1)
-                UIService<UIManager>.Instance.OpenUI(UIArg.CreateArg("NormalLoadingWidget", Consts.GetUIABName("ui_normal_loading_widget", true)));
+                ViewLoader.CheckUpdateAndOpenView("ui_normal_loading_widget", "NormalLoadingWidget");
         }
 
         public static void Loaded()

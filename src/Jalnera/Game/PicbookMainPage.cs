@@ -68,7 +68,7 @@ namespace Jalnera.Game
         {
             UIManager manager = UIService<UIManager>.Instance;
             manager.GetView<PicbookSelectPage>()?.Close();
-            manager.OpenUI(UIArg.CreateArg("PicbookSelectPage", Consts.GetUIABName("ui_picbook_select_page", true)));
+            ViewLoader.CheckUpdateAndOpenView("ui_picbook_select_page", "PicbookSelectPage");
             manager.ReleaseUI("PicbookMainPage");
         }
     }

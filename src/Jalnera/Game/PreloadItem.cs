@@ -22,7 +22,7 @@ namespace Jalnera.Game
         /// </summary>
         public void CheckAndFillToPreloadList(ref List<string> names)
         {
-            string name = resName.Substring(resName.LastIndexOf('/') + 1);
+            string name = resName.SplitToResVersionName(true);
             if (!names.Contains(name))
                 names.Add(name);
         }

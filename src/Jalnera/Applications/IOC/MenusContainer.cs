@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Jalnera.Applications.Interfaces;
 using Jalnera.AppointerIOC.IOC;
 using Jalnera.Framework.UI;
@@ -13,6 +14,8 @@ namespace Jalnera.Applications.IOC
     /// </summary>
     public class MenusContainer : ContainerIOC, IEntitasSystem
     {
+        private List<IEntitasComponent> mMenus;
+
         public override void Finish()
         {
             base.Finish();
@@ -23,7 +26,9 @@ namespace Jalnera.Applications.IOC
         {
             AppFSMComponent appFSM = FinessECS.SearchComponent<AppFSMComponent>(GameLauncher.APP_FSM);
             int state = appFSM.FSM.Current != null ? appFSM.FSM.Current.StateName : int.MaxValue;
-            foreach (var item in FinessECS.GetComponents("MenuEntrance").ToArray())
+            if (IsChanged || mMenus == null)
+                mMenus = FinessECS.GetComponents("MenuEntrance");
+            foreach (var item in mMenus)
             {
                 var menu = (IMenuEntrance)item;
                 bool isShow = menu.IsOpenEntrance && state == (int)EnumApplicationState.MainestPage;

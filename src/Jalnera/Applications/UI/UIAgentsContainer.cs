@@ -35,7 +35,7 @@ namespace Jalnera.Applications.UI
         {
             if (IsChanged || mAgents == null)
                 mAgents = FinessECS.GetComponents("UIAgent");
-            foreach (var item in mAgents.ToArray())
+            foreach (var item in mAgents)
             {
                 IUIAgent agent = item as IUIAgent;
                 if (agent != null && agent.Vaild)

@@ -44,13 +44,7 @@ namespace Jalnera.Applications.UI
         /// </summary>
         public void SetEffectInfoByCreateType()
         {
-            switch (EffectCreaterType)
-            {
-                case EffectCreaterType.RectSize:
-                case EffectCreaterType.RectPosition:
-                    ChoosenEffectInfo = new RectEffectInfo();
-                    break;
-            }
+            ChoosenEffectInfo = new RectEffectInfo();
         }
 
         public void StartEffect()

@@ -72,7 +72,7 @@ namespace Jalnera.AppointerIOC.IOC
         {
             if (!mResolvers.IsContainsKey(alias))
                 mResolvers[alias] = new List<ResolverItem>();
-            mResolvers[alias].Add(new ResolverItem { binder = binder, resolver = appoint, resolverName = resolverName, onlyOnce = onlyOnce });
+            mResolvers[alias].Add(new ResolverItem { resolver = appoint, resolverName = resolverName, onlyOnce = onlyOnce });
         }
 
         /// <summary>
@@ -230,7 +230,6 @@ namespace Jalnera.AppointerIOC.IOC
 
         private class ResolverItem
         {
-            public object binder;
             public Delegate resolver;
             public string resolverName;
             public bool onlyOnce;

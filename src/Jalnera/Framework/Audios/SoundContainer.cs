@@ -142,8 +142,6 @@ namespace Jalnera.Framework.Audios
         {
             string funcName = "StopBGM";
             string audioName = funcName.GetVar(string.Empty);
-            bool isFade = funcName.GetVar(false);
-            float fadeTime = funcName.GetVar(0f);
             funcName.ReleaseVars();
 
             bool anyName = string.IsNullOrEmpty(audioName);

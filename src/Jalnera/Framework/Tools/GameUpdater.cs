@@ -13,7 +13,7 @@ namespace Jalnera.Framework.Tools
     public class GameUpdater : Singletons<GameUpdater>
     {
         private List<Action<int>> mCallLaters = new List<Action<int>>();
-        private List<KeyValuePair<Action<int>, string>> mHandlers = new List<KeyValuePair<Action<int>, string>>();
+        private List<(Action<int> method, string name)> mHandlers = new List<(Action<int> method, string name)>();
         private List<IUpdate> mUpdaters = new List<IUpdate>();
         private int mLastMilliseconds = Now();
         private int mLastFixedMilliseconds = Now();
@@ -32,14 +32,13 @@ namespace Jalnera.Framework.Tools
         /// </summary>
         public void Add(Action<int> method, string name = "")
         {
-            var item = new KeyValuePair<Action<int>, string>(method, name);
-            if (!mHandlers.Contains(item))
-                mHandlers.Add(item);
+            if (!mHandlers.Contains((method, name)))
+                mHandlers.Add((method, name));
         }
 
         public void Remove(Action<int> method, string name = "")
         {
-            mHandlers.Remove(new KeyValuePair<Action<int>, string>(method, name));
+            mHandlers.Remove((method, name));
         }
 
         public void AddUpdater(IUpdate item)
@@ -68,7 +67,7 @@ namespace Jalnera.Framework.Tools
                 method(dTime);
             foreach (var item in mHandlers.ToArray())
                 if (mHandlers.Contains(item))
-                    item.Key(dTime);
+                    item.method(dTime);
             foreach (var item in mUpdaters.ToArray())
                 if (item.IsUpdate && mUpdaters.Contains(item))
                     item.OnUpdate(dTime);

@@ -12,19 +12,15 @@ namespace Jalnera.Framework.Cores.Interacters
     public class MouseInputer : Singletons<MouseInputer>, IDispose
     {
         public UnityAction<Vector3> onClickNoneDown;
-        private bool mIsOpen;
 
         public void OpenInput()
         {
-            if (!mIsOpen)
-                GameUpdater.Instance.Add(CheckInput);
-            mIsOpen = true;
+            GameUpdater.Instance.Add(CheckInput);
         }
 
         public void CloseInput()
         {
             GameUpdater.Instance.Remove(CheckInput);
-            mIsOpen = false;
         }
 
         public void Dispose()

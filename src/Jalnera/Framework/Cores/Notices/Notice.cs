@@ -43,8 +43,7 @@ namespace Jalnera.Framework.Cores.Notices
         /// </summary>
         public void Call(int controllerName, int commandName, int subCommand)
         {
-            SetSubCommand(subCommand);
-            NoticeMgr.SendCommand(controllerName, commandName, this);
+            this.SendCommand(controllerName, commandName, subCommand);
         }
 
         protected virtual void Purge()
