@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Jalnera;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using Jalnera.Game;
@@ -31,6 +32,8 @@ namespace Game.Tests
         static GameLauncher sLauncher;
 
         public static GameLauncher Launcher => sLauncher;
+        public static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
+        public static AppFSMComponent AppFSM => FinessECS.SearchComponent<AppFSMComponent>("appFSM");
         public static readonly WechatStandIn Wechat = new WechatStandIn();
         public static readonly AlipayStandIn Alipay = new AlipayStandIn();
 
@@ -58,7 +61,7 @@ namespace Game.Tests
         /// <summary>Clicks the button at the path under the UI root, as the player's click does.</summary>
         public static void Click(string path)
         {
-            var button = UIService<UIManager>.Instance.UIRootTransform.Find(path).GetComponent<UnityEngine.UI.Button>();
+            var button = Root.Find(path).GetComponent<UnityEngine.UI.Button>();
             Assert.True(button.isActiveAndEnabled && button.interactable, path);
             button.onClick.Invoke();
         }

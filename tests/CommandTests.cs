@@ -10,12 +10,12 @@ using Jalnera.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
     public class CommandTests
     {
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
 
         public CommandTests() { App.Start(); }
 

@@ -7,6 +7,7 @@ using Jalnera.Framework.UI;
 using Jalnera.Game;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
@@ -18,7 +19,6 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => Singletons<DataManager>.Instance.GetTabelModel(EnMissionCfg.LetterData) != null));
         }
 
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
 
         [Fact]
         public void ConfigTablesGiveRowsAndCellsAndTheCallersDefault()

@@ -13,13 +13,13 @@ using Jalnera.Framework.UI;
 using Jalnera.Game;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
     public class GameTests
     {
         static ProxyEnMissions Missions => ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
 
         public GameTests()
         {
@@ -210,7 +210,6 @@ namespace Game.Tests
     /// <summary>Runs before any game has finished (a finished game closes the pointer input).</summary>
     public class ClickEffectTests
     {
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
 
         public ClickEffectTests()
         {

@@ -16,11 +16,10 @@ namespace Game.Tests
     {
         readonly string mName;
         readonly List<string> mLog;
-        public System.Action<TestContainer> OnStart;
 
         public TestContainer(string name, List<string> log = null) { mName = name; mLog = log; }
         public override string ContainerName => mName;
-        public override void Start() { base.Start(); mLog?.Add(mName + " start"); OnStart?.Invoke(this); }
+        public override void Start() { base.Start(); mLog?.Add(mName + " start"); }
         public override void Finish() { base.Finish(); mLog?.Add(mName + " finish"); }
         protected override void Purge() { base.Purge(); mLog?.Add(mName + " purge"); }
 

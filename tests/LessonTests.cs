@@ -8,14 +8,13 @@ using Jalnera.Framework.UI;
 using Jalnera.Game;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
     public class LessonTests
     {
         const string Levels = "LessonsPage/m_LessonSliderCtrlComponent/m_LevelListView/";
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
-        static AppFSMComponent AppFSM => FinessECS.SearchComponent<AppFSMComponent>("appFSM");
         static LessonsPage Page => UIService<UIManager>.Instance.GetView<LessonsPage>("LessonsPage", true);
         static List<int> Learned => Singletons<PlayerLocalData>.Instance.PlayerInfo.learned_lessons;
 

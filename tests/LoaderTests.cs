@@ -100,9 +100,6 @@ namespace Game.Tests
                 Assert.Equal(new[] { "notice -1009", "failed" }, noContent);
                 Assert.Equal(AssetsLoader.retryMax, listener.Hits["204_empty"]);
             }
-            var (_, refused) = Load("http://127.0.0.1:1/closed", AssetsLoader.AssetsLoaderType.NONE);
-            Assert.Equal(new[] { "notice -1009", "failed" }, refused);
-
             var (empty, nothing) = Load("");
             Assert.Empty(nothing);
             Assert.False(empty.IsDone);

@@ -12,6 +12,7 @@ using Jalnera.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
@@ -23,7 +24,6 @@ namespace Game.Tests
 
         public NetTests() { App.Start(); }
 
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
         static PlayerInfo Player => Singletons<PlayerLocalData>.Instance.PlayerInfo;
 
         static void Ask(int command, int sub, Notice notice = null)

@@ -11,13 +11,12 @@ using Jalnera.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
     public class ParentTests
     {
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
-        static AppFSMComponent AppFSM => FinessECS.SearchComponent<AppFSMComponent>("appFSM");
         static ParentSetting Setting => Root.Find("ParentCenterPage/viewport/content/m_ParentSetting").GetComponent<ParentSetting>();
         static bool IsOpen(string view) => UIService<UIManager>.Instance.GetView<UIPanel>(view, true) != null;
         static string MessageText => Root.Find("MessageBoxWindow/contentText").GetComponent<Text>().text;

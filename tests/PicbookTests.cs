@@ -11,14 +11,13 @@ using Jalnera.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
     public class PicbookTests
     {
         const string Books = "PicbookSelectPage/m_ScrollView/";
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
-        static AppFSMComponent AppFSM => FinessECS.SearchComponent<AppFSMComponent>("appFSM");
         static bool Active(string path) => Root.Find(path).gameObject.activeSelf;
         static string Text(string path) => Root.Find(path).GetComponent<Text>().text;
 
@@ -116,6 +115,8 @@ namespace Game.Tests
             "OnPicStartVoice".Var(new VoiceAttributeNotice()).VarEnd();
             "OnPicStopVoice".Var(new VoiceRecordingOverNotice()).VarEnd();
             Assert.Equal(new[] { 3301, 3302 }, got);
+            Singletons<NoticeManager>.Instance.Unregister(3301, onVoice);
+            Singletons<NoticeManager>.Instance.Unregister(3302, onVoice);
 
             int code = 0;
             var receiver = new TestContainer("voice").Added();

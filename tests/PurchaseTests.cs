@@ -7,12 +7,12 @@ using Jalnera.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
     public class PurchaseTests
     {
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
         static string Content(string window) => Root.Find(window + "/contentText").GetComponent<Text>().text;
         static ProfileProxy Profile => ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
 

@@ -12,13 +12,12 @@ using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
     public class SongTests
     {
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
-        static AppFSMComponent AppFSM => FinessECS.SearchComponent<AppFSMComponent>("appFSM");
         static T Find<T>(string path) => Root.Find(path).GetComponent<T>();
         static bool Active(string path) => Root.Find(path)?.gameObject.activeSelf == true;
         static string Playing(string path) => Find<SkeletonGraphic>(path).AnimationState.GetCurrent(0)?.animation.name;

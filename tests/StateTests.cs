@@ -9,13 +9,12 @@ using Jalnera.Framework.UI;
 using Jalnera.Game;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
     public class StateTests
     {
-        static AppFSMComponent AppFSM => FinessECS.SearchComponent<AppFSMComponent>("appFSM");
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
         static int CurrentState => AppFSM.FSM.Current.StateName;
 
         public StateTests()

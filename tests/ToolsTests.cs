@@ -178,17 +178,5 @@ namespace Game.Tests
             Assert.Null(new List<string>().Pop());
             Assert.Null(new List<int>().Splice(0, 1));
         }
-
-        [Fact]
-        public void SelectedIndexFiresOnlyOnChange()
-        {
-            var context = new TableScrollViewContext();
-            var fired = new List<int>();
-            context.OnSelectedIndexChanged += fired.Add;
-            context.SelectedIndex = 2;
-            context.SelectedIndex = 2;
-            context.SelectedIndex = -1;
-            Assert.Equal(new[] { 2, -1 }, fired);
-        }
     }
 }

@@ -8,6 +8,7 @@ using Jalnera.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
@@ -15,7 +16,6 @@ namespace Game.Tests
     {
         public UiTests() { App.Start(); }
 
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
 
         [Fact]
         public void AnnouncementWindowShowsItsContentAndClosesWithItsButton()

@@ -7,14 +7,13 @@ using Jalnera.Framework.UI;
 using Jalnera.Game;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.App;
 
 namespace Game.Tests
 {
     public class WordCardTests
     {
         const string Table = "WordCardTablePage/m_ScrollView/";
-        static Transform Root => UIService<UIManager>.Instance.UIRootTransform;
-        static AppFSMComponent AppFSM => FinessECS.SearchComponent<AppFSMComponent>("appFSM");
         static SlideView Slider => Root.Find("WordCardTablePage/m_ScrollView").GetComponent<SlideView>();
         static bool Active(string path) => Root.Find(path).gameObject.activeSelf;
 
