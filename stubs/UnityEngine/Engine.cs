@@ -166,12 +166,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The behaviours of t and below; with onlyActiveSelf, not below an inactive child.</summary>
         static void CollectBehaviours(Transform t, List<MonoBehaviour> list, bool onlyActiveSelf)
         {
-            if (onlyActiveSelf && !t.gameObject.activeSelf) return;
             foreach (var c in t.gameObject.mComponents)
                 if (c is MonoBehaviour b && !b.mDestroyed) list.Add(b);
-            foreach (var child in t.mChildren.ToArray()) CollectBehaviours(child, list, onlyActiveSelf);
+            foreach (var child in t.mChildren.ToArray())
+                if (!onlyActiveSelf || child.gameObject.activeSelf) CollectBehaviours(child, list, onlyActiveSelf);
         }
 
         /// <summary>Sends Awake/OnEnable to a newly made hierarchy (Instantiate).</summary>
