@@ -51,9 +51,7 @@ public static class GameServerStandIn
         while (sListener.IsListening)
         {
             var context = await sListener.GetContextAsync();
-            string body;
-            lock (sCreated) body = Answer(context.Request);
-            var bytes = Encoding.UTF8.GetBytes(body);
+            var bytes = Encoding.UTF8.GetBytes(Answer(context.Request));
             context.Response.ContentType = "application/json";
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();

@@ -128,8 +128,11 @@ namespace UnityEngine
     /// <summary>Builds a prefab from its view description (see the top of this file).</summary>
     static class View
     {
-        const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        internal const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         const int BlankDepth = 3;
+
+        /// <summary>Whether Unity's serializer keeps the field: public or [SerializeField].</summary>
+        internal static bool IsSerialized(FieldInfo f) { return f.IsPublic || f.GetCustomAttribute<SerializeField>() != null; }
 
         internal static GameObject Build(JsonElement view)
         {
@@ -227,8 +230,7 @@ namespace UnityEngine
                 foreach (var f in type.GetFields(Fields))
                 {
                     var declared = f.FieldType;
-                    bool serialized = f.IsPublic || f.GetCustomAttribute<SerializeField>() != null;
-                    if (!serialized || f.IsInitOnly || f.GetValue(component) != null)
+                    if (!IsSerialized(f) || f.IsInitOnly || f.GetValue(component) != null)
                         continue;
                     if (typeof(Object).IsAssignableFrom(declared))
                     {
@@ -245,7 +247,7 @@ namespace UnityEngine
             if (obj.GetType().Assembly == typeof(Object).Assembly) return;
             for (var type = obj.GetType(); type != typeof(MonoBehaviour) && type != typeof(ScriptableObject) && type != null; type = type.BaseType)
                 foreach (var f in type.GetFields(Fields))
-                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsInitOnly
+                    if (IsSerialized(f) && !f.IsInitOnly
                         && !typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(obj) == null)
                         f.SetValue(obj, Empty(f.FieldType));
         }

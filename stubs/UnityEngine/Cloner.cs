@@ -11,7 +11,6 @@ namespace UnityEngine
 {
     static class Cloner
     {
-        const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {
@@ -56,10 +55,10 @@ namespace UnityEngine
         static void CopyFields(object from, object to, Type type, Type stop, Dictionary<Object, Object> map, bool all)
         {
             for (var t = type; t != null && t != stop && t != typeof(object); t = t.BaseType)
-                foreach (var f in t.GetFields(Fields))
+                foreach (var f in t.GetFields(View.Fields))
                 {
                     if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
-                    if (!all && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!all && !View.IsSerialized(f)) continue;
                     if (TryCopy(f.GetValue(from), f.FieldType, map, 0, out var value)) f.SetValue(to, value);
                 }
         }

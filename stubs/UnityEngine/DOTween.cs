@@ -186,7 +186,7 @@ namespace DG.Tweening
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
-            return Tweener.Of(target, target.localScale, Vector3.one * endValue, Vector3.Lerp, v => target.localScale = v, duration);
+            return target.DOScale(Vector3.one * endValue, duration);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)

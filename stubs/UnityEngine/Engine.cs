@@ -16,8 +16,7 @@ namespace UnityEngine
         static readonly List<GameObject> sObjects = new List<GameObject>();
         static readonly List<MonoBehaviour> sBehaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
-        static readonly List<(Object target, float time)> sToDestroy = new List<(Object, float)>();
-        static readonly List<(MonoBehaviour target, string method, float time)> sInvokes = new List<(MonoBehaviour, string, float)>();
+        static readonly List<Object> sToDestroy = new List<Object>();
         static readonly List<Action> sFrameHooks = new List<Action>();
         static readonly Dictionary<(Type, string), MethodInfo> sMessages = new Dictionary<(Type, string), MethodInfo>();
 
@@ -55,7 +54,6 @@ namespace UnityEngine
                     if (Send(b, "Start") is IEnumerator routine) StartCoroutine(b, routine);
                 }
             SendAll(behaviours, "Update");
-            RunInvokes();
             RunCoroutines();
             SendAll(behaviours, "LateUpdate");
             SendAll(behaviours, "FixedUpdate");
@@ -162,7 +160,7 @@ namespace UnityEngine
             foreach (var b in list)
             {
                 if (active) Activate(b);
-                else { Deactivate(b); StopCoroutine(b, null, null); }
+                else { Deactivate(b); StopCoroutine(b, null); }
             }
         }
 
@@ -184,16 +182,16 @@ namespace UnityEngine
             if (root.activeInHierarchy) HierarchyActiveChanged(root.transform, true);
         }
 
-        internal static void DestroyLater(Object obj, float delay = 0)
+        internal static void DestroyLater(Object obj)
         {
-            if (!ReferenceEquals(obj, null)) sToDestroy.Add((obj, Time.time + delay));
+            if (!ReferenceEquals(obj, null)) sToDestroy.Add(obj);
         }
 
         static void DestroyPending()
         {
-            var due = sToDestroy.FindAll(d => d.time <= Time.time);
-            sToDestroy.RemoveAll(d => d.time <= Time.time);
-            foreach (var d in due) DestroyNow(d.target);
+            var due = sToDestroy.ToArray();
+            sToDestroy.Clear();
+            foreach (var obj in due) DestroyNow(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -220,8 +218,7 @@ namespace UnityEngine
         static void DestroyBehaviour(MonoBehaviour b)
         {
             Deactivate(b);
-            StopCoroutine(b, null, null);
-            CancelInvoke(b, null);
+            StopCoroutine(b, null);
             if (b.mAwoken) Send(b, "OnDestroy");
             b.mDestroyed = true;
             sBehaviours.Remove(b);
@@ -242,7 +239,7 @@ namespace UnityEngine
         }
         #endregion
 
-        #region coroutines and Invoke
+        #region coroutines
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
@@ -257,10 +254,10 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine)
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine co)
         {
             foreach (var c in sCoroutines.ToArray())
-                if (c.mOwner == owner && (co == null && routine == null || c == co || c.mRoutine == routine))
+                if (c.mOwner == owner && (co == null || c == co))
                     Finish(c);
         }
 
@@ -301,24 +298,6 @@ namespace UnityEngine
                 if (co.mOwner.mDestroyed || !co.mOwner.gameObject.activeInHierarchy) { Finish(co); continue; }
                 if (Ready(co)) Step(co);
             }
-        }
-
-        internal static void InvokeLater(MonoBehaviour target, string method, float time)
-        {
-            sInvokes.Add((target, method, Time.time + time));
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            sInvokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
-        }
-
-        static void RunInvokes()
-        {
-            var due = sInvokes.FindAll(i => i.time <= Time.time + 1e-5f);
-            sInvokes.RemoveAll(i => i.time <= Time.time + 1e-5f);
-            foreach (var i in due)
-                if (!i.target.mDestroyed && i.target.isActiveAndEnabled) Send(i.target, i.method);
         }
         #endregion
     }

@@ -16,7 +16,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) { if (d != null) mListeners.Add(d); }
         protected void Remove(Delegate d) { mListeners.Remove(d); }
         public void RemoveAllListeners() { mListeners.Clear(); }
-        public int GetListenerCount() { return mListeners.Count; }
         protected Delegate[] Listeners() { return mListeners.ToArray(); }
     }
 
@@ -30,21 +29,12 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in Listeners()) l(arg0); }
-    }
-
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> l in Listeners()) l(arg0, arg1); }
     }
 
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
         public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> l in Listeners()) l(arg0, arg1, arg2); }
     }
 }

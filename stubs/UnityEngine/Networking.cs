@@ -48,7 +48,7 @@ namespace UnityEngine.Networking
         {
             if (mOperation != null || mDisposed)
                 throw new InvalidOperationException("UnityWebRequest has already been sent; its request cannot be sent again");
-            mOperation = new UnityWebRequestAsyncOperation(this);
+            mOperation = new UnityWebRequestAsyncOperation();
             mSentFrame = Time.frameCount;
             mTask = Fetch(url, mPostData);
             sPending.Add(this);
@@ -115,8 +115,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
-        public UnityWebRequest webRequest { get; private set; }
     }
 
     public abstract class DownloadHandler

@@ -37,7 +37,6 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static void Destroy(Object obj) { Engine.DestroyLater(obj); }
-        public static void Destroy(Object obj, float t) { Engine.DestroyLater(obj, t); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, true); }
@@ -53,7 +52,6 @@ namespace UnityEngine
         /// <summary>A loaded asset (prefab): not in the scene, receives no messages.</summary>
         internal bool mIsAsset;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, typeof(Transform)) { }
         public GameObject(string name, params Type[] components) : this(name, false, components) { }
 
@@ -125,13 +123,6 @@ namespace UnityEngine
             return null;
         }
         public T[] GetComponents<T>() { return Collect<T>(false, true, false).ToArray(); }
-        public Component[] GetComponents(Type type)
-        {
-            var ret = new List<Component>();
-            foreach (var c in mComponents)
-                if (!c.mDestroyed && type.IsInstanceOfType(c)) ret.Add(c);
-            return ret.ToArray();
-        }
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             var list = Collect<T>(true, includeInactive, true);
@@ -176,8 +167,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return mGameObject; } }
         public Transform transform { get { return mGameObject != null ? mGameObject.mTransform : null; } }
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
@@ -204,10 +193,7 @@ namespace UnityEngine
         internal bool mAwoken, mStarted, mEnabledCalled;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine, null); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, null, routine); }
-
-        public void Invoke(string methodName, float time) { Engine.InvokeLater(this, methodName, time); }
+        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine); }
     }
 
     /// <summary>An asset made in code (Unity's editor saves it to a file); it receives no messages.</summary>

@@ -11,7 +11,8 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            var values = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(FilePath)) : new Dictionary<string, int>();
+            string file = FilePath;
+            var values = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, int>>(File.ReadAllText(file)) : new Dictionary<string, int>();
             return values.TryGetValue(key, out int value) ? value : defaultValue;
         }
     }

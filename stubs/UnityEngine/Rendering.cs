@@ -36,17 +36,9 @@ namespace UnityEngine
         Material mOwnMaterial;
     }
 
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-    }
+    public struct Bounds { }
 
-    public struct Plane
-    {
-        public Vector3 normal;
-        public float distance;
-    }
+    public struct Plane { }
 
     public struct Ray
     {
@@ -54,26 +46,14 @@ namespace UnityEngine
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
     }
 
-    public struct RaycastHit
-    {
-        public Vector3 point;
-    }
+    public struct RaycastHit { }
 
     public static class GeometryUtility
     {
         public static Plane[] CalculateFrustumPlanes(Camera camera) { return new Plane[0]; }
 
-        /// <summary>True when the box is on the inner side of every plane.</summary>
-        public static bool TestPlanesAABB(Plane[] planes, Bounds bounds)
-        {
-            foreach (var p in planes)
-            {
-                var e = bounds.size / 2;
-                float r = e.x * System.Math.Abs(p.normal.x) + e.y * System.Math.Abs(p.normal.y) + e.z * System.Math.Abs(p.normal.z);
-                if (Vector3.Dot(p.normal, bounds.center) + p.distance + r < 0) return false;
-            }
-            return true;
-        }
+        /// <summary>With no planes, every box is seen.</summary>
+        public static bool TestPlanesAABB(Plane[] planes, Bounds bounds) { return true; }
     }
 
     public static class Physics

@@ -29,7 +29,6 @@ namespace UnityEngine
             get { return mParent == null ? m_LocalPosition : mParent.TransformPoint(m_LocalPosition); }
             set { m_LocalPosition = mParent == null ? value : mParent.InverseTransformPoint(value); }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }

@@ -61,13 +61,7 @@ namespace UnityEngine.UI
     public class Toggle : Selectable
     {
         public class ToggleEvent : UnityEvent<bool> { }
-        [SerializeField] bool m_IsOn;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public bool isOn
-        {
-            get { return m_IsOn; }
-            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
-        }
     }
 
     public class Slider : Selectable
