@@ -60,8 +60,8 @@ namespace Game.Tests
             Learned.AddRange(new[] { 1, 2 });
             ChooseLevel(0);
             var lessons = IOCExtensions.Emit<List<IItemData>>("GetLessonListByLevel", null, "GetListItemDataNotice", "").Cast<LessonViewItemData>().ToList();
-            Assert.Equal(new[] { false, true, true, true, false }, lessons.Select(l => l.ShouldLearn()));
-            Assert.Equal(new[] { false, true, false, false, false }, lessons.Select(l => l.ShouldDirectLearn()));
+            Assert.Equal(new[] { true, true, true, true, false }, lessons.Select(l => l.ShouldLearn()));
+            Assert.Equal(new[] { true, true, false, false, false }, lessons.Select(l => l.ShouldDirectLearn()));
             Assert.True(lessons[2].IsCurrentLesson());
 
             Learned.Clear();

@@ -31,6 +31,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHomePageHidesTheTopBarAndItsBackButtonReturnsToTheMainScreen()
+        {
+            OpenCategory("Fruit");
+            App.Click("WordCardTablePage/m_btnGoBack");
+            Assert.True(Engine.RunUntil(() => Root.Find("WordHomeCardPage") != null && Active("WordHomeCardPage")));
+            Assert.False(Active("MainestPage/m_Topics"));
+            App.Click("WordHomeCardPage/m_btnGoBack");
+            Assert.True(Engine.RunUntil(() => AppFSM.FSM.Current.StateName == (int)EnumApplicationState.MainestPage && Root.Find("WordHomeCardPage") == null));
+            Assert.True(Active("MainestPage/m_Topics") && Active("ParentCenterEntranceWidget"));
+            App.Click("MainestPage/m_Topics/WordsCardPage");
+            Assert.True(Engine.RunUntil(() => Root.Find("WordHomeCardPage") != null && Active("WordHomeCardPage")));
+        }
+
+        [Fact]
         public void CardsShowOwnedMaskedLockedAndNewThenNewOnesAreSeenOnClose()
         {
             Singletons<PlayerLocalData>.Instance.PlayerInfo.seen_word_cards.Clear();

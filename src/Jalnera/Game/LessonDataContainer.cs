@@ -133,8 +133,8 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// The chosen level's lessons with the player's progress: learned ones completed; the very
-        /// first lesson of a player who learned none is the beginner's.
+        /// The chosen level's lessons with the player's progress: learned ones completed and unlocked;
+        /// the very first lesson of a player who learned none is the beginner's.
         /// </summary>
         private void GetLessonListByLevel(ref IValueHolder<List<IItemData>> target)
         {
@@ -154,7 +154,7 @@ namespace Jalnera.Game
                     lessonName = row.GetStringValue("lesson_name"),
                     lessonDecs = row.GetStringValue("lesson_desc"),
                     progress = progress,
-                    IsUnlockLesson = row.GetBoolValue("is_unlock")
+                    IsUnlockLesson = row.GetBoolValue("is_unlock") || Learned.Contains(id)
                 });
             }
             target.SetValue(items);

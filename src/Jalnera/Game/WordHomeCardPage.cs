@@ -10,7 +10,8 @@ namespace Jalnera.Game
 {
     /// <summary>
     /// The word cards' home: a button for each category (named after it) that opens the category's
-    /// cards in WordCardTablePage. The categories' card sounds can play while it is up.
+    /// cards in WordCardTablePage. The categories' card sounds can play while it is up. The main
+    /// screen's top bar hides while it is open; its back button returns to the main screen.
     /// </summary>
     public class WordHomeCardPage : UIPage
     {
@@ -37,6 +38,19 @@ namespace Jalnera.Game
         {
             base.Purge();
             "DeactiveAudioList".Var(mClips).VarEnd<ISoundNotice>("SoundNotice");
+        }
+
+        protected override void OnOpen(object sender = null, IUIEventArg arg = null)
+        {
+            base.OnOpen(sender, arg);
+            "ChangeTopicsWithUI".Var("WordHomeCardPage").VarEnd();
+        }
+
+        protected override void BeforePageClose()
+        {
+            "ChangeTopicsWithUI".Var("MainestPage").VarEnd();
+            FinessECS.SearchComponent<AppFSMComponent>("appFSM").TransferToNextState = (int)AppFSMState.Menu;
+            base.BeforePageClose();
         }
 
         private void OpenCardTable(ClassifyInfoResource classify)
