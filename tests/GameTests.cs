@@ -33,7 +33,7 @@ namespace Game.Tests
             ComponentSingletons.Get<GameSettingComponent>(ComponentName.Setting).clientConfig.isSimulateWord = false;
         }
 
-        /// <summary>Makes the game's view as GameInstanceManager does; before its first frame, prepare runs.</summary>
+        /// <summary>Makes the game's view as GameInstanceManager does, played as a lesson's game; before its first frame, prepare runs.</summary>
         static GameFoundation MakeGame(int id, Action<GameFoundation> prepare = null)
         {
             bool created = false;
@@ -42,6 +42,7 @@ namespace Game.Tests
             Singletons<GameInstanceManager>.Instance.InstanceGamePrefab(games, Vector3.zero, () => created = true);
             Assert.True(Engine.RunUntil(() => created));
             var game = Engine.Roots().Last(go => go.name.StartsWith("Game" + id)).GetComponent<GameFoundation>();
+            game.isWordCardGame = false;
             prepare?.Invoke(game);
             Singletons<GameInstanceManager>.Instance.EnterGame();
             Engine.Frame();
@@ -131,8 +132,16 @@ namespace Game.Tests
             Assert.Equal((3, 0f), (trial.Star, trial.Score));
             Assert.DoesNotContain(7, learned);
             trial.PurgeMissionPrefab();
+
+            Missions.CurrentLessonID = 0;
+            var outsideALesson = MakeGame(400002);
+            Ready(outsideALesson);
+            NoticeManagerExtensions.SendByAppoint(NoticeName.Game_QuickPassGame);
+            Engine.Frame();
+            Assert.DoesNotContain(0, learned);
+            outsideALesson.PurgeMissionPrefab();
             Singletons<NoticeManager>.Instance.Unregister(NoticeName.SuccessAnim, onSuccess);
-            Assert.Equal(new[] { 2, 3 }, stars);
+            Assert.Equal(new[] { 2, 3, 3 }, stars);
         }
 
         [Fact]

@@ -75,7 +75,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheCardGameNeedsSixOwnedCardsAndStartsOnce()
+        public void TheCardGameNeedsSixOwnedCardsStartsOnceWithThemAndItsBackButtonLeavesIt()
         {
             OpenCategory("Animals");
             Assert.False(Active("WordCardTablePage/m_EnterWordCardGame"));
@@ -91,8 +91,14 @@ namespace Game.Tests
             Engine.RunFrames(5);
             Assert.Equal(1, ready);
             Assert.Null(Root.Find("WordHomeCardPage"));
-            Assert.Single(Engine.Roots(), go => go.name.StartsWith("Game400002") && go.activeSelf);
-            FinessECS.GetUIAgent<Jalnera.Applications.UI.PartsUIAgent>("MainestPage").IsViewVisible = true;
+            var game = Assert.Single(Engine.Roots(), go => go.name.StartsWith("Game400002") && go.activeSelf).GetComponent<GameFoundation>();
+            Assert.Equal(new[] { "apple", "banana", "orange", "grape", "pear", "peach" }, game.curWords);
+            App.Click("GameUIComponentWidget/m_btnGoBack");
+            Assert.True(Engine.RunUntil(() => Root.Find("WordHomeCardPage") != null && Active("WordHomeCardPage") && Active("MainestPage")));
+            Assert.True(game == null && Root.Find("GameUIComponentWidget") == null);
+            string gameBundle = "games/game_400002.ab", widgetBundle = "ui/ui_game_ui_component_widget.ab";
+            Assert.Null(Singletons<AssetBundlesManager>.Instance.GetAB(ref gameBundle));
+            Assert.Null(Singletons<AssetBundlesManager>.Instance.GetAB(ref widgetBundle));
         }
     }
 }

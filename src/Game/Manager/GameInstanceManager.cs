@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Loaders;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
@@ -20,7 +21,7 @@ namespace Game.Manager
 
         /// <summary>
         /// Makes the games' views at the position; each game's flag says whether it shows when the
-        /// game is entered.
+        /// game is entered. The game's bundle is the missions' current one, unloaded with the game.
         /// </summary>
         public void InstanceGamePrefab(KeyValueList<int, bool> games, Vector3 position, Action onCreated)
         {
@@ -33,6 +34,7 @@ namespace Game.Manager
                     GameObject game = UnityEngine.Object.Instantiate(prefab);
                     game.transform.position = position;
                     mGames[game] = games[id];
+                    ApplicationExtensions.GetDataProxy<ProxyEnMissions>(Consts.E_Proxy_EnMissions).CurGameABName = GetABName(id);
                 }
                 onCreated?.Invoke();
             };

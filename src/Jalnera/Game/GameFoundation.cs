@@ -151,7 +151,7 @@ namespace Jalnera.Game
 
         /// <summary>
         /// The lists are emptied before they are filled. A second start therefore replaces the
-        /// letters instead of adding to them.
+        /// letters instead of adding to them. The word-card game's words are the cards chosen for it.
         /// </summary>
         private void GetPlayWord()
         {
@@ -159,6 +159,11 @@ namespace Jalnera.Game
             if (IsSimulateWord)
             {
                 FillDataBySimulateWord();
+                return;
+            }
+            if (isWordCardGame)
+            {
+                curWords.AddRange(ApplicationExtensions.GetDataProxy<ProxyModulesData>((int)DataProxyType.Modules).WordCardGameCards);
                 return;
             }
 
@@ -442,7 +447,8 @@ namespace Jalnera.Game
         }
         /// <summary>
         /// This runs after the ready notice. The word lists are filled before m_OnReady starts the
-        /// first phase, so phases can read them when they begin.
+        /// first phase, so phases can read them when they begin. The word-card game opens its
+        /// controls, whose back button leaves it.
         /// </summary>
         private void StartGame(ref INotice param)
         {
@@ -459,6 +465,8 @@ namespace Jalnera.Game
             gameObject.SetActive(true);
 
             GetPlayWord();
+            if (isWordCardGame)
+                OpenGameUI(LeaveWordCardGame);
 
             "ActiveAudioList".Var<List<AudioClip>>(m_Data.sounds).VarEnd<ISoundNotice>("SoundNotice");
 
@@ -944,6 +952,25 @@ namespace Jalnera.Game
             mGameUIAgent.Vaild = true;
             return mGameUIAgent;
         }
+        /// <summary>
+        /// Leaves the word-card game: its controls and the game are released with their bundles, and
+        /// the word cards' home page opens again over the main screen.
+        /// </summary>
+        private void LeaveWordCardGame()
+        {
+            mGameUIAgent.WillRelease = true;
+            mGameUIAgent.ABUnloads = new List<string> { Consts.TailWithDotAB(mGameUIAgent.ABName) };
+            mGameUIAgent.Vaild = true;
+            UnloadAssets();
+            PurgeMissionPrefab();
+            IUIAgent mainestAgent = FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem");
+            mainestAgent.IsViewVisible = true;
+            mainestAgent.Vaild = true;
+            IUIAgent homeAgent = FinessECS.GetUIAgent<PartsUIAgent>("WordHomeCardPage", "UISystem");
+            homeAgent.IsOpen = true;
+            homeAgent.Vaild = true;
+        }
+
         /// <summary>
         /// Lowers the stored score of a ws id by one, with no lower bound. An id of 0 is ignored.
         /// </summary>

@@ -166,12 +166,13 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// A game of the current lesson was played: the lesson is learned, and the player's data saved.
+        /// A game was played: the current lesson, when one was chosen, is learned, and the player's
+        /// data saved.
         /// </summary>
         private void SavePlayedData(ref IPlayedData target)
         {
             "SavePlayedData".ReleaseVars();
-            if (!Learned.Contains(Missions.CurrentLessonID))
+            if (Missions.CurrentLessonID != 0 && !Learned.Contains(Missions.CurrentLessonID))
                 Learned.Add(Missions.CurrentLessonID);
             Singletons<PlayerLocalData>.Instance.Save();
         }

@@ -258,7 +258,7 @@ namespace Jalnera.Game
 
 		private void CreateNamesForUpdate(string key, out string abName, out string dynamicLoadName)
 		{
-			abName = Consts.GetUIABName(key);
+			abName = Consts.GetUIABName(key, true);
 			dynamicLoadName = Consts.TailWithDotAB(key);
 		}
 
