@@ -25,6 +25,8 @@ public class LyricsEffectWaitAni : ILyricsEffect
     }
     private void PlayWaitAni()
     {
+        // The colorable effect may have hidden the shared object after its own animation.
+        this.mWaitAni.gameObject.SetActive(true);
         this.mWaitAni.AnimationState.SetAnimation(0, mWaitAniName, false);
     }
    

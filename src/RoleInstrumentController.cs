@@ -56,6 +56,7 @@ public class RoleInstrumentController : MonoBehaviour
     public float specialAnimationTime;//当前动画与音频的关联时间
 
     private int mCycles;//当前动画与音频的时间倍数
+    private float mPlayedTime;//已播放完的时长
 
     public int selectType = 0;//类型 0播放1次 1播放2次 2播放3次 3播放4次
     public int skeletonId = 1;//接收鼠标移动时对应的乐器类型
@@ -206,15 +207,15 @@ public class RoleInstrumentController : MonoBehaviour
     /// <param name="time"></param>
     void GetCurrentAudioTime(ref float time)
     {
-        // Once the clip loops, its time drops below the stored value, so one clip length is added;
-        // e.g. length 10 and time 2 give 12. Beyond a second loop this undercounts.
-        if (time <= mCurrentAudioSource.time)
+        // Once the clip loops, its time drops below the stored position in the clip, so one more
+        // clip length is counted as played; e.g. length 10, two plays done and time 2 give 22.
+        if (time - mPlayedTime <= mCurrentAudioSource.time)
         {
-            time = mCurrentAudioSource.time;
+            time = mPlayedTime + mCurrentAudioSource.time;
         }
         else
         {
-            time = mCurrentAudioSource.clip.length + mCurrentAudioSource.time;
+            time = (mPlayedTime += mCurrentAudioSource.clip.length) + mCurrentAudioSource.time;
         }
     }
     void FixedUpdate()
@@ -339,6 +340,11 @@ public class RoleInstrumentController : MonoBehaviour
         mAnimationPlayName = skeletonGraphic.SkeletonData.animations.Items[animationId].name;
         // Animations come in pairs: play at animationId and wait at animationId + 1.
         mAnimationWaitName = skeletonGraphic.SkeletonData.animations.Items[animationId + 1].name;
+        // The previous instrument falls silent.
+        if (this.mCurrentAudioSource != null)
+        {
+            this.mCurrentAudioSource.volume = 0;
+        }
         this.mCurrentAudioSource = _audio;
         this.mCurrentAudioSource.volume = 1f;
         StartAni(skeletonGraphic);

@@ -109,6 +109,7 @@ namespace Game.Tests
             Assert.NotEqual("note", Playing("ChildrenSongAlphabet/m_WaitAni"));
             Engine.RunFrames(6);
             Assert.Equal("note", Playing("ChildrenSongAlphabet/m_WaitAni"));
+            Assert.True(Active("ChildrenSongAlphabet/m_WaitAni"));
             Engine.RunFrames(24);
             Assert.Equal("Now I know my ABC", lyrics.text);
             Assert.True(Engine.RunUntil(() => lyrics.text == "Next time sing with me", 6));
@@ -141,6 +142,25 @@ namespace Game.Tests
 
             Assert.True(Engine.RunUntil(() => Active("ChildrenSongAdmire"), 15));
             var admire = Find<PlaySpineAnimationPage>("ChildrenSongAdmire");
+
+            // In the second play role_2 takes the guitar again and plays it, then swaps it for the
+            // drum, which alone sounds; the song ends after its second play.
+            Input.Touch(new Vector2(0, -400), TouchPhase.Moved);
+            Engine.RunFrames(12);
+            App.Click(view + "m_Instruments/guitar");
+            Input.Touch(new Vector2(300, 0), TouchPhase.Moved);
+            Assert.True(Engine.RunUntil(() => Playing(view + "role_2") == "guitar", 5));
+            Engine.RunFrames(2);
+            Assert.Equal(1, Find<AudioSource>(view + "m_InstrumentSounds/guitar").volume);
+            Input.Touch(new Vector2(0, -400), TouchPhase.Moved);
+            Engine.Frame();
+            App.Click(view + "m_Instruments/drum");
+            Input.Touch(new Vector2(300, 0), TouchPhase.Moved);
+            Assert.True(Engine.RunUntil(() => Playing(view + "role_2")?.StartsWith("drum") == true, 5));
+            Assert.Equal((0f, 1f), (Find<AudioSource>(view + "m_InstrumentSounds/guitar").volume, Find<AudioSource>(view + "m_InstrumentSounds/drum").volume));
+            var twice = Find<RoleInstrumentController>(view + "m_Singer");
+            Assert.NotNull(twice.CurrentAudioSource);
+            Assert.True(Engine.RunUntil(() => twice.CurrentAudioSource == null, 15));
             Assert.Equal("animation", admire.tmpSpine.state.GetCurrent(0).animation.name);
             Assert.False(admire.tmpSpine.state.GetCurrent(0).Loop);
             Assert.True(Engine.RunUntil(() => !Active("ChildrenSongAdmire"), 32));

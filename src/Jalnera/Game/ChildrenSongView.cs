@@ -59,7 +59,10 @@ namespace Jalnera.Game
                 m_Instruments[i].onClick.AddListener(() => mInstrument = instrument);
             }
             foreach (var role in m_Roles)
+            {
+                role.selectType = m_Singer.selectType;
                 role.SetInstrumentsTypes(m_InstrumentTypes, m_InstrumentAnimations);
+            }
         }
 
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)
