@@ -66,7 +66,18 @@ namespace Game.Tests
             button.onClick.Invoke();
         }
 
-        /// <summary>Runs the action while the server stand-in answers the server action with the JSON.</summary>
+        /// <summary>One finger from fromX to toX, down, moved and up over three frames, as a user swipes.</summary>
+        public static void Swipe(float fromX, float toX)
+        {
+            Input.Touch(new Vector2(fromX, 0), TouchPhase.Began);
+            Engine.Frame();
+            Input.Touch(new Vector2(toX, 0), TouchPhase.Moved);
+            Engine.Frame();
+            Input.Touch(new Vector2(toX, 0), TouchPhase.Ended);
+            Engine.Frame();
+        }
+
+                /// <summary>Runs the action while the server stand-in answers the server action with the JSON.</summary>
         public static void WithAnswer(string serverAction, string json, Action action)
         {
             string file = Path.Combine(GameServerStandIn.AnswersDir, serverAction + ".json");

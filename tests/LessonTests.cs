@@ -55,6 +55,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASwipeLeftBringsTheNextLevelsUpToTheLast()
+        {
+            Swipe(600, 300);
+            Assert.Equal("Level 6", Root.Find(Levels + "4/levelRender(Clone)/m_Title").GetComponent<UnityEngine.UI.Text>().text);
+            Swipe(600, 300);
+            Assert.Equal("Level 2", Root.Find(Levels + "0/levelRender(Clone)/m_Title").GetComponent<UnityEngine.UI.Text>().text);
+        }
+
+        [Fact]
         public void LessonsAreLearnableByProgressUnlockAndTheMaximum()
         {
             Learned.AddRange(new[] { 1, 2 });

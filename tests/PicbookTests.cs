@@ -38,16 +38,6 @@ namespace Game.Tests
             Engine.RunFrames(30);
         }
 
-        static void Swipe(float fromX, float toX)
-        {
-            Input.Touch(new Vector2(fromX, 0), TouchPhase.Began);
-            Engine.Frame();
-            Input.Touch(new Vector2(toX, 0), TouchPhase.Moved);
-            Engine.Frame();
-            Input.Touch(new Vector2(toX, 0), TouchPhase.Ended);
-            Engine.Frame();
-        }
-
         [Fact]
         public void BooksEnterLitCountedStarredAndLockedWithoutVip()
         {
@@ -102,6 +92,18 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => returned > 0, 1000));
             Assert.Equal("3/3", Text(Index));
             Singletons<NoticeManager>.Instance.Unregister(2131, onReturn);
+            App.Click("PicbookMainPage/m_btnGoBack");
+        }
+
+        [Fact]
+        public void ASwipeLeftCentresTheNextBookWhichOpensButNotWhileABookIsOpen()
+        {
+            Swipe(600, 300);
+            Assert.Equal("2/6", Text("PicbookSelectPage/m_bookTotal"));
+            App.Click(Books + "2/book(Clone)/m_selfBtn");
+            Assert.True(Engine.RunUntil(() => UIService<UIManager>.Instance.GetView<PicbookMainPage>("PicbookMainPage", true) != null));
+            Swipe(600, 300);
+            Assert.Equal("2/6", Text("PicbookSelectPage/m_bookTotal"));
             App.Click("PicbookMainPage/m_btnGoBack");
         }
 

@@ -48,15 +48,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SlidingPlaysTheCentreCardOnlyWhenOwned()
+        public void SwipesPlayTheCentreCardOnlyWhenOwnedAndStopAtTheEnds()
         {
             OpenCategory("Fruit");
-            string output = App.Output(() => Slider.Slide(1));
+            Assert.DoesNotContain("cardName", App.Output(() => Swipe(300, 600)));
+            string output = App.Output(() => Swipe(600, 300));
             Assert.Contains("m_CardAudioName : banana_audio", output);
             Assert.DoesNotContain("No active audio clip", output);
-            output = App.Output(() => Slider.Slide(5));
+            for (int i = 0; i < 4; i++)
+                Swipe(600, 300);
+            output = App.Output(() => Swipe(600, 300));
             Assert.Contains("word card is locked !", output);
             Assert.DoesNotContain("m_CardAudioName", output);
+            Assert.Contains("arg1 == null", output);
+            Assert.False(Active(Table + "4"));
             App.Click("WordCardTablePage/m_btnGoBack");
         }
 

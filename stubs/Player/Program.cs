@@ -2,6 +2,7 @@
 // hold (the game's start), starts the server stand-in (unless GAME_SERVER_URL names a server), hands in the SDK stand-ins, runs frames, and between frames takes commands on standard input:
 //   tree           prints the active objects on screen with their texts
 //   click <path>   clicks the Button at that path (names separated by '/')
+//   swipe left|right  one finger across the screen, through the input stand-in's touches
 //   quit           ends the program (so does the end of the input)
 // Before each command it runs frames until the game is idle, so piped input gives the same output
 // on every run.
@@ -17,6 +18,9 @@ using UnityEngine.UI;
 static class Program
 {
     const int SettleFrames = 60;
+    /// <summary>The centre of a 1920 x 1080 screen, where a swipe begins, and how far it goes.</summary>
+    static readonly Vector2 ScreenCentre = new Vector2(960, 540);
+    const float SwipeLength = 300;
 
     static int Main()
     {
@@ -54,6 +58,7 @@ static class Program
             }
             if (command == "tree") Console.Write(Tree());
             else if (command.StartsWith("click ")) Click(command.Substring(6).Trim());
+            else if (command == "swipe left" || command == "swipe right") Swipe(command == "swipe left" ? -SwipeLength : SwipeLength);
             else if (command.Length > 0) Console.WriteLine("unknown command: " + command);
         }
     }
@@ -83,6 +88,20 @@ static class Program
         if (text != null && text.text.Length > 0) sb.Append(" \"").Append(text.text).Append('"');
         sb.AppendLine();
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
+    }
+
+    /// <summary>One finger down at the screen's centre, moved by dx over two frames, and up.</summary>
+    static void Swipe(float dx)
+    {
+        Input.Touch(ScreenCentre, TouchPhase.Began);
+        Engine.Frame();
+        for (int i = 1; i <= 2; i++)
+        {
+            Input.Touch(ScreenCentre + new Vector2(dx * i / 2, 0), TouchPhase.Moved);
+            Engine.Frame();
+        }
+        Input.Touch(ScreenCentre + new Vector2(dx, 0), TouchPhase.Ended);
+        Engine.Frame();
     }
 
     /// <summary>Clicks the button at the path under the UI root, as a touch would: only an active,

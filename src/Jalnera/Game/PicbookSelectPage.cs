@@ -325,8 +325,9 @@ namespace Jalnera.Game
             PicbookViewUnit childItem = arg0 as PicbookViewUnit;
             PicbookItemRes data = arg1 as PicbookItemRes;
 
-            // A unit without a book item gets no data update.
-            if (childItem.childItem != null)
+            // A unit without a book item, or past the ends of the list (no data), gets no data
+            // update.
+            if (childItem.childItem != null && data != null)
             {
                 childItem.childItem.UpdateData(data);
             }

@@ -6,13 +6,15 @@ namespace Jalnera.Game
     /// <summary>
     /// A list that shows its data through a few reused units: the units sit under it, each bound to
     /// one data item from the first shown on (onUnitChange tells which); a unit without data hides.
-    /// A slide (what a drag does) moves the shown items, unless sliding is forbidden.
+    /// A slide (what a swipe does) moves the shown items, unless sliding is forbidden.
     /// </summary>
     public class SlideView1 : MonoBehaviour
     {
         ISlideUnit[] mUnits;
         ISlideData[] mDatas;
         int mFirstIndex;
+        Vector2 mTouchBegan;
+        bool mHasSwiped;
 
         public event Action<ISlideUnit, ISlideData> onUnitChange;
 
@@ -37,6 +39,13 @@ namespace Jalnera.Game
                 return;
             mFirstIndex = Math.Max(0, Math.Min(mFirstIndex + count, mDatas.Length - mUnits.Length));
             Bind();
+        }
+
+        void Update()
+        {
+            int count = SlideView.ReadSwipe(ref mTouchBegan, ref mHasSwiped);
+            if (count != 0)
+                Slide(count);
         }
 
         private void Bind()
