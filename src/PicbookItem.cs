@@ -62,6 +62,8 @@ public class PicbookItem : MonoBehaviour, ISlideUnit
         }
         // The card stays non-interactive until UpdateData sets it from the unlock state.
         m_selfBtn.interactable = false;
+        m_selfBtn.onClick.AddListener(OnPicClick);
+        m_BuyBtn.onClick.AddListener(OnBuyClick);
         NoticeManagerExtensions.AddNotice(NOTICE_PICBOOK_UPDATE_SCORE, OnFlushPicBookScore);
     }
 
@@ -168,8 +170,6 @@ public class PicbookItem : MonoBehaviour, ISlideUnit
         starCountFromCSV = _itemRes.starCountFormCSV;
         UpdateStarCount();
         m_PicbookItemDataShower.UpDateDatas(ref _itemRes);
-        m_selfBtn.onClick.AddListener(OnPicClick);
-        m_BuyBtn.onClick.AddListener(OnBuyClick);
 
         if (_itemRes.isUnLock)
         {
@@ -248,14 +248,10 @@ public class PicbookItem : MonoBehaviour, ISlideUnit
             }
             return;
         }
-        // For a positive score only the first score stars are switched on. The others are left as
-        // they were.
+        // For a positive score the first score stars are switched on and the others off.
         for (int i = 0; i < starTotal; i++)
         {
-            if (i < score)
-            {
-                m_HightStar[i].Visible(true);
-            }
+            m_HightStar[i].Visible(i < score);
         }
     }
 

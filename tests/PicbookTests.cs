@@ -52,10 +52,28 @@ namespace Game.Tests
             App.Click(Books + "4/book(Clone)/m_PicbookItemDataShower/m_LockMask/m_BuyBtn");
             Assert.True(Engine.RunUntil(() => Root.Find("SuggestBuyPage") != null));
             UIService<UIManager>.Instance.ReleaseUI("SuggestBuyPage");
+        }
 
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "player_prefs.json"), "{\"2\": 17}");
-            Root.Find("PicbookSelectPage/m_ScrollView").GetComponent<SlideView>().Slide(1);
+        [Fact]
+        public void ASwipedInBookIsLitWithItsOwnStarsAndItsBuyButtonOpensOnePage()
+        {
+            // Book 1 scores 17 of 20 (3 stars), book 2 5 of 20 (1 star); book 2 comes to the centre
+            // after book 1 was there.
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "player_prefs.json"), "{\"1\": 17, \"2\": 5}");
+            Swipe(600, 300);
+            Swipe(300, 600);
             Assert.Equal(new[] { true, true, true }, new[] { 0, 1, 2 }.Select(i => Active(Books + "2/book(Clone)/stars/" + i)));
+            Swipe(600, 300);
+            Assert.Equal("2/6", Text("PicbookSelectPage/m_bookTotal"));
+            Assert.Equal(new[] { true, false, false }, new[] { 0, 1, 2 }.Select(i => Active(Books + "2/book(Clone)/stars/" + i)));
+            Assert.Equal(1f, Root.Find(Books + "2/book(Clone)/m_WhitePic").GetComponent<Image>().color.a);
+            Assert.Equal(1.153f, Root.Find(Books + "2/book(Clone)").localScale.x, 3);
+
+            string output = App.Output(() => App.Click(Books + "3/book(Clone)/m_PicbookItemDataShower/m_LockMask/m_BuyBtn"));
+            Assert.Single(output.Split('\n'), line => line.Contains("从绘本跳转购买课时"));
+            Assert.True(Engine.RunUntil(() => Root.Find("SuggestBuyPage") != null));
+            UIService<UIManager>.Instance.ReleaseUI("SuggestBuyPage");
+            File.Delete(Path.Combine(Application.persistentDataPath, "player_prefs.json"));
         }
 
         [Fact]
@@ -102,6 +120,7 @@ namespace Game.Tests
             Assert.Equal("2/6", Text("PicbookSelectPage/m_bookTotal"));
             App.Click(Books + "2/book(Clone)/m_selfBtn");
             Assert.True(Engine.RunUntil(() => UIService<UIManager>.Instance.GetView<PicbookMainPage>("PicbookMainPage", true) != null));
+            Assert.NotNull(Singletons<AssetBundlesManager>.Instance.GetAsset<TextAsset>("picbooks/picbook_2.ab", "pages"));
             Swipe(600, 300);
             Assert.Equal("2/6", Text("PicbookSelectPage/m_bookTotal"));
             App.Click("PicbookMainPage/m_btnGoBack");

@@ -2,7 +2,7 @@
 // AudioSource / AnimationCurve. Nothing is drawn or played: graphics keep their colour, sprite and
 // text; a Button's onClick runs when the host clicks it (stubs/Player, the tests); an AudioSource
 // keeps its clip and reads as playing until the clip's length has passed (always, when looping), and
-// gives a spectrum made from its position in the clip.
+// gives a spectrum made from its position in the clip; a curve evaluates the keys its view gives it.
 using System;
 using UnityEngine.Events;
 
@@ -128,10 +128,21 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A curve with no keys: it evaluates to 0 everywhere.</summary>
+    /// <summary>A curve through its keys (time x, value y, in time order): straight between two keys,
+    /// flat before the first and after the last; with no keys it evaluates to 0 everywhere.</summary>
     [Serializable]
     public class AnimationCurve
     {
-        public float Evaluate(float time) { return 0; }
+        [SerializeField] Vector2[] m_Keys = new Vector2[0];
+
+        public float Evaluate(float time)
+        {
+            if (m_Keys.Length == 0) return 0;
+            if (time <= m_Keys[0].x) return m_Keys[0].y;
+            for (int i = 1; i < m_Keys.Length; i++)
+                if (time <= m_Keys[i].x)
+                    return m_Keys[i - 1].y + (m_Keys[i].y - m_Keys[i - 1].y) * (time - m_Keys[i - 1].x) / (m_Keys[i].x - m_Keys[i - 1].x);
+            return m_Keys[m_Keys.Length - 1].y;
+        }
     }
 }
