@@ -41,7 +41,9 @@ namespace Game.Tests
         {
             if (sLauncher == null)
             {
-                Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid()));
+                string run = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid());
+                Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA", Path.Combine(run, "data"));
+                Environment.SetEnvironmentVariable("GAME_PLAYER_PREFS", Path.Combine(run, "prefs"));
                 Environment.SetEnvironmentVariable("GAME_SERVER_URL", GameServerStandIn.Start());
                 string answers = Path.Combine(Path.GetTempPath(), "game-tests-answers-" + Guid.NewGuid());
                 foreach (var file in Directory.GetFiles(GameServerStandIn.AnswersDir, "*.json", SearchOption.AllDirectories))

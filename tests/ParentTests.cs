@@ -108,16 +108,26 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void VolumeSlidersSetTheGameSettingsAndThePlayersData()
+        public void VolumeSlidersSetTheVolumesSoundsPlayAtAndAreReadBackAtTheNextStart()
         {
             OpenCenter();
             var music = Setting.GetItem<MusicItem>("fun_setting", "music_setting");
             music.transform.Find("music").GetComponent<Slider>().value = 0.3f;
             music.transform.Find("effect").GetComponent<Slider>().value = 0.6f;
-            var settings = ApplicationExtensions.GetDataProxy<ProxyGameSettings>(206);
+            var clips = new List<AudioClip> { new AudioClip { name = "ding" }, new AudioClip { name = "tune" } };
+            "ActiveAudioList".Var(clips).VarEnd<ISoundNotice>("SoundNotice");
+            "PlayAudio".Var("ding").VarEnd<ISoundNotice>("SoundNotice");
+            "PlayAudio".Var("tune").Var(true).VarEnd<ISoundNotice>("SoundNotice");
+            var playing = Engine.Roots().Last(go => go.name == "Sounds").GetComponentsInChildren<AudioSource>().Where(s => s.isPlaying);
+            Assert.Equal(new[] { ("tune", 0.3f), ("ding", 0.6f) }, playing.Select(s => (s.clip.name, s.volume)));
+            "DeactiveAudioList".Var(clips).VarEnd<ISoundNotice>("SoundNotice");
+
+            var next = new PlayerLocalData();
+            Assert.Equal((0.3f, 0.6f), (next.PlayerInfo.music_vol, next.PlayerInfo.sound_vol));
+            var settings = new ProxyGameSettings();
             Assert.Equal((0.3f, 0.6f), (settings.MusicVolume, settings.SoundVolume));
-            var player = Singletons<PlayerLocalData>.Instance.PlayerInfo;
-            Assert.Equal((0.3f, 0.6f), (player.music_vol, player.sound_vol));
+            music.transform.Find("music").GetComponent<Slider>().value = 1f;
+            music.transform.Find("effect").GetComponent<Slider>().value = 1f;
         }
 
         [Fact]
@@ -171,9 +181,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ClearingTheCacheAndSigningOutAskFirst()
+        public void ClearingTheCacheKeepsThePlayersDataAndSigningOutForgetsTheUserBothAskFirst()
         {
-            Singletons<PlayerLocalData>.Instance.PlayerInfo.access_token = "logged-in";
+            var player = Singletons<PlayerLocalData>.Instance;
+            player.PlayerInfo.access_token = "logged-in";
+            player.PlayerInfo.user_id = "u7";
+            player.PlayerInfo.learned_lessons.Add(901);
+            player.Save();
             OpenCenter();
             string cached = Path.Combine(Application.persistentDataPath, "cached_video.mp4");
             File.WriteAllText(cached, "video");
@@ -183,10 +197,15 @@ namespace Game.Tests
             Press(Setting.GetItem("information", "clean_catch"));
             Answer(true);
             Assert.False(File.Exists(cached));
+            var next = new PlayerLocalData();
+            Assert.True(next.IsLogined);
+            Assert.Contains(901, next.PlayerInfo.learned_lessons);
+            player.PlayerInfo.learned_lessons.Remove(901);
 
             Press(Setting.GetItem("quit", "sign_out"));
             Answer(true);
-            Assert.False(Singletons<PlayerLocalData>.Instance.IsLogined);
+            Assert.False(player.IsLogined);
+            Assert.Null(player.PlayerInfo.user_id);
             Assert.False(Setting.GetBlock("quit").IsVisable);
             Assert.True(Setting.GetItem("information", "baby_info").transform.Find("m_LoginBg").gameObject.activeSelf);
         }

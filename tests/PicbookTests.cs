@@ -63,7 +63,8 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => Root.Find("SuggestBuyPage") != null));
             UIService<UIManager>.Instance.ReleaseUI("SuggestBuyPage");
 
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "player_prefs.json"), "{\"2\": 17}");
+            File.WriteAllText(Path.Combine(System.Environment.GetEnvironmentVariable("GAME_PLAYER_PREFS"), "player_prefs.json"), "{\"2\": 17}");
+            Singletons<PlayerLocalData>.Instance.Save();
             Root.Find("PicbookSelectPage/m_ScrollView").GetComponent<SlideView>().Slide(1);
             Assert.Equal(new[] { true, true, true }, new[] { 0, 1, 2 }.Select(i => Active(Books + "2/book(Clone)/stars/" + i)));
         }

@@ -138,12 +138,14 @@ namespace Jalnera.Game
         {
             this.mGameSetting.SoundVolume = arg0;
             this.mPlayer.PlayerInfo.sound_vol = arg0;
+            this.mPlayer.Save();
         }
 
         private void SetMusicVol(float arg0)
         {
             this.mGameSetting.MusicVolume = arg0;
             this.mPlayer.PlayerInfo.music_vol = arg0;
+            this.mPlayer.Save();
         }
 
         private void UpdateChildData(ref INotice param)

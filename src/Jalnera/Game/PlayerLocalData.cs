@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Tools;
 using UnityEngine;
@@ -7,17 +6,17 @@ using UnityEngine;
 namespace Jalnera.Game
 {
     /// <summary>
-    /// The player's data on this device, kept in the app's writable folder and read back at the next
-    /// start.
+    /// The player's data on this device, kept in PlayerPrefs (out of reach of clearing the cache in the
+    /// app's writable folder) and read back at the next start.
     /// </summary>
     public class PlayerLocalData : Singletons<PlayerLocalData>
     {
-        private const string FILE_NAME = "player_local_data.json";
+        private const string PREFS_KEY = "player_local_data";
 
         public PlayerLocalData()
         {
-            string path = FilePath;
-            PlayerInfo = File.Exists(path) ? JsonUtility.FromJson<PlayerInfo>(File.ReadAllText(path)) : new PlayerInfo();
+            string json = PlayerPrefs.GetString(PREFS_KEY);
+            PlayerInfo = json.Length > 0 ? JsonUtility.FromJson<PlayerInfo>(json) : new PlayerInfo();
         }
 
         public PlayerInfo PlayerInfo { get; private set; }
@@ -36,11 +35,6 @@ namespace Jalnera.Game
         public bool IsLogined
         {
             get { return !string.IsNullOrEmpty(PlayerInfo.access_token); }
-        }
-
-        private static string FilePath
-        {
-            get { return Path.Combine(Application.persistentDataPath, FILE_NAME); }
         }
 
         /// <summary>
@@ -75,16 +69,17 @@ namespace Jalnera.Game
 
         public void Save()
         {
-            File.WriteAllText(FilePath, JsonUtility.ToJson(PlayerInfo));
+            PlayerPrefs.SetString(PREFS_KEY, JsonUtility.ToJson(PlayerInfo));
         }
 
         /// <summary>
-        /// Forgets the user (the login and the lesson level chosen), keeps the device's settings, saves,
-        /// then runs onCleaned.
+        /// Forgets the user (the login, the user's id and the lesson level chosen), keeps the device's
+        /// settings, saves, then runs onCleaned.
         /// </summary>
         public void CleanUserInfos(Action onCleaned)
         {
             PlayerInfo.access_token = null;
+            PlayerInfo.user_id = null;
             PlayerInfo.lesson_level_selected = 0;
             Save();
             onCleaned?.Invoke();

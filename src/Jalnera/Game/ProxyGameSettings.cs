@@ -1,9 +1,10 @@
 using Jalnera.Framework.Managers;
+using Jalnera.Framework.Tools;
 
 namespace Jalnera.Game
 {
     /// <summary>
-    /// The game's settings.
+    /// The game's settings; the volumes start at those saved with the player's data.
     /// </summary>
     public class ProxyGameSettings : DataProxy
     {
@@ -11,7 +12,7 @@ namespace Jalnera.Game
         {
         }
 
-        public float MusicVolume { get; set; } = 1f;
-        public float SoundVolume { get; set; } = 1f;
+        public float MusicVolume { get; set; } = Singletons<PlayerLocalData>.Instance.PlayerInfo.music_vol;
+        public float SoundVolume { get; set; } = Singletons<PlayerLocalData>.Instance.PlayerInfo.sound_vol;
     }
 }

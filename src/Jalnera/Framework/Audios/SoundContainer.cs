@@ -3,6 +3,7 @@ using Jalnera.Framework.Cores.Notices;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
+using Jalnera.Game;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -14,7 +15,8 @@ namespace Jalnera.Framework.Audios
     /// object. ActiveAudioList and DeactiveAudioList add and take away the clips that can be played;
     /// PlayAudio plays one after its interval, a BGM always looping on the one BGM source and any other
     /// sound on a source of its own, whose onComplete runs once when it ends; StopAudio and StopBGM
-    /// stop them. The handlers are appointed with an ISoundNotice ("SoundNotice") and read their
+    /// stop them. A sound plays at its volume times the game settings' music volume (a BGM) or sound
+    /// volume (any other). The handlers are appointed with an ISoundNotice ("SoundNotice") and read their
     /// arguments by name.
     /// </summary>
     public class SoundContainer : ContainerIOC
@@ -236,12 +238,13 @@ namespace Jalnera.Framework.Audios
         private void Play(SoundItem item)
         {
             CheckRoot();
+            var settings = ApplicationExtensions.GetDataProxy<ProxyGameSettings>((int)DataProxyType.GameSettings);
             if (item.isBGM)
             {
                 mSounds.Remove(item);
                 mBGMSource.Stop();
                 mBGMSource.clip = item.clip;
-                mBGMSource.volume = item.volume;
+                mBGMSource.volume = item.volume * settings.MusicVolume;
                 mBGMSource.loop = true;
                 mBGMSource.Play();
                 mBGMName = item.audioName;
@@ -249,7 +252,7 @@ namespace Jalnera.Framework.Audios
             }
             AudioSource source = GetFreeSource();
             source.clip = item.clip;
-            source.volume = item.volume;
+            source.volume = item.volume * settings.SoundVolume;
             source.loop = item.isLoop;
             source.Play();
             item.source = source;
