@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Jalnera;
@@ -76,6 +77,26 @@ namespace Game.Tests
             File.WriteAllText(file, json);
             try { action(); }
             finally { File.WriteAllText(file, old); }
+        }
+
+        /// <summary>What the player, run as a program of its own on the server stand-in's answers, prints
+        /// for the input; it keeps its data in the folder (else a new one), so each run on one folder is
+        /// the next start.</summary>
+        public static string Play(string folder = null, string input = "tree\nquit\n")
+        {
+            folder = folder ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid());
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            start.Environment.Remove("GAME_SERVER_URL");
+            start.Environment["GAME_SERVER_ANSWERS"] = GameServerStandIn.AnswersDir;
+            start.Environment["GAME_PERSISTENT_DATA"] = Path.Combine(folder, "data");
+            start.Environment["GAME_PLAYER_PREFS"] = Path.Combine(folder, "prefs");
+            using var player = Process.Start(start);
+            player.StandardInput.Write(input);
+            player.StandardInput.Close();
+            var errors = player.StandardError.ReadToEndAsync();
+            string output = player.StandardOutput.ReadToEnd();
+            player.WaitForExit();
+            return output + errors.Result;
         }
 
         /// <summary>What the action writes to standard output and standard error.</summary>

@@ -77,8 +77,8 @@ namespace Game.Tests
             IOCExtensions.AddNotices(OnVersionsChecked);
             string list = "[" + string.Join(",",
                 "{\"resource_name\":\"res\",\"resource_dir\":\"AB_Res/res/res\",\"version_code\":\"1\"}",
-                "{\"resource_name\":\"ui_icons.ab\",\"resource_dir\":\"AB_Res/res/ui/ui_icons.ab\",\"version_code\":\"2\",\"is_auto_update\":true}",
-                "{\"resource_name\":\"ui_lessons_page.ab\",\"resource_dir\":\"AB_Res/res/ui/ui_lessons_page.ab\",\"version_code\":\"2\",\"is_auto_update\":true}",
+                "{\"resource_name\":\"ui_icons.ab\",\"resource_dir\":\"AB_Res/res/ui/ui_icons.ab\",\"version_code\":\"3\",\"is_auto_update\":true}",
+                "{\"resource_name\":\"ui_lessons_page.ab\",\"resource_dir\":\"AB_Res/res/ui/ui_lessons_page.ab\",\"version_code\":\"3\",\"is_auto_update\":true}",
                 "{\"resource_name\":\"ui_lessons_page.ab\",\"resource_dir\":\"AB_Res/res/ui/ui_lessons_page.ab\",\"version_code\":\"1\",\"is_auto_update\":true}",
                 "{\"resource_name\":\"ui_old_page.ab\",\"resource_dir\":\"AB_Res/res/ui/ui_old_page.ab\",\"version_code\":\"5\",\"is_auto_update\":true}",
                 "{\"resource_name\":\"main_confs.ab\",\"resource_dir\":\"main_confs/main_confs.ab\",\"version_code\":\"1\"}",
@@ -96,6 +96,26 @@ namespace Game.Tests
             App.WithAnswer(ResAction, "{\"ret_code\":500,\"ret_msg\":\"busy\"}", () => Ask(1030, 0));
             Assert.Equal("资源版本获取失败，是否重试？", Root.Find("MessageBoxWindow/contentText").GetComponent<Text>().text);
             App.Click("MessageBoxWindow/cancelBtn");
+        }
+
+        [Fact]
+        public void AForcedUpdateAtStartShowsTheAlertsText()
+        {
+            string output = null;
+            App.WithAnswer(VersionAction, Answer("{\"is_update\":true,\"force_upgrade\":\"1\",\"version_code\":\"102\",\"resource_url\":\"https://app.store/game\"}"), () => output = App.Play());
+            Assert.Contains("MessageBoxWindow\n  titleText\n  contentText \"有新版本，请更新\"", output);
+        }
+
+        [Fact]
+        public void AtStartResourcesAtTheirPackedVersionsOrLoadedUpdatesAreNotQueued()
+        {
+            const string queued = "log: Local versoin is less than server.";
+            string data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid());
+            string packed = Answer("[{\"resource_name\":\"ui_icons.ab\",\"resource_dir\":\"AB_Res/res/ui/ui_icons.ab\",\"version_code\":\"1\",\"is_auto_update\":true}," +
+                "{\"resource_name\":\"ui_lessons_page.ab\",\"resource_dir\":\"AB_Res/res/ui/ui_lessons_page.ab\",\"version_code\":\"1\",\"is_auto_update\":true}]");
+            App.WithAnswer(ResAction, packed, () => Assert.DoesNotContain(queued, App.Play(data)));
+            Assert.Equal(2, App.Play(data).Split('\n').Count(line => line == queued));
+            Assert.DoesNotContain(queued, App.Play(data));
         }
 
         [Fact]

@@ -65,6 +65,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThePlayerStartsWithTheSloganWhoseSceneLoadsTheLauncherThenShowsTheMainScreen()
+        {
+            string output = App.Play();
+            Assert.InRange(output.IndexOf("SceneManager.LoadScene: 1 (Additive)"), 0, output.IndexOf("log: Game launcher started."));
+            Assert.Contains("\nMainestPage\n  m_Topics\n", output);
+        }
+
+        [Fact]
         public void APracticeItemShowsItsWordDownloadsWithProgressThenEntersTheHomework()
         {
             var page = Make("\"name\": \"Practice\", \"components\": [\"Jalnera.Game.PracticeAfterClassPage\"], " +

@@ -1,17 +1,24 @@
-// The host example: it plays the Unity player's part. It creates the object the first scene would
-// hold (the game's start), starts the server stand-in (unless GAME_SERVER_URL names a server), hands in the SDK stand-ins, runs frames, and between frames takes commands on standard input:
+// The host example: it plays the Unity player's part. It starts the server stand-in (unless
+// GAME_SERVER_URL names a server), hands in the SDK stand-ins, creates scene 0's object (the splash
+// Slogen, described in scene_0.ab beside the program as the bundle stand-in describes a view) and,
+// when scene 1 is loaded, scene 1's object (the game's start, GameLauncher), runs frames, and between
+// frames takes commands on standard input:
 //   tree           prints the active objects on screen with their texts
 //   click <path>   clicks the Button at that path (names separated by '/')
 //   quit           ends the program (so does the end of the input)
-// Before each command it runs frames until the game is idle, so piped input gives the same output
-// on every run.
+// Before each command it runs frames until the game is idle (scene 0 gone, no work in flight), so
+// piped input gives the same output on every run.
 using System;
 using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using Jalnera.Framework.UI;
 using Jalnera.Game;
 using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 static class Program
@@ -36,7 +43,15 @@ static class Program
         sdks.AddSDK(new WechatStandIn());
         sdks.AddSDK(new AlipayStandIn());
         sdks.AddSDK(new ApplePayStandIn());
-        new GameObject("GameLauncher").AddComponent<GameLauncher>();
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (SceneManager.LoadedScenes.Last() == 1)
+                new GameObject("GameLauncher").AddComponent<GameLauncher>();
+        };
+        var scene0 = UnityWebRequestAssetBundle.GetAssetBundle(Path.Combine(AppContext.BaseDirectory, "scene_0.ab"));
+        scene0.SendWebRequest();
+        Engine.RunUntil(() => scene0.isDone);
+        UnityEngine.Object.Instantiate(DownloadHandlerAssetBundle.GetContent(scene0).LoadAsset<GameObject>("Slogen"));
         while (true)
         {
             if (!commands.TryTake(out var command, 0))
@@ -58,10 +73,11 @@ static class Program
         }
     }
 
-    /// <summary>Runs frames until no work is in flight and SettleFrames frames went by without any.</summary>
+    /// <summary>Runs frames until scene 0 is gone, no work is in flight and SettleFrames frames went by
+    /// without any.</summary>
     static void Settle()
     {
-        for (int quiet = 0; quiet < SettleFrames; quiet = Engine.PendingOperations == 0 ? quiet + 1 : 0)
+        for (int quiet = 0; quiet < SettleFrames; quiet = Engine.PendingOperations == 0 && !SceneManager.LoadedScenes.Contains(0) ? quiet + 1 : 0)
             Engine.Frame();
     }
 

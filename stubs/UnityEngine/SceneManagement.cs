@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.SceneManagement. There are no scene files: a scene is its build
 // index, and the first one (0) is loaded from the start. Loading a scene ends at the start of the next
-// frame, which tells sceneLoaded; unloading one ends on the next frame too. The host reads the loaded
-// scenes in LoadedScenes.
+// frame, which tells sceneLoaded; unloading one ends on the next frame too. A load asked for is logged.
+// The host reads the loaded scenes in LoadedScenes.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -34,6 +34,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
         {
+            Debug.Log("SceneManager.LoadScene: " + sceneBuildIndex + " (" + mode + ")");
             sDue.Add(() =>
             {
                 if (mode == LoadSceneMode.Single) sLoaded.Clear();

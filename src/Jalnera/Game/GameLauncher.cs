@@ -109,12 +109,23 @@ namespace Jalnera.Game
             manager.ABManifest = manager.GetAsset<AssetBundleManifest>(MANIFEST_AB, "AssetBundleManifest");
             Singletons<Tester>.Instance.Log(-1, "log: Bundle manifest loaded.");
             var configLoader = new SimpleLoader { OnLoaded = OnClientConfigLoaded, IsAutoRelease = true };
-            configLoader.AddConfigUpdate(AssetBundlesManager.CLIENT_CONFIG_AB, "client_confs");
+            configLoader.AddConfigUpdate(AssetBundlesManager.CLIENT_CONFIG_AB, "client_confs", false);
+            configLoader.AddABUpdate(LOCALS_AB);
         }
 
+        /// <summary>
+        /// The client config and the packed texts are in (the checks' alerts read the texts): the checks.
+        /// </summary>
         private void OnClientConfigLoaded(SimpleLoader loader)
         {
+            AddTexts();
             IOCManager.OnContainersReady(CheckAppVersion);
+        }
+
+        private void AddTexts()
+        {
+            string locals = LOCALS_AB;
+            Singletons<LocalsManager>.Instance.AddTexts(Singletons<AssetBundlesManager>.Instance.GetAB(ref locals));
         }
 
         /// <summary>
@@ -158,8 +169,7 @@ namespace Jalnera.Game
                 if (ab != null)
                     Singletons<DataManager>.Instance.AddConfigs(ab);
             }
-            string locals = LOCALS_AB;
-            Singletons<LocalsManager>.Instance.AddTexts(manager.GetAB(ref locals));
+            AddTexts();
             Singletons<Tester>.Instance.Log(-1, "log: Configs and texts loaded; loading the updates.");
             LoadMainPrefabs();
             new Notice().Call(AppStartContainer.NET_CONTROLLER, 1030, ResVersionsCommand.SUB_START_LOAD_RES);

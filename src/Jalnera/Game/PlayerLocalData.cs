@@ -13,6 +13,11 @@ namespace Jalnera.Game
     {
         private const string PREFS_KEY = "player_local_data";
 
+        /// <summary>
+        /// The versions the app was packed with.
+        /// </summary>
+        private ResVersionConfig mPackedVersions = new ResVersionConfig();
+
         public PlayerLocalData()
         {
             string json = PlayerPrefs.GetString(PREFS_KEY);
@@ -38,14 +43,35 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// The version of the resource at that path that the app holds, or the default (with
-        /// isSucc 0) when it holds none of its own.
+        /// The version of the resource at that path that the app holds: the one of its loaded update,
+        /// else (with isSucc 0) the packed one, else the default.
         /// </summary>
         public string GetResVersionFromLocal(string dir, out int isSucc, string defaultVersion)
         {
             int index = PlayerInfo.res_dirs.IndexOf(dir);
             isSucc = index < 0 ? 0 : 1;
-            return index < 0 ? defaultVersion : PlayerInfo.res_versions[index];
+            if (index >= 0)
+                return PlayerInfo.res_versions[index];
+            ResVersion packed = mPackedVersions.versions.Find(v => v.dir == dir);
+            return packed != null ? packed.version_code : defaultVersion;
+        }
+
+        /// <summary>
+        /// Records the version of a loaded update as the one the app holds, and saves.
+        /// </summary>
+        public void SetResVersion(IResVersionInfo info)
+        {
+            int index = PlayerInfo.res_dirs.IndexOf(info.ResourceDir);
+            if (index < 0)
+            {
+                PlayerInfo.res_dirs.Add(info.ResourceDir);
+                PlayerInfo.res_versions.Add(info.VersionCode);
+            }
+            else
+            {
+                PlayerInfo.res_versions[index] = info.VersionCode;
+            }
+            Save();
         }
 
         /// <summary>

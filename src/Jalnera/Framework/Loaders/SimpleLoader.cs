@@ -2,6 +2,7 @@ using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
+using Jalnera.Game;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +14,8 @@ namespace Jalnera.Framework.Loaders
     /// A queue of bundle and config loads. Each bundle is read from the app's writable folder when an
     /// update put it there, else from the shipped data, and handed to AssetBundlesManager. OnLoaded
     /// runs each time the started queue has run out and every load has ended (on the next frame); an
-    /// auto-release loader then disposes itself.
+    /// auto-release loader then disposes itself. A loaded resource of the server's version list is
+    /// recorded in PlayerLocalData as the version the app holds.
     /// </summary>
     public class SimpleLoader : ICommonLoader
     {
@@ -21,6 +23,10 @@ namespace Jalnera.Framework.Loaders
         private static int mLoaderCount;
         private LoadQueue mQueue = new LoadQueue();
         private List<AssetsLoader> mLoaders = new List<AssetsLoader>();
+        /// <summary>
+        /// The resources of the server's version list queued, by bundle name.
+        /// </summary>
+        private KeyValueList<string, IResVersionInfo> mResInfos = new KeyValueList<string, IResVersionInfo>();
         private int mWaitingCount;
         private bool mIsStarted;
 
@@ -79,7 +85,9 @@ namespace Jalnera.Framework.Loaders
         {
             string dir = info.ResourceDir;
             int art = dir.IndexOf(ART_DIR, StringComparison.Ordinal);
-            AddABUpdate(art < 0 ? dir : dir.Substring(art + ART_DIR.Length), info.ResourceName, false, true);
+            string abName = art < 0 ? dir : dir.Substring(art + ART_DIR.Length);
+            mResInfos[abName] = info;
+            AddABUpdate(abName, info.ResourceName, false, true);
         }
 
         /// <summary>
@@ -104,6 +112,7 @@ namespace Jalnera.Framework.Loaders
             foreach (var loader in mLoaders)
                 loader.Dispose();
             mLoaders.Clear();
+            mResInfos.Clear();
             mQueue.Dispose();
             OnLoaded = null;
             mIsStarted = false;
@@ -138,6 +147,8 @@ namespace Jalnera.Framework.Loaders
             Singletons<AssetBundlesManager>.Instance.AddAB(loader.ABLoadName, loader.Assets);
             if (!LoadedABNames.Contains(loader.ABLoadName))
                 LoadedABNames.Add(loader.ABLoadName);
+            if (mResInfos.IsContainsKey(loader.ABLoadName))
+                Singletons<PlayerLocalData>.Instance.SetResVersion(mResInfos[loader.ABLoadName]);
             LoadEnded();
         }
 
