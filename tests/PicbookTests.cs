@@ -59,7 +59,9 @@ namespace Game.Tests
         {
             // Book 1 scores 17 of 20 (3 stars), book 2 5 of 20 (1 star); book 2 comes to the centre
             // after book 1 was there.
-            File.WriteAllText(Path.Combine(Application.persistentDataPath, "player_prefs.json"), "{\"1\": 17, \"2\": 5}");
+            string prefs = Path.Combine(System.Environment.GetEnvironmentVariable("GAME_PLAYER_PREFS"), "player_prefs.json");
+            File.WriteAllText(prefs, "{\"1\": 17, \"2\": 5}");
+            Singletons<PlayerLocalData>.Instance.Save();
             Swipe(600, 300);
             Swipe(300, 600);
             Assert.Equal(new[] { true, true, true }, new[] { 0, 1, 2 }.Select(i => Active(Books + "2/book(Clone)/stars/" + i)));
@@ -73,7 +75,8 @@ namespace Game.Tests
             Assert.Single(output.Split('\n'), line => line.Contains("从绘本跳转购买课时"));
             Assert.True(Engine.RunUntil(() => Root.Find("SuggestBuyPage") != null));
             UIService<UIManager>.Instance.ReleaseUI("SuggestBuyPage");
-            File.Delete(Path.Combine(Application.persistentDataPath, "player_prefs.json"));
+            File.Delete(prefs);
+            Singletons<PlayerLocalData>.Instance.Save();
         }
 
         [Fact]
