@@ -150,10 +150,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ClosingTheSelectPageReturnsToTheMainScreen()
+        public void LeavingReleasesTheSelectPageWhichReopensAtItsCentreBookAndHidesTheTopBar()
         {
+            Assert.False(Active("MainestPage/m_Topics"));
+            Swipe(600, 300);
+            OpenFirstBook();
+            App.Click("PicbookMainPage/m_btnGoBack");
+            Assert.True(Engine.RunUntil(() => Root.Find("PicbookSelectPage/m_btnGoBack")?.GetComponent<Button>().interactable == true));
+            Assert.Equal("2/6", Text("PicbookSelectPage/m_bookTotal"));
             App.Click("PicbookSelectPage/m_btnGoBack");
             Assert.True(Engine.RunUntil(() => AppFSM.FSM.Current.StateName == (int)EnumApplicationState.MainestPage && Root.Find("PicbookSelectPage") == null));
+            Assert.True(Active("MainestPage/m_Topics"));
+            Assert.True(ApplicationExtensions.GetDataProxy<ProxyModulesData>(207).IsPicbookSelectFristOpen);
+            App.Click("MainestPage/m_Topics/PictureBookPage");
+            Assert.True(Engine.RunUntil(() => Root.Find("PicbookSelectPage/m_btnGoBack")?.GetComponent<Button>().interactable == true));
+            Assert.Equal("1/6", Text("PicbookSelectPage/m_bookTotal"));
+            Assert.Equal("The Little Seed", Text(Books + "2/book(Clone)/m_PicbookItemDataShower/m_BookName"));
+            Assert.False(Active("MainestPage/m_Topics"));
         }
     }
 }

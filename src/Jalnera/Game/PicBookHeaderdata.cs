@@ -12,8 +12,13 @@ namespace Jalnera.Game
         public int increaseCount;
         public Sprite spriteFristPage;
 
+        /// <summary>
+        /// No book is being read: the number goes back to the first book, where a new select page
+        /// centres.
+        /// </summary>
         public void Dispose()
         {
+            bookType = 1;
             spriteFristPage = null;
         }
     }

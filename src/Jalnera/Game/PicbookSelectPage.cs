@@ -163,6 +163,7 @@ namespace Jalnera.Game
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)
         {
             base.OnOpen(sender, arg);
+            "SetTopicsVisible".Var(false).VarEnd<INotice>("Notice", null, false);
             IsFromDeinitState = false;
             if (mProfileProxy == null)
             {
