@@ -350,6 +350,16 @@ public class RoleInstrumentController : MonoBehaviour
         StartAni(skeletonGraphic);
     }
 
+    /// <summary>
+    /// The role counts the song's time from the singer's, so whichever play it takes an instrument
+    /// in, the instrument falls silent when the song ends.
+    /// </summary>
+    public void CountSongTime(RoleInstrumentController singer)
+    {
+        time = singer.time;
+        mPlayedTime = singer.mPlayedTime;
+    }
+
     public void StartInstrument(int aniId, AudioSource audioSource,Vector3 newPosition)
     {
         if (newPosition == Vector3.zero)

@@ -158,9 +158,17 @@ namespace Game.Tests
             Input.Touch(new Vector2(300, 0), TouchPhase.Moved);
             Assert.True(Engine.RunUntil(() => Playing(view + "role_2")?.StartsWith("drum") == true, 5));
             Assert.Equal((0f, 1f), (Find<AudioSource>(view + "m_InstrumentSounds/guitar").volume, Find<AudioSource>(view + "m_InstrumentSounds/drum").volume));
+            // role_1 first takes an instrument in the second play; it falls silent with the song.
+            Input.Touch(new Vector2(0, -400), TouchPhase.Moved);
+            Engine.Frame();
+            App.Click(view + "m_Instruments/guitar");
+            Input.Touch(new Vector2(-300, 0), TouchPhase.Moved);
+            Assert.True(Engine.RunUntil(() => Playing(view + "role_1")?.StartsWith("guitar") == true, 5));
             var twice = Find<RoleInstrumentController>(view + "m_Singer");
             Assert.NotNull(twice.CurrentAudioSource);
             Assert.True(Engine.RunUntil(() => twice.CurrentAudioSource == null, 15));
+            Assert.Null(Find<RoleInstrumentController>(view + "role_1").CurrentAudioSource);
+            Assert.Equal(0, Find<AudioSource>(view + "m_InstrumentSounds/guitar").volume);
             Assert.Equal("animation", admire.tmpSpine.state.GetCurrent(0).animation.name);
             Assert.False(admire.tmpSpine.state.GetCurrent(0).Loop);
             Assert.True(Engine.RunUntil(() => !Active("ChildrenSongAdmire"), 32));

@@ -123,7 +123,10 @@ namespace Jalnera.Game
         {
             RoleInstrumentController role = FindRole(target.GetValue());
             if (role != null)
+            {
+                role.CountSongTime(m_Singer);
                 role.StartInstrument(mInstrument, m_InstrumentSounds[mInstrument], Vector3.zero);
+            }
         }
 
         private void ReductionInstrument(ref IValueHolder<int> target)
