@@ -53,6 +53,7 @@ namespace Game.Tests
             Engine.RunFrames(30);
             pause.Value = false;
             pause.Send(2065);
+            pause.Send(2065);
             Engine.RunFrames(15);
             time.isResetTime = false;
             Send(1032, GameTimeToolCommand.SUB_END_GAMETIMER, time);

@@ -116,6 +116,10 @@ namespace Game.Tests
             UIService<UIManager>.Instance.ReleaseUI("SharesWidget");
             window.GetComponent<NoClassTimeWindow>().CloseHandler();
             Assert.False(window.gameObject.activeSelf);
+            param.Clean();
+            UIService<UIManager>.Instance.OpenUI(NoClassTimeWindowParam.Create(""));
+            App.Click("NoClassTimeWindow/buyClassBtn");
+            Assert.Equal(6, calls.Count);
         }
     }
 }

@@ -67,6 +67,12 @@ namespace Game.Tests
             Assert.True(game.GetComponentsInChildren<GamePhase>()[0].IsPlaying);
             Assert.Equal(new[] { "apple", "ball" }, game.curWords);
             Assert.True(IsPlaying("word_card_bgm"));
+            game.TimeStartStamp();
+            game.CommitGameUsedTime(false);
+            var held = Pooling<GameTimeNotice>.From();
+            game.TimeStartStamp();
+            Assert.Null(held.timeStamp);
+            Pooling<GameTimeNotice>.To(held);
             game.PurgeMissionPrefab();
             Ready(game);
 
@@ -239,6 +245,8 @@ namespace Game.Tests
             Input.PressMouse(new Vector3(10, 10, 0));
             Engine.Frame();
             Assert.Same(effect, Root.GetComponentsInChildren<ParticleSystem>().Single());
+            new GameClickNoneEffecter(Root).Dispose();
+            Singletons<NoticeManager>.Instance.SendNotice(GameLauncher.NOTICE_MAIN_PREFABS_LOADED);
         }
     }
 }

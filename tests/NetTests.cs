@@ -89,7 +89,7 @@ namespace Game.Tests
             Assert.Contains(PathUtils.GetResVersionPrivKey(false, "ui_parent_center.ab"), Player.priv_res);
 
             var query = new CommonValueNotice<List<SimpleLoaderResItem>, List<IResVersionInfo>>();
-            query.SetValue(new List<SimpleLoaderResItem> { new SimpleLoaderResItem(0, "main_confs/main_confs.ab", "main_confs.ab"), new SimpleLoaderResItem(1, "ui/ui_parent_center.ab", "ui/ui_parent_center.ab") });
+            query.SetValue(new List<SimpleLoaderResItem> { new SimpleLoaderResItem(0, "main_confs/main_confs.ab", "main_confs.ab"), new SimpleLoaderResItem(1, "ui/ui_parent_center.ab", "ui/ui_parent_center.ab"), new SimpleLoaderResItem(2, "ui/ui_unpacked.ab", "ui/ui_unpacked.ab") });
             Ask(1030, 6, query);
             Assert.Equal(new[] { "main_confs.ab:False", "ui_parent_center.ab:True" }, query.Result.Select(r => r.ResourceName + ":" + r.IsNeedDynamicUpdate));
 

@@ -5,6 +5,7 @@ using System.Linq;
 using Game.UI.Window;
 using Jalnera;
 using Jalnera.Framework.Interfaces;
+using Jalnera.Framework.Managers;
 using Jalnera.Framework.Tools;
 using Jalnera.Framework.UI;
 using Jalnera.Game;
@@ -66,6 +67,8 @@ namespace Game.Tests
             App.Click("ParentUnlockPage/m_btnGoBack");
             Assert.True(Engine.RunUntil(() => AppFSM.FSM.Current.StateName == (int)EnumApplicationState.MainestPage && Root.Find("ParentCenterPage") == null));
             Assert.True(Root.Find("MainestPage/m_Topics").gameObject.activeSelf);
+            NoticeManager.Instance.SendNotice(2068);
+            NoticeManager.Instance.SendNotice(2012);
         }
 
         [Fact]
@@ -187,6 +190,8 @@ namespace Game.Tests
             player.PlayerInfo.access_token = "logged-in";
             player.PlayerInfo.user_id = "u7";
             player.PlayerInfo.learned_lessons.Add(901);
+            player.PlayerInfo.res_dirs.Add("AB_Res/res/ui/ui_icons.ab");
+            player.PlayerInfo.res_versions.Add("3");
             player.Save();
             OpenCenter();
             string cached = Path.Combine(Application.persistentDataPath, "cached_video.mp4");
@@ -200,6 +205,7 @@ namespace Game.Tests
             var next = new PlayerLocalData();
             Assert.True(next.IsLogined);
             Assert.Contains(901, next.PlayerInfo.learned_lessons);
+            Assert.Empty(next.PlayerInfo.res_dirs);
             player.PlayerInfo.learned_lessons.Remove(901);
 
             Press(Setting.GetItem("quit", "sign_out"));

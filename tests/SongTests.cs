@@ -84,6 +84,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EnteredNotFromALessonTheSongsLoad()
+        {
+            AppFSM.StateParam = new ChildrenSongStateParam { IsEntranceFromLesson = false };
+            AppFSM.TransferToNextState = (int)EnumApplicationState.EnglishSongsPage;
+            Assert.True(Engine.RunUntil(() => Active("ChildrenSongPage/m_SongList/3"), 60));
+            Engine.Frame();
+            Leave();
+        }
+
+        [Fact]
         public void LyricsLinesRunTheirEffectsThenMoveTheQueueOn()
         {
             EnterSongs();

@@ -123,6 +123,8 @@ namespace Game.Tests
 
             Assert.DoesNotContain("error", App.Output(() => "RemoveViewProcessMapper".Var("mainest").VarEnd()));
             Assert.Contains("error", App.Output(() => "RemoveViewProcessMapper".Var("mainest").VarEnd()));
+            Assert.Contains("error: View process is not exist when exiting", App.Output(() => "ExitViewProcess".Var("mainest").Var("lightMainestBg").VarEnd()));
+            Assert.Contains("error: View process is not exist when entering", App.Output(() => "EnterViewProcess".Var("mainest").Var("lightMainestBg").VarEnd()));
         }
     }
 }

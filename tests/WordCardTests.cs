@@ -17,14 +17,16 @@ namespace Game.Tests
         static SlideView Slider => Root.Find("WordCardTablePage/m_ScrollView").GetComponent<SlideView>();
         static bool Active(string path) => Root.Find(path).gameObject.activeSelf;
 
-        /// <summary>Opens the word-card home page from the main screen, then a category's cards.</summary>
-        static void OpenCategory(string category)
+        /// <summary>Opens the word-card home page from the main screen, then a category's first cards.</summary>
+        static void OpenCategory(string category, int cards = int.MaxValue)
         {
             App.Start();
             AppFSM.StateName = (int)EnumApplicationState.MainestPage;
             Assert.True(Engine.RunUntil(() => AppFSM.FSM.Current.StateName == (int)EnumApplicationState.MainestPage && Root.Find("WordCardTablePage") == null && Root.Find("WordHomeCardPage") == null && Active("MainestPage")));
             App.Click("MainestPage/m_Topics/WordsCardPage");
             Assert.True(Engine.RunUntil(() => Root.Find("WordHomeCardPage/buttons/" + category) != null));
+            var classify = Root.Find("WordHomeCardPage/classifies/" + category).GetComponent<ClassifyInfoResource>();
+            classify.classifyList = classify.classifyList.Take(cards).ToList();
             App.Click("WordHomeCardPage/buttons/" + category);
             Assert.True(Engine.RunUntil(() => Root.Find(Table + "2") != null));
             Engine.RunFrames(30);
@@ -82,8 +84,9 @@ namespace Game.Tests
         [Fact]
         public void TheCardGameNeedsSixOwnedCardsStartsOnceWithThemAndItsBackButtonLeavesIt()
         {
-            OpenCategory("Animals");
+            OpenCategory("Animals", 2);
             Assert.False(Active("WordCardTablePage/m_EnterWordCardGame"));
+            Assert.Equal("dog", Root.Find(Table + "3").GetComponent<WordCardItem>().cardName);
             App.Click("WordCardTablePage/m_btnGoBack");
             OpenCategory("Fruit");
             int ready = 0;

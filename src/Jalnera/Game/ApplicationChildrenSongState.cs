@@ -50,9 +50,8 @@ namespace Jalnera.Game
 			IsWaitingLoading = true;
 			var stateParam = param as ChildrenSongStateParam;
 			isEntranceFromLesson = stateParam != null && stateParam.IsEntranceFromLesson;
-			// With no parameter, the song page loads. A non-lesson parameter loads nothing, so
-			// IsWaitingLoading stays true.
-			if (param == null)
+			// Unless entered from a lesson, the song page loads.
+			if (!isEntranceFromLesson)
             {
 				CheckView();
             }

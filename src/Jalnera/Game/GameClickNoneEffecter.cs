@@ -56,7 +56,7 @@ namespace Jalnera.Game
         #region IDispose interface..
         /// <summary>
         /// Destroys both live and pending effects, then clears pool 302 so no pooled copy outlives
-        /// this object.
+        /// this object, and drops its handlers so no notice or click reaches it.
         /// </summary>
         public void Dispose()
         {
@@ -82,6 +82,8 @@ namespace Jalnera.Game
             Utils.Reclaim(ref mGameClickNonePSListDel, false, false);
 
             Singletons<GameObjectPoolManager>.Instance.CleanPool(302);
+            Singletons<NoticeManager>.Instance.Unregister(-1018, OnAssetsLoaded);
+            Singletons<MouseInputer>.Instance.onClickNoneDown -= OnClickNone;
 
             mEffectParent = null;
             mGameClickNonePS = null;

@@ -540,17 +540,18 @@ namespace Jalnera.Game
             param.IsRecivedNotice = true;
             AddReadyEvent();
             // A bool ready notice carries the experience flag. The notice is returned to its pool
-            // here, after its value has been read.
+            // once the game has started with it.
             if (param is CommonValueNotice<bool>)
             {
                 CommonValueNotice<bool> notice =  (param as CommonValueNotice<bool>);
                 IsExperience = notice.Value;
-                Pooling<CommonValueNotice<bool>>.To(notice);
             }
             this.AddNotices(OnMissionFinished);
             this.AddNotices(OnCheckOpenLoad);
             this.AddNotices(OnQuickPassGame);
             StartGame(ref param);
+            if (param is CommonValueNotice<bool>)
+                Pooling<CommonValueNotice<bool>>.To(param as CommonValueNotice<bool>);
         }
 
         public void ColliderCon(GameObject go, bool isOpen)
@@ -871,6 +872,7 @@ namespace Jalnera.Game
             {
                 mGameTimeNotice.EndTimer(ref mUsedTime, isReset);
                 Pooling<GameTimeNotice>.To(mGameTimeNotice);
+                mGameTimeNotice = null;
             }
         }
 
@@ -1039,7 +1041,7 @@ namespace Jalnera.Game
                         int nameIndex = 0;
                         if (!curClientConfig.isSimulateWord)
                         {
-                            nameIndex = mProxyEnMissions.VideoGameTheme;
+                            nameIndex = mProxyEnMissions != null ? mProxyEnMissions.VideoGameTheme : 0;
                         }
                         else
                         {

@@ -47,6 +47,7 @@ namespace Jalnera.Game
         /// </summary>
         private float mTimeCount;
         private ProfileProxy mProfile;
+        private Coroutine mGameTimer;
 
         public override void InitCommand(IController controller)
         {
@@ -68,6 +69,7 @@ namespace Jalnera.Game
 
             mNoticeManager.Unregister(2012, OnLoginSuccess);
             mNoticeManager.Unregister(2065, OnStopTimeline);
+            Singletons<GameUpdater>.Instance.Remove(CheckClientLock);
             mProfile = null;
         }
 
@@ -79,8 +81,8 @@ namespace Jalnera.Game
         {
             CommonValueNotice<bool> boolNot = param as CommonValueNotice<bool>;
 
-            // A true value pauses the timer. A false value starts a new coroutine; if one is still
-            // running, time is counted twice per frame.
+            // A true value pauses the timer. A false value starts it again, in place of one that
+            // is still running.
             m_IsTimer = !boolNot.Value;
             if (!boolNot.Value)
             {
@@ -98,8 +100,8 @@ namespace Jalnera.Game
             {
                 Debug.LogError("This is TWO");
             }
-            // The lock check is added on every login success; Remove happens only when the timer
-            // starts.
+            // The lock check is added on every login success; Remove happens when the timer
+            // starts or the command is purged.
             Singletons<GameUpdater>.Instance.Add(CheckClientLock);
         }
 
@@ -207,7 +209,10 @@ namespace Jalnera.Game
         /// </summary>
         public void StartGameTimer()
         {
-            StartCoroutine(GameTimer());
+            // A timer still running is stopped first, so time is counted once per frame.
+            if (mGameTimer != null)
+                StopCoroutine(mGameTimer);
+            mGameTimer = StartCoroutine(GameTimer());
         }
 
         /// <summary>

@@ -67,7 +67,7 @@ namespace Jalnera.Game
             {
                 // 当前功能块直接查找提示 Entry
                 // 逻辑：先看当前功能块下有没有直接的 Entry，如果有，就完了，没有的话就继续往下寻找
-                // 后果：由于上面这条逻辑，直接造成了跨遍历子项其他info的Entry的查找
+                // Failing that, the sub-items of that block's entries are searched.
                 if(mBlocks[i].BlockKeyName ==  blockKey)
                 {
                     entry = mBlocks[i].GetEntry(itemKey);
@@ -77,8 +77,8 @@ namespace Jalnera.Game
                         return entry.Cast<T>();
                     }
                 }
-                // Sub-items of every block are searched whatever blockKey is, so a sub-item key
-                // can match under another block.
+                if (mBlocks[i].BlockKeyName != blockKey)
+                    continue;
                 List<IItemEntry> entries = mBlocks[i].GetEntryList();
                 for (int j = 0; j < entries.Count; j++)
                 {

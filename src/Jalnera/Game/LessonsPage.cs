@@ -103,9 +103,9 @@ namespace Jalnera.Game
         {
             "ChangeTopicsWithUI".Var("MainestPage").VarEnd();
             var uiAgent = FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", new string[] { "UISystem" });
-            uiAgent.ABName =  Consts.GetUIABName("ui_mainest_page", true);
             if(uiAgent != null)
             {
+                uiAgent.ABName =  Consts.GetUIABName("ui_mainest_page", true);
                 uiAgent.IsOpen = true;
                 uiAgent.Vaild = true;
             }

@@ -19,9 +19,8 @@ namespace Jalnera.Game
         {
             var notice = Pooling<PlayableFuncBlockNotice>.From(null);
             notice.BlockAction(m_NoticeName, this, actionName, paramList);
-            // The notice is returned to the base Notice pool, not the pool of
-            // PlayableFuncBlockNotice it came from.
-            Pooling<Notice>.To(notice, null);
+            // The notice goes back to the pool of PlayableFuncBlockNotice it came from.
+            Pooling<PlayableFuncBlockNotice>.To(notice, null);
         }
     }
 }

@@ -50,6 +50,8 @@ namespace Jalnera.Game
             this.mContentRect = null;
 
             IOCExtensions.RemoveNotices(AfterSignOut);
+            NoticeManager.Instance.Unregister(2068, UpdateChildData);
+            NoticeManager.Instance.Unregister(2012, UpdateInfo);
         }
 
         /// <summary>
@@ -372,8 +374,9 @@ namespace Jalnera.Game
         }
 
         /// <summary>
-        /// Acts only on a positive select_code. Clears the cached-resource record first, then
-        /// deletes every file and folder under persistentDataPath, not just media caches.
+        /// Acts only on a positive select_code. Clears the records of the downloaded resources and
+        /// their versions first, then deletes every file and folder under persistentDataPath, which
+        /// holds only those resources (the player's data is kept in PlayerPrefs).
         /// </summary>
         private void DeleteCache(string s)
         {
@@ -382,6 +385,9 @@ namespace Jalnera.Game
                 return;
 
             this.mPlayer.ResCachesInfo.ResetCachedPrivRes();
+            this.mPlayer.PlayerInfo.res_dirs.Clear();
+            this.mPlayer.PlayerInfo.res_versions.Clear();
+            this.mPlayer.Save();
 
             string[] files = Directory.GetFiles(Application.persistentDataPath);
 

@@ -333,6 +333,8 @@ namespace Jalnera.Game
 			mCurrentCheckVersion = null;
 			m_ClientResVersion.RefVersionInfo (ref resName, out mCurrentCheckVersion);
 			Singletons<Tester>.Instance.Log(Singletons<TesterBaseApp>.Instance, -1, mCurrentCheckVersion == null, "warning: current check version is null abName is ".Append(resName));
+			if (mCurrentCheckVersion == null)
+				return;
 			//这是为了还原常规的无路径的大小写的resName
 			resName = mCurrentCheckVersion.resource_name;
 
@@ -718,7 +720,7 @@ namespace Jalnera.Game
 				{
 					resVersInfo.IsNeedDynamicUpdate = true;
 					//结果于现实不符，清除本地记录
-					mLocalData.RemovePrivRes(resVersInfo.ResourceDir);
+					mLocalData.RemovePrivRes(PathUtils.GetResVersionPrivKey(resVersInfo.IsConfigFile, resVersInfo.ResourceName));
 				}
 			}
 		}

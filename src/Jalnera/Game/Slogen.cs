@@ -40,10 +40,11 @@ namespace Jalnera.Game
 					m_Slogens[i].color = Color.white;
 				}
 
-				// Once the timer runs out, these lines run again on every frame until this object
-				// is destroyed.
+				// Once the timer runs out, scene 1 is loaded once: Update stops here, and
+				// OnSceneLoaded destroys this object.
 				UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
 				UnityEngine.SceneManagement.SceneManager.LoadScene(1, UnityEngine.SceneManagement.LoadSceneMode.Additive);
+				enabled = false;
 			}
 		}
 

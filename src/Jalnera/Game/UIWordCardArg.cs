@@ -61,6 +61,9 @@ namespace Jalnera.Game
 		public void Revert()
 		{
 			cardInfoRes = null;
+			typeID = 0;
+			LoadedCallBack = null;
+			UINameOverride = null;
 		}
 	}
 }

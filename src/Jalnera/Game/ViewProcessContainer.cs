@@ -53,9 +53,8 @@ namespace Jalnera.Game
             var viewProcessName = mViewProcessExitMethod.GetVar<string>(null);
             mViewProcessExitMethod.ReleaseVars();
 
-            // GetInfo is called on the mapper lookup result directly, so an unregistered mapper
-            // name fails before the null check.
-            var info = mViewProcessMpper.GetValue(mapperName).GetInfo(viewProcessName);
+            // An unregistered mapper name, or a null mapper, gives no info and is logged below.
+            var info = mViewProcessMpper.GetValue(mapperName)?.GetInfo(viewProcessName);
             
             var isInvaild = info != null && info.viewProcess != null;
             if (isInvaild)
@@ -74,7 +73,7 @@ namespace Jalnera.Game
             var viewProcessName = mViewProcessEnterMethod.GetVar<string>(null);
             mViewProcessEnterMethod.ReleaseVars();
 
-			var info = mViewProcessMpper.GetValue(mapperName).GetInfo(viewProcessName);
+			var info = mViewProcessMpper.GetValue(mapperName)?.GetInfo(viewProcessName);
 			var isInvaild = info != null && info.viewProcess != null;
 
             if (isInvaild)

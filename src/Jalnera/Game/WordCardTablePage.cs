@@ -150,18 +150,18 @@ namespace Jalnera.Game
 			for (int j = 0; j < m_Count; j++)
 			{
 				CreateSlideUnitItem(j);
-				// In loop mode slot j shows card j, so the list needs at least m_Count cards. In
-				// non-loop mode slots are shifted by 2, so with m_Count 5 slot 2 shows card 0,
-				// slots 0 and 1 stay empty, slots 3 and 4 show cards 1 and 2.
+				// In loop mode slot j shows card j, wrapping round a shorter list. In non-loop mode
+				// slots are shifted by 2, so with m_Count 5 slot 2 shows card 0, slots 0 and 1 stay
+				// empty, slots 3 and 4 show cards 1 and 2, and past the last card stay empty.
 				if (m_IsLoop)
 				{
 					m_SortList[j].ItemDataIndex = j;
-					m_SortList[j].UpdateContent(m_WordcardList[j]);
+					m_SortList[j].UpdateContent(m_WordcardList[j % m_WordcardList.Count]);
 				}
 				else
 				{
 					m_SortList[j].ItemDataIndex = j - 2;
-					if (j - 2 >= 0)
+					if (j - 2 >= 0 && j - 2 < m_WordcardList.Count)
 					{
 						m_SortList[j].UpdateContent(m_WordcardList[j - 2]);
 					}

@@ -61,6 +61,9 @@ namespace Game.UI.Window
 		public void Revert()
 		{
 			Content = string.Empty;
+			backAction = null;
+			UINameOverride = null;
+			LoadedCallBack = null;
 		}
 	}
 }

@@ -56,6 +56,9 @@ namespace Game.UI.Window
 		public void Revert()
 		{
 			Content = string.Empty;
+			backAction = null;
+			UINameOverride = null;
+			LoadedCallBack = null;
 		}
 	}
 }

@@ -43,6 +43,10 @@ namespace Game.UI.Window
         public void Revert()
         {
             Content = string.Empty;
+            CancelFunc = null;
+            ConfirmFunc = null;
+            UINameOverride = null;
+            LoadedCallBack = null;
         }
     }
 }

@@ -57,6 +57,11 @@ namespace Game.UI.Window
 		public void Revert()
 		{
 			Content = string.Empty;
+			FreeClassFunc = null;
+			BuyClassFunc = null;
+			OnClosePageFunc = null;
+			UINameOverride = null;
+			LoadedCallBack = null;
 		}
 	}
 }
