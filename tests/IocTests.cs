@@ -112,6 +112,10 @@ namespace Game.Tests
             var notice = new Notice();
             Assert.Same(notice, IOCManager.Appoint<INotice>("TestAppoint", notice));
             Assert.Equal(42, "Double".Emit(21, "GetIntNotice"));
+            container.Register<CommonValueNotice<int, string>, IValueHolder<int, string>>();
+            container.SetAppoint<IValueHolder<int, string>>(container, (ref IValueHolder<int, string> h) => h.Result = "got " + h.GetValue(), "", "Name");
+            Assert.Equal("got 3", IOCManager.Emit<int, string>("Name", 3));
+            Assert.Null(IOCManager.Emit<int, string>("NoSuchName", 3));
             IOCManager.AppointAndRemove<INotice>("TestAppoint", notice);
             Assert.Equal(2, seen.Count);
             string output = App.Output(() => Assert.Null(IOCManager.Appoint<INotice>("TestAppoint", notice)));

@@ -47,6 +47,12 @@ namespace Game.Tests
         public void Dispose() { mListener.Stop(); }
     }
 
+    /// <summary>An AssetsLoader that shows the request it built.</summary>
+    class RequesterLoader : AssetsLoader
+    {
+        public UnityEngine.Networking.UnityWebRequest Requester => mRequester;
+    }
+
     public class LoaderTests
     {
         public LoaderTests() { App.Start(); }
@@ -81,6 +87,12 @@ namespace Game.Tests
             var (missing, failed) = Load(Application.streamingAssetsPath + "/ui/none.ab");
             Assert.Equal(new[] { "notice -1009", "failed" }, failed);
             Assert.Null(missing.Assets);
+
+            var texture = new RequesterLoader();
+            texture.Reinit(Application.streamingAssetsPath + "/ui/ui_icons.ab", AssetsLoader.AssetsLoaderType.TEXTURE);
+            texture.Load(string.Empty);
+            Engine.RunFrames(5);
+            Assert.Equal("ui_icons", UnityEngine.Networking.DownloadHandlerTexture.GetContent(texture.Requester)?.name);
         }
 
         [Fact]
@@ -121,6 +133,11 @@ namespace Game.Tests
             Assert.NotNull(manager.GetAB(ref name));
             dependences.Unload();
             Assert.Null(manager.GetAB(ref name));
+
+            var disposedWhenLoaded = new DependencesLoader();
+            disposedWhenLoaded.Load("ui/ui_mainest_page.ab", l => disposedWhenLoaded.Dispose());
+            Assert.DoesNotContain("Exception", App.Output(() => Engine.RunFrames(10)));
+            Assert.NotNull(manager.GetAB(ref name));
         }
 
         [Fact]
@@ -188,7 +205,14 @@ namespace Game.Tests
             Assert.Same(executer, moved[1]);
 
             var finished = new List<AssetsLoader>();
-            new FileWriteFinishChecker().StartCheck(executer, null, finished.Add);
+            string file = Path.Combine(Path.GetTempPath(), "game-tests-written-" + System.Guid.NewGuid());
+            new FileWriteFinishChecker { FileDir = file }.StartCheck(executer, null, finished.Add);
+            Engine.RunFrames(40);
+            Assert.Equal(2, moved.Count);
+            Assert.Empty(finished);
+            File.WriteAllText(file, "written");
+            Engine.RunFrames(40);
+            File.Delete(file);
             Assert.Same(executer, moved[2]);
             Assert.Single(finished);
         }

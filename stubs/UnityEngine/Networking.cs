@@ -140,6 +140,25 @@ namespace UnityEngine.Networking
         public static AssetBundle GetContent(UnityWebRequest www) { return (www.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle; }
     }
 
+    /// <summary>Makes a blank texture named after the file that was received (see Assets.cs).</summary>
+    public sealed class DownloadHandlerTexture : DownloadHandler
+    {
+        public Texture2D texture { get; private set; }
+
+        internal override void Receive(byte[] bytes, string url)
+        {
+            base.Receive(bytes, url);
+            texture = new Texture2D { name = Path.GetFileNameWithoutExtension(url) };
+        }
+
+        public static Texture2D GetContent(UnityWebRequest www) { return (www.downloadHandler as DownloadHandlerTexture)?.texture; }
+    }
+
+    public static class UnityWebRequestTexture
+    {
+        public static UnityWebRequest GetTexture(string uri) { return new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerTexture() }; }
+    }
+
     public static class UnityWebRequestAssetBundle
     {
         public static UnityWebRequest GetAssetBundle(string uri) { return new UnityWebRequest(uri) { downloadHandler = new DownloadHandlerAssetBundle() }; }

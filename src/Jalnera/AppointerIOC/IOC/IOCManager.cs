@@ -452,8 +452,11 @@ namespace Jalnera.AppointerIOC.IOC
         public static void SendNotice(int noticeName)
         {
             INotice notice = IOCManager.Resolve<INotice>("Notice");
-            notice.SetNoticeName(noticeName);
-            ((IContainerIOC)Instance.NotificationContainer).Appoint<INotice>("OnSendNotice", notice);
+            if (notice != null)
+            {
+                notice.SetNoticeName(noticeName);
+                ((IContainerIOC)Instance.NotificationContainer).Appoint<INotice>("OnSendNotice", notice);
+            }
         }
         /// <summary>
         /// 发送通知
@@ -537,9 +540,13 @@ namespace Jalnera.AppointerIOC.IOC
             var resovleKey = GetResolveKey(ref interfaceType);
             ContainerID containerID = Pooling<ContainerID>.From();
             containerID.Reinit(resovleKey, aliasCopy);
-            // Unlike Resolve, this path does not check for null, so a missing container throws on
-            // the next line.
+            // With no container for this interface and alias, the builder is logged and not added.
             var container = GetContainerByKey<IContainerIOC>(containerID);
+            if (container == null)
+            {
+                Tester.Instance.Log(TesterIOC.Instance, 1, appoint.Method.Name);
+                return;
+            }
             container.AddResolve(binder, appoint, resolverName, alias, onlyOnce);
         }
 
@@ -558,6 +565,10 @@ namespace Jalnera.AppointerIOC.IOC
             ContainerID containerID = Pooling<ContainerID>.From();
             containerID.Reinit(resolveKey, aliasCopy);
             IContainerIOC container = GetContainerByKey<IContainerIOC>(containerID);
+            if (container == null)
+            {
+                return;
+            }
             container.RemoveResolve<InterfaceT>(index, alias, resolverName);
         }
 
@@ -647,8 +658,8 @@ namespace Jalnera.AppointerIOC.IOC
             {
                 valueHolder.SetValue(target);
                 // The holder returned by Appoint replaces the local one. If no container is found,
-                // Appoint returns null and reading Result throws.
-                valueHolder = Appoint<IValueHolder<ValueType, ResultT>>(key, valueHolder, appointAlias);
+                // Appoint returns null and the local one is kept.
+                valueHolder = Appoint<IValueHolder<ValueType, ResultT>>(key, valueHolder, appointAlias) ?? valueHolder;
             }
             ResultT result = hasValue ? valueHolder.Result : default(ResultT);
             IOCManager.Store<IValueHolder<ValueType, ResultT>>(alias, valueHolder);

@@ -84,7 +84,7 @@ namespace Jalnera.Framework.Loaders
         //创建Texture请求器
         void CreateTextureRequester()
         {
-            mRequester = UnityWebRequestMultimedia.GetAudioClip(mUrl, mAudioType);
+            mRequester = UnityWebRequestTexture.GetTexture(mUrl);
         }
 
         //初始化请求器
@@ -332,6 +332,7 @@ namespace Jalnera.Framework.Loaders
         {
             Debug.Log("load agin");
             // Unlike Load, this does not check whether a request is already in flight.
+            mRequester?.Dispose();
             InitRequester();
             mCurrentCoroutine = mCoroutine.NormalCoroutine(StartLoad());
         }

@@ -52,8 +52,9 @@ namespace Jalnera.Framework.Loaders
             LoadedABNames = target.LoadedABNames;
             mOnLoaded?.Invoke(target);
 
-            // An auto-release loader is only dropped here, never reclaimed by this class.
-            if (mLoader.IsAutoRelease)
+            // An auto-release loader is only dropped here, never reclaimed by this class. The
+            // callback may have disposed this class, which drops the loader.
+            if (mLoader != null && mLoader.IsAutoRelease)
             {
                 mLoader = null;
             }

@@ -19,8 +19,9 @@ namespace Jalnera.Framework.Loaders
             ResLoader = loader;
             OnFinish = onFinish;
             mTimeTotal = TotalTime;
-            // StartCheck advances the queue and calls OnFinish at once.
-            CheckFinish();
+            // Polls every CheckTime seconds until the file exists, then advances the queue and calls
+            // OnFinish.
+            OnTimer();
         }
 
         private void OnTimer()

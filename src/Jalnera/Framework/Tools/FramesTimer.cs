@@ -116,15 +116,15 @@ namespace Jalnera.Framework.Tools
             mTime = mEndTime;
             TimerComplete = finish;
             mOnTimerUpdate = update;
-            mUpdateEventInterval = updateInterval;
+            mUpdateEventInterval = updateInterval * 1000;
             if (startNow)
-                Start(TimerComplete, mOnTimerUpdate, mUpdateEventInterval);
+                Start(TimerComplete, mOnTimerUpdate, updateInterval);
         }
 
         public void Restart()
         {
-            // Divides by 1000 because ResetTimer passes the value to Start, which multiplies it by
-            // 1000 again.
+            // Divides by 1000 because the interval is kept in milliseconds and ResetTimer takes
+            // seconds.
             ResetTimer(true, TimerComplete, mOnTimerUpdate, mUpdateEventInterval / 1000f);
         }
 

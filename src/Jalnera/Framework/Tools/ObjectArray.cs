@@ -83,7 +83,10 @@ namespace Jalnera.Framework.Tools
 
         public ObjectArray Concat(object target)
         {
-            return Concat(new ObjectArray(target));
+            ObjectArray array = new ObjectArray(target);
+            Concat(array);
+            array.Dispose();
+            return this;
         }
 
         /// <summary>

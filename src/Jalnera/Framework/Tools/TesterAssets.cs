@@ -52,9 +52,7 @@ namespace Jalnera.Framework.Tools
             _instance.AddLogger(this, LOG2, "log: AB added, name: {0}");
             _instance.AddLogger(this, LOG3, "warning: Get AB Failed, name: {0}");
             _instance.AddLogger(this, LOG4, "{0} do not need to update.");
-            // Both slots are {0}, so the first argument fills both and any second argument is not
-            // shown.
-            _instance.AddLogger(this, LOG5, "log: Check {0} dependenced -> {0}");
+            _instance.AddLogger(this, LOG5, "log: Check {0} dependenced -> {1}");
             _instance.AddLogger(this, LOG6, "error: Load file failed : {0}, Error: {1}");
             _instance.AddLogger(this, LOG7, "error: Manifest is null!:");
             // Ids 8, 15 and 16 are registered with a hex color string. The other ids are

@@ -71,7 +71,7 @@ namespace Jalnera.Framework.Tools
                 case EaseType.EaseInExpo:
                     return Mathf.Pow(2, 10 * (t - 1));
                 case EaseType.EaseOutExpo:
-                    return -Mathf.Pow(2, -10 * t) + 1;
+                    return t >= 1 ? 1 : -Mathf.Pow(2, -10 * t) + 1;
             }
             // Any ease type not listed jumps straight to the end value.
             return 1;
