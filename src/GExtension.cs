@@ -298,8 +298,8 @@ public static class GExtension {
         }
         // material makes a per-object copy on first use; sharedMaterial is the asset shared by
         // every renderer using it. The renderer found is written back through ref so later calls
-        // skip GetComponent.
-        return (renderer != null && isShareMat) ? (renderer.sharedMaterial) : (renderer.material);
+        // skip GetComponent. With no renderer there is no material.
+        return renderer == null ? null : isShareMat ? (renderer.sharedMaterial) : (renderer.material);
     }
 
     /// <summary>
@@ -341,9 +341,9 @@ public static class GExtension {
         if (CameraTF == null) {
             CameraTF = Camera.main.transform;
         }
-        // The ray is rebuilt only when the direction differs from the last call. Its origin is the
-        // main camera's position at the time it was last built.
-        if (!IsRayForMainCameraSet || RayDirectionForMainCamera != direction) {
+        // The ray is rebuilt only when the direction or the main camera's position differs from the
+        // last call, so its origin is where the camera is now.
+        if (!IsRayForMainCameraSet || RayDirectionForMainCamera != direction || RayForMainCamera.origin != CameraTF.position) {
             RayForMainCamera = new Ray(CameraTF.position, direction);
             RayDirectionForMainCamera = direction;
             IsRayForMainCameraSet = true;

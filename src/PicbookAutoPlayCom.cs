@@ -111,6 +111,8 @@ public class PicbookAutoPlayCom : PicbookBase
         m_Effects = null;
         Utils.Reclaim(mPicTimer); mPicTimer = null;
         Utils.Reclaim(mTxtTimer); mTxtTimer = null;
+        Utils.Reclaim(mVoicePlayTimer); mVoicePlayTimer = null;
+        Singletons<GameUpdater>.Instance.Remove(CheckTouch, "");
         curPicbookUnit = null;
         bookList = null;
     }
@@ -195,12 +197,13 @@ public class PicbookAutoPlayCom : PicbookBase
 
     void SetColor(Color color, float _dua)
     {
-        DOTween.To(() => { return m_ConnectHitCard.color; }, x => { m_ConnectHitCard.color = x; }, color, _dua).OnComplete(OnSetColorFinish);
+        DOTween.To(() => { return m_ConnectHitCard.color; }, x => { m_ConnectHitCard.color = x; }, color, _dua).SetTarget(m_ConnectHitCard).OnComplete(OnSetColorFinish);
     }
 
     void OnSetColorFinish()
     {
-        // If auto play stopped during the fade, the caption is reset when the tween ends.
+        // Stopping auto play kills the fade with the caption's tweens (RenegeShowText); a fade that
+        // still ends with auto play stopped resets the caption.
         if (!misAutoPlay)
         {
             RenegeShowText();
@@ -253,6 +256,10 @@ public class PicbookAutoPlayCom : PicbookBase
         indexInList = 2;
         bookIndex = 0;
         Singletons<GameUpdater>.Instance.Remove(CheckTouch, "");
+        if (m_AudioSource != null)
+        {
+            m_AudioSource.Stop();
+        }
         m_Effects.StartEffect("AutoPanelExit");
         Time.timeScale = 1;
         Singletons<NoticeManager>.Instance.SendNotice(NOTICE_SWITCH_PAGE, true);

@@ -127,6 +127,7 @@ public class RoleInstrumentController : MonoBehaviour
         skeletonGraphicT.AnimationState.SetAnimation(0, mAnimationWaitName, true);
         IsAnibool = false;
         IsFastAni = false;
+        mIsProlong = false;
         mCurrentAudioSource = null;
     }
     void WaitAni(SkeletonGraphic skeletonGraphicT)
@@ -157,6 +158,7 @@ public class RoleInstrumentController : MonoBehaviour
         }
         IsAnibool = false;
         IsFastAni = false;
+        mIsProlong = false;
     }
     void UpAni(SkeletonGraphic skeletonGraphicT)
     {
@@ -402,6 +404,10 @@ public class RoleInstrumentController : MonoBehaviour
     public void SetRoleInstrumentInfo(AudioClip audioClip, int index, string NowNum = "")
     {
         SetCycles();
+        // A song set up after an earlier one counts its time and its shot notice afresh.
+        time = 0;
+        mPlayedTime = 0;
+        isPlayShotAnimation = false;
         baseIndex = index + 1;
         skeletonMouse.IsSpecial = true;
         mAnimationPlayName = skeletonGraphic.SkeletonData.animations.Items[index].name;

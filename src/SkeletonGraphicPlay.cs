@@ -98,11 +98,11 @@ public class SkeletonGraphicPlay : MonoBehaviour
         {
             if (IsAnimation)
             {
-                m_Max = skeletonAnimation.Skeleton.Data.animations.Items.Length;
+                m_Max = skeletonAnimation.Skeleton.Data.animations.Count;
             }
             else
             {
-                m_Max = skeletonGraphic.SkeletonData.animations.Items.Length;
+                m_Max = skeletonGraphic.SkeletonData.animations.Count;
             }
         }
         if (!isPlay)
@@ -250,8 +250,8 @@ public class SkeletonGraphicPlay : MonoBehaviour
         Singletons<NoticeManager>.Instance.SendNotice(2032, true);
         if (isClose)
         {
-            // A zero-length fade used as a callback to close on the next update.
-            skeletonGraphic.DOFade(0, 0).OnComplete(OnClosePage);
+            // A zero-length delay used as a callback to close on the next update.
+            DOVirtual.DelayedCall(0, OnClosePage);
         }
     }
 
@@ -285,11 +285,11 @@ public class SkeletonGraphicPlay : MonoBehaviour
         int length = 0;
         if (IsAnimation)
         {
-            length = skeletonAnimation.Skeleton.Data.animations.Items.Length;
+            length = skeletonAnimation.Skeleton.Data.animations.Count;
         }
         else
         {
-            length = skeletonGraphic.SkeletonData.animations.Items.Length;
+            length = skeletonGraphic.SkeletonData.animations.Count;
         }
         for (int i = 0; i < length; i++)
         {

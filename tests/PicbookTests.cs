@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using DG.Tweening;
 using Jalnera;
 using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
@@ -114,6 +115,19 @@ namespace Game.Tests
             Assert.Equal("3/3", Text(Index));
             Singletons<NoticeManager>.Instance.Unregister(2131, onReturn);
             App.Click("PicbookMainPage/m_btnGoBack");
+        }
+
+        [Fact]
+        public void TheCaptionsFadeDiesWithItAndLeavingDuringAutoPlayLeavesNoSwipeHandler()
+        {
+            OpenFirstBook();
+            App.Click("PicbookMainPage/m_AutoPlayBtn");
+            var caption = Root.Find("PicbookMainPage/m_AutoPlay/m_ConnectHitCard").GetComponent<Text>();
+            Assert.True(Engine.RunUntil(() => caption.color.a > 0));
+            Assert.Equal(1, caption.DOKill());
+            App.Click("PicbookMainPage/m_btnGoBack");
+            Assert.True(Engine.RunUntil(() => Root.Find("PicbookMainPage") == null && Root.Find("PicbookSelectPage/m_btnGoBack")?.GetComponent<Button>().interactable == true));
+            Assert.DoesNotContain("Exception", Output(() => { Swipe(600, 300); Engine.RunFrames(60); }));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Jalnera;
 using Jalnera.AppointerIOC.Attributes;
 using Jalnera.AppointerIOC.IOC;
@@ -174,6 +175,32 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => !Active("ChildrenSongAdmire"), 32));
             Assert.False(admire.IsOpen);
 
+            // The song set up again plays afresh, the admire page shows after its first play again;
+            // role_1, silenced by its end, and role_2, given back its drum in a held note, follow
+            // their tracks' silences again once they take an instrument.
+            void Take(string instrument, float x)
+            {
+                Input.Touch(new Vector2(0, -400), TouchPhase.Moved);
+                Engine.Frame();
+                App.Click(view + "m_Instruments/" + instrument);
+                Input.Touch(new Vector2(x, 0), TouchPhase.Moved);
+            }
+            twice.SetRoleInstrumentInfo(Find<AudioSource>(view + "m_Singer/voice").clip, 0, "2");
+            twice.StartPlay();
+            Engine.RunFrames(3);
+            Assert.NotNull(twice.CurrentAudioSource);
+            Take("guitar", -300);
+            Assert.True(Engine.RunUntil(() => Playing(view + "role_1") == "guitar", 5));
+            Take("drum", 300);
+            Assert.True(Engine.RunUntil(() => Playing(view + "role_2") == "drum", 5));
+            Engine.RunFrames(10);
+            Input.PressMouse(new Vector3(300, 0, 0));
+            Assert.True(Engine.RunUntil(() => Playing(view + "role_2") == "idle", 5));
+            Take("drum", 300);
+            Assert.True(Engine.RunUntil(() => Playing(view + "role_1") == "guitar_wait" && Playing(view + "role_2") == "drum_wait", 20));
+            Assert.True(Engine.RunUntil(() => Active("ChildrenSongAdmire"), 30));
+            Assert.True(Engine.RunUntil(() => !Active("ChildrenSongAdmire"), 40));
+
             App.Click(view + "m_btnGoBack");
             OpenSong(3, "ChildrenSongAlphabet");
             var once = Find<RoleInstrumentController>("ChildrenSongAlphabet/m_Singer");
@@ -211,6 +238,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => Record(opening), 150));
             Assert.Equal(new[] { "opening_1", "opening_2", "opening_3" }, played);
             Assert.Equal(new[] { 2084, 2032 }, notices.Got);
+            Assert.Equal(1f, opening.GetComponent<SkeletonGraphic>().color.a);
 
             var looping = Object.Instantiate(opening);
             looping.GetComponent<SkeletonGraphicPlay>().isCycle = true;
@@ -220,6 +248,15 @@ namespace Game.Tests
             Assert.Equal(new[] { "opening_1", "opening_2", "opening_3", "opening_1" }, played);
             Assert.True(looping.activeSelf);
             Object.Destroy(looping);
+
+            // A SkeletonAnimation's sequence closes too.
+            var animation = new GameObject("animation");
+            var skeleton = animation.AddComponent<SkeletonAnimation>();
+            typeof(SkeletonAnimation).GetField("m_AnimationNames", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(skeleton, new[] { "show" });
+            var play = animation.AddComponent<SkeletonGraphicPlay>();
+            (play.IsAnimation, play.isBgSpine, play.isClose, play.testWaitTime) = (true, true, true, 0.1f);
+            Assert.True(Engine.RunUntil(() => !animation.activeSelf, 60));
+            Object.Destroy(animation);
             IOCExtensions.RemoveNotices(notices.Ready);
             2032.RemoveNotice(notices.End);
             Leave();

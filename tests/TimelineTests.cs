@@ -107,6 +107,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AControlTrackClipWithoutAnAssetIsSkippedWhenTheChildDirectorsAreFetched()
+        {
+            var assistant = Make();
+            var child = new GameObject("Child").AddComponent<PlayableDirector>();
+            child.transform.SetParent(mRoot.transform, false);
+            var track = ((TimelineAsset)assistant.Director.playableAsset).CreateTrack<ControlTrack>("Children");
+            track.CreateDefaultClip();
+            ((ControlPlayableAsset)track.CreateClip<ControlPlayableAsset>().asset).sourceGameObject.defaultValue = child.gameObject;
+            assistant.FetchChildrenTimelineAssets();
+            var children = (List<PlayableDirector>)typeof(PlayableAssitantDirector).GetField("m_ChildrenDirectors", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(assistant);
+            Assert.Equal(new[] { child }, children);
+        }
+
+        [Fact]
         public void ADelayerPausesTheTimelineForItsTimeOrUntilItsConditionsHold()
         {
             var timed = Make(d => Serialize(d, "m_DelayTime", new SerializableParam { value = "1" }));

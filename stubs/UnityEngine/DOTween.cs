@@ -20,7 +20,7 @@ namespace DG.Tweening
 
         static Tween() { Engine.AddFrameHook(UpdateAll); }
 
-        readonly object mTarget;
+        internal object mTarget;
         readonly float mDuration;
         readonly Action<float> mApply;
         float mElapsed, mWaited;
@@ -141,12 +141,28 @@ namespace DG.Tweening
         }
     }
 
+    public static class DOVirtual
+    {
+        /// <summary>A tween of nothing that calls the callback when its delay has passed.</summary>
+        public static Tween DelayedCall(float delay, TweenCallback callback)
+        {
+            return new Tween(null, delay, t => { }).OnComplete(callback);
+        }
+    }
+
     /// <summary>Every tween here moves linearly, the one ease the game asks for.</summary>
     public enum Ease { Linear }
 
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T tween, Ease ease) where T : Tween { return tween; }
+
+        /// <summary>The object whose DOKill kills it.</summary>
+        public static T SetTarget<T>(this T tween, object target) where T : Tween
+        {
+            tween.mTarget = target;
+            return tween;
+        }
 
         public static T SetDelay<T>(this T tween, float delay) where T : Tween
         {

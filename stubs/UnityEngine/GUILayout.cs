@@ -5,6 +5,7 @@ namespace UnityEngine
     public static class GUILayout
     {
         public static void BeginVertical() { }
+        public static void EndVertical() { }
 
         /// <summary>True when the button was clicked this frame: never, as nothing is drawn.</summary>
         public static bool Button(string text) { return false; }

@@ -76,7 +76,7 @@ namespace Jalnera.Timeline
                 onExit.Invoke();
             }
 
-
+            GUILayout.EndVertical();
         }
     }
 
@@ -375,9 +375,11 @@ namespace Jalnera.Timeline
                     var clips = track.GetClips();
                     foreach (TimelineClip clip in clips)
                     {
+                        if (clip.asset == null)
+                            continue;
                         var srcGoRef = ((ControlPlayableAsset)clip.asset).sourceGameObject;
-                        // Resolved against this director; clips whose object is unresolved or
-                        // lacks a PlayableDirector are skipped.
+                        // Resolved against this director; clips without an asset, or whose object is
+                        // unresolved or lacks a PlayableDirector, are skipped.
                         var srcGo = srcGoRef.Resolve(Director);//有时asset是空
                         if (srcGo != null)
                         {
