@@ -29,9 +29,9 @@ namespace Jalnera.Game
             // Sends through command 1053 with sub 1, that is NetActivityCommand's
             // SUB_ADD_ACTIVITY, so despite its name this adds an activity.
             Call(
-                101,
+                AppStartContainer.NET_CONTROLLER,
                 1053,
-                1);
+                NetActivityCommand.SUB_ADD_ACTIVITY);
         }
     }
 }

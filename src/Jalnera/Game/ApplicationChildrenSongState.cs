@@ -60,8 +60,7 @@ namespace Jalnera.Game
 				"SetTopicsVisible".Var(false).VarEnd<INotice>("Notice", null, false);
 				// Lesson entry expects StateChanger to be a VideoGameFlow; any other changer leads
 				// to a null dereference.
-				VideoGameFlow videoGameFlow = stateParam.StateChanger as VideoGameFlow;
-				isExperience = videoGameFlow.GetIsExperience();
+				isExperience = (stateParam.StateChanger as VideoGameFlow).GetIsExperience();
 				CheckViewFromLesson();
             }
 		}

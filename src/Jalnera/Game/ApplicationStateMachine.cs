@@ -26,7 +26,7 @@ namespace Jalnera.Game
 			((int)ALLNotice.MissionFSMChangeStateById).RemoveNotice(OnChangeFSMState);
 		}
 
-		public override void Run(IStateParam param = null, int initState = 0x7FFFFFFF)
+		public override void Run(IStateParam param = null, int initState = int.MaxValue)
 		{
 			// Subscribes in Run and unsubscribes in Dispose, so each Run must be matched by a
 			// Dispose, or the handler ends up registered twice.
@@ -44,8 +44,7 @@ namespace Jalnera.Game
 			{
 				var notice = param as MissionFSMNotice;
 				state = notice.Value;
-				var stateParam = notice.FSMStateParam;
-				ChangeState(state, stateParam);
+				ChangeState(state, notice.FSMStateParam);
 				return;
 			}
 			// A notice that is not a MissionFSMNotice must be a CommonValueNotice<int>; any other

@@ -143,12 +143,11 @@ namespace Jalnera.Game
 			// The island table is loaded only once and kept across later inits.
 			if (mTableIslands == null)
 			{
-				ProxyEnMissions infoProxy = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
-				mTableIslands = infoProxy.GetTabelModel(10);
+				mTableIslands = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>((int)DataProxyType.EnvelopMission).GetTabelModel(10);
 			}
 
 
-			mProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+			mProxy = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>((int)DataProxyType.Profile);
 			m_MovDirector = notice.Director;
             // This runs before the null check, so a null Director throws here and the log below is
             // never reached.
@@ -180,7 +179,7 @@ namespace Jalnera.Game
                     });
 
                 // Clean current word...
-                Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208).ResetCurrentWord();
+                Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>((int)DataProxyType.EnvelopMission).ResetCurrentWord();
 			}
 		}
 	}

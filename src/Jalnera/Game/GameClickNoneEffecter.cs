@@ -50,7 +50,7 @@ namespace Jalnera.Game
         {
             mEffectParent = effectParent;
 
-            Singletons<NoticeManager>.Instance.Register(-1018, OnAssetsLoaded);
+            Singletons<NoticeManager>.Instance.Register(GameLauncher.NOTICE_MAIN_PREFABS_LOADED, OnAssetsLoaded);
         }
 
         #region IDispose interface..
@@ -82,7 +82,7 @@ namespace Jalnera.Game
             Utils.Reclaim(ref mGameClickNonePSListDel, false, false);
 
             Singletons<GameObjectPoolManager>.Instance.CleanPool(302);
-            Singletons<NoticeManager>.Instance.Unregister(-1018, OnAssetsLoaded);
+            Singletons<NoticeManager>.Instance.Unregister(GameLauncher.NOTICE_MAIN_PREFABS_LOADED, OnAssetsLoaded);
             Singletons<MouseInputer>.Instance.onClickNoneDown -= OnClickNone;
 
             mEffectParent = null;
@@ -93,7 +93,7 @@ namespace Jalnera.Game
         private void OnAssetsLoaded(ref INotice param)
         {
             // Unregisters first so the handler runs once even if -1018 is sent again.
-            Singletons<NoticeManager>.Instance.Unregister(-1018, OnAssetsLoaded);
+            Singletons<NoticeManager>.Instance.Unregister(GameLauncher.NOTICE_MAIN_PREFABS_LOADED, OnAssetsLoaded);
 
             string abName = "main/main_prefabs.ab";
 
@@ -118,7 +118,7 @@ namespace Jalnera.Game
         /// <summary>
         /// Each effect is put in the list so Update can find it once it stops.
         /// </summary>
-        private void OnClickNone(Vector3 arg0)
+        private void OnClickNone(Vector3 clickPosition)
         {
             if (mGameClickNonePS != null)
             {
@@ -136,7 +136,7 @@ namespace Jalnera.Game
 
                     ps.transform.SetParent(mEffectParent);
                     ps.transform.localScale = Vector3.one;
-                    // The local position comes from the current mouse position, not arg0, so it
+                    // The local position comes from the current mouse position, not clickPosition, so it
                     // needs curCanvasScaler set.
                     ps.transform.localPosition = WorldToUIPoint();
                 }

@@ -300,7 +300,7 @@ namespace Jalnera.Game
         private void AddReadyEvent()
         {
             int count = m_PhaseList.Count;
-            GameFoundation thiz = this;
+            GameFoundation game = this;
             if (count > 0)
             {
                 for (int i = 0; i < count; ++i)
@@ -317,7 +317,7 @@ namespace Jalnera.Game
                     
                     GamePhase afterGamePhase = afterIndex < count ? m_PhaseList[afterIndex] : null;
                     
-                    curPhase.InitGamePhase(ref thiz, afterGamePhase, preGamePhase);
+                    curPhase.InitGamePhase(ref game, afterGamePhase, preGamePhase);
                 }
             }
         }
@@ -543,8 +543,7 @@ namespace Jalnera.Game
             // once the game has started with it.
             if (param is CommonValueNotice<bool>)
             {
-                CommonValueNotice<bool> notice =  (param as CommonValueNotice<bool>);
-                IsExperience = notice.Value;
+                IsExperience = (param as CommonValueNotice<bool>).Value;
             }
             this.AddNotices(OnMissionFinished);
             this.AddNotices(OnCheckOpenLoad);
@@ -589,9 +588,8 @@ namespace Jalnera.Game
             OpenLoadNotice notice = param as OpenLoadNotice;
             if (m_Data.isSingleGame)
             {
-                var name = "default";
                 var uiArg = UIArg.CreateArg("AssetsLoadingWidget", Consts.GetUIABName("ui_assets_loading_widget"), null);
-                UIService<UIManager>.Instance.OpenUI(uiArg.SetUIStringParmas(name));
+                UIService<UIManager>.Instance.OpenUI(uiArg.SetUIStringParmas("default"));
                 // 加载完成的回调
                 UIService<UIManager>.Instance.GetView<AssetsLoadingWidget>("AssetsLoadingWidget",false).onLoadComplete = notice.Value;
             }
@@ -707,8 +705,7 @@ namespace Jalnera.Game
             NoticeManagerExtensions.SendCommand(param, controllerName, commandName, int.MaxValue);
             if (paramToPool)
             {
-                var notice = param as Notice;
-                Pooling<Notice>.To(notice);
+                Pooling<Notice>.To(param as Notice);
             }
         }
 
@@ -763,7 +760,7 @@ namespace Jalnera.Game
             }
 
         }
-        private void GameSettlementShow(int obj)
+        private void GameSettlementShow(int time)
         {
             var notice = Pooling<SuccessAnimNotice>.From();
             notice.PlaySuccessAnim(null, false, Star, IsExperience, GameType);
@@ -947,8 +944,7 @@ namespace Jalnera.Game
                 mGameUIAgent = FinessECS.GetUIAgent<PartsUIAgent>("GameUIComponentWidget", "UISystem");
                 mGameUIAgent.ABName = Consts.GetUIABName("ui_game_ui_component_widget");
             }
-            GameUIComponentParam e = new GameUIComponentParam { backAction = action };
-            mGameUIAgent.UIEventArg = e;
+            mGameUIAgent.UIEventArg = new GameUIComponentParam { backAction = action };
             mGameUIAgent.IsOpen = isOpen;
             mGameUIAgent.IsViewVisible = IsViewVisible;
             mGameUIAgent.Vaild = true;
@@ -980,8 +976,7 @@ namespace Jalnera.Game
         {
             if (mAllLetterData != null&&wsId != 0)
             {
-                int scoreTemp = mAllLetterData.GetWsScore(wsId);
-                mAllLetterData.SetWsScore(wsId, scoreTemp - 1);
+                mAllLetterData.SetWsScore(wsId, mAllLetterData.GetWsScore(wsId) - 1);
             }          
         }
 

@@ -16,14 +16,14 @@ namespace Jalnera.Game
 
         public void GetTimeStamp(ref string stamp)
         {
-            Call(ControllerName.GameTools, CommandName.GameTimeTool, 0);
+            Call(ControllerName.GameTools, CommandName.GameTimeTool, GameTimeToolCommand.SUB_GET_TIMESTAMP);
             stamp = timeStamp;
         }
 
         public void EndTimer(ref float used, bool isReset)
         {
             isResetTime = isReset;
-            Call(ControllerName.GameTools, CommandName.GameTimeTool, 2);
+            Call(ControllerName.GameTools, CommandName.GameTimeTool, GameTimeToolCommand.SUB_END_GAMETIMER);
             used = usedTime;
         }
 

@@ -16,7 +16,7 @@ namespace Jalnera.Game
     public class GameTimeToolCommand : Command
     {
         // Name
-        public override int Name            { get { return 1032; } }
+        public override int Name            { get { return CommandName.GameTimeTool; } }
 
         // Sub commands..
         public const int SUB_GET_TIMESTAMP = 0;
@@ -54,8 +54,8 @@ namespace Jalnera.Game
             base.InitCommand(controller);
 
             // Both handlers are removed in Purge, which returns early if mNoticeManager is null.
-            mNoticeManager.Register(2012, OnLoginSuccess);
-            mNoticeManager.Register(2065, OnStopTimeline);
+            mNoticeManager.Register(Consts.N_START_LOGIN, OnLoginSuccess);
+            mNoticeManager.Register(Consts.N_STOP_TIMELINE, OnStopTimeline);
         }
 
         protected override void Purge()
@@ -67,8 +67,8 @@ namespace Jalnera.Game
                 return;
             }
 
-            mNoticeManager.Unregister(2012, OnLoginSuccess);
-            mNoticeManager.Unregister(2065, OnStopTimeline);
+            mNoticeManager.Unregister(Consts.N_START_LOGIN, OnLoginSuccess);
+            mNoticeManager.Unregister(Consts.N_STOP_TIMELINE, OnStopTimeline);
             Singletons<GameUpdater>.Instance.Remove(CheckClientLock);
             mProfile = null;
         }
@@ -240,7 +240,7 @@ namespace Jalnera.Game
         {
             if (mProfile == null)
             {
-                mProfile = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>(200);
+                mProfile = Singletons<DataManager>.Instance.GetDataProxy<ProfileProxy>((int)DataProxyType.Profile);
             }
         }
 

@@ -77,11 +77,11 @@ namespace Jalnera.Game
         {
             // The range is inclusive; end below start creates no sub-items and leaves
             // HasOtherItems false.
-            int num = end - start + 1;
-            if (num > 0)
+            int count = end - start + 1;
+            if (count > 0)
             {
-                mOtherItems = new IItemEntry[num];
-                for (int i = 0; i < num; i++)
+                mOtherItems = new IItemEntry[count];
+                for (int i = 0; i < count; i++)
                 {
                     Debug.Log(start.ToString());
                     Debug.Log((start + i).ToString());
