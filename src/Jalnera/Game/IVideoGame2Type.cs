@@ -12,7 +12,7 @@ namespace Jalnera.Game
         void CaHeiBan(Action callBack);
         void GameShow();
         void GameStart();
-        void ClickResult(int _id, bool _r);
+        void ClickResult(int _id, bool isRight);
         void ErrorPass();
         void GameMove();
     }

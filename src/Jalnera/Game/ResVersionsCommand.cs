@@ -256,7 +256,7 @@ namespace Jalnera.Game
 			{
 				// The key id -1027 must match the one the loading screen listens on.
 				// IsRecivedNotice only becomes true when a listener actually handled this send.
-				NoticeManagerExtensions.Send(mVersionResLoadingNotice, -1027, false);
+				NoticeManagerExtensions.Send(mVersionResLoadingNotice, LoadingWidget.NOTICE_LOADING, false);
 
 				if (mVersionResLoadingNotice.IsRecivedNotice)
 				{
@@ -787,7 +787,7 @@ namespace Jalnera.Game
 				{
 					artVerIndex = dir.IndexOf(artVersionPath, StringComparison.Ordinal);
 					mVersionTemp.isConfig = artVerIndex == -1;
-					info = (IResVersionInfo)mVersionTemp;
+					info = mVersionTemp;
 					arts_cache.Add (info);
 
 					// "res" is handled during this first pass. The first-batch loader is therefore

@@ -19,7 +19,7 @@ namespace Jalnera.Game
 			if (mContinuePlayable != null) return;
 			mContinuePlayable = callback;
 			// Registers the handler each time a break starts.
-			IOCExtensions.AddNotices(new NoticeDelegate(OnContinueTimeline));
+			IOCExtensions.AddNotices(OnContinueTimeline);
 		}
 
 		[RegisterNotification(ScenarioConsts.NOTICE_CONTINUE_GAME_FROM_TIMELINE, true, 4, false)]

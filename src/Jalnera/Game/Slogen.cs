@@ -48,7 +48,7 @@ namespace Jalnera.Game
 			}
 		}
 
-		private void OnSceneLoaded(UnityEngine.SceneManagement.Scene arg0, UnityEngine.SceneManagement.LoadSceneMode arg1)
+		private void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
 		{
 			UnityEngine.SceneManagement.SceneManager.sceneLoaded -= OnSceneLoaded;
 			// Destroys the slogan before scene 0 is unloaded, so nothing in it is touched while

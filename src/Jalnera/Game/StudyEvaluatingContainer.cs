@@ -105,7 +105,7 @@ namespace Jalnera.Game
             // The page is marked closed and valid, then the agents are refreshed so the close
             // takes effect.
             page.IsClose = true;
-            ((IVaildabel)page).Vaild = true;
+            page.Vaild = true;
             "UpdateUIAgents".VarEnd<INotice>("Notice", null, false);
 
             var notice = Pooling<GuideNotice>.From();
@@ -126,9 +126,9 @@ namespace Jalnera.Game
 			nameof(UpdateEvluationStep).ReleaseVars();
 
 			// A step of -1 means none was supplied, so the current step is redisplayed.
-			var index = step == -1;
+			var isNoStep = step == -1;
 
-            mStep = !index ? step : mStep;
+            mStep = !isNoStep ? step : mStep;
 
 			if(mCurrentPart != null)
 				mCurrentPart.CloseFromCurrentPart(ref mCurrentPart);

@@ -159,11 +159,9 @@ namespace Jalnera.Game
             mainestPage?.ShowMainestNavWindown();
         }
 
-		void SetTopic(bool _shouldHide)
+		void SetTopic(bool isVisible)
         {
-            // Despite its name, the argument is sent as the visibility value: true shows the
-            // topics.
-            var notice = "SetTopicsVisible".Var(_shouldHide);
+            var notice = "SetTopicsVisible".Var(isVisible);
             notice.VarEnd<INotice>("Notice", null, false);
         }
     }

@@ -75,7 +75,7 @@ namespace Jalnera.Game
 			// asked.
 			if (!string.IsNullOrEmpty(openNameValue))
 			{
-				NoticeMgr.SendCommand(102, -3001, this);
+				NoticeMgr.SendCommand(GameLauncher.UI_CONTROLLER, -3001, this);
 			}
 
 			if (isRelease)

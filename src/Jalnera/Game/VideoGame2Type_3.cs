@@ -58,10 +58,10 @@ namespace Jalnera.Game
 		/// </summary>
 		public void CaHeiBan(Action callBack)
 		{
-			((Component)(object)caHeiBanAni).transform.position = caHeiBanPos.transform.position;
+			caHeiBanAni.transform.position = caHeiBanPos.transform.position;
 			caHeiBanAni.state.SetAnimation(0, "heibanca", false).Complete += delegate
 			{
-				((Component)(object)caHeiBanAni).transform.position = heiBanCaOriginPos;
+				caHeiBanAni.transform.position = heiBanCaOriginPos;
 				// Clearing track 0 stops the last wipe frame from staying on screen once the
 				// object has moved back.
 				caHeiBanAni.state.SetEmptyAnimation(0, 0f);
@@ -79,7 +79,7 @@ namespace Jalnera.Game
 			doorAni1.state.SetAnimation(0, "kaimen1", false);
 			doorAni2.state.SetAnimation(0, "kaimen2", false);
 			doorAni3.state.SetAnimation(0, "kaimen3", false);
-			((MonoBehaviour)this).StartCoroutine(DoSthWaitSomeTime(0.7f, delegate
+			StartCoroutine(DoSthWaitSomeTime(0.7f, delegate
 			{
 				_wordPic1.DOFade(1f, 0.5f);
 				_wordPic2.DOFade(1f, 0.5f);
@@ -96,9 +96,9 @@ namespace Jalnera.Game
 		/// _id is 1 to 3. Any other value plays no door or mark animation, and a right answer still
 		/// schedules CloseAllDoors.
 		/// </summary>
-		public void ClickResult(int _id, bool _r)
+		public void ClickResult(int _id, bool isRight)
 		{
-			if (_r)
+			if (isRight)
 			{
 				switch (_id)
 				{
@@ -120,7 +120,7 @@ namespace Jalnera.Game
 					duiCuoAni3.state.SetAnimation(0, "dui", false);
 					break;
 				}
-				((MonoBehaviour)this).StartCoroutine(CloseAllDoors());
+				StartCoroutine(CloseAllDoors());
 				return;
 			}
 			// A wrong answer only marks the chosen door with "cuowu". The doors stay open so the
@@ -141,7 +141,7 @@ namespace Jalnera.Game
 
 		public void ErrorPass()
 		{
-			((MonoBehaviour)this).StartCoroutine(CloseAllDoors());
+			StartCoroutine(CloseAllDoors());
 		}
 
 		/// <summary>

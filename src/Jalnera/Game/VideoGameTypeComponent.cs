@@ -30,7 +30,7 @@ namespace Jalnera.Game
 			}
 		}
 
-		public GameObject _mainBody => ((Component)this).gameObject;
+		public GameObject _mainBody => gameObject;
 
 		public GameObject sceneBg => m_VideoGame2ResList.sceneBg;
 

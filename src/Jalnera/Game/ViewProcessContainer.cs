@@ -56,14 +56,14 @@ namespace Jalnera.Game
             // An unregistered mapper name, or a null mapper, gives no info and is logged below.
             var info = mViewProcessMpper.GetValue(mapperName)?.GetInfo(viewProcessName);
             
-            var isInvaild = info != null && info.viewProcess != null;
-            if (isInvaild)
+            var isValid = info != null && info.viewProcess != null;
+            if (isValid)
             {
                 info.viewProcess.ExitView();
             }
 			// The error log fires only when the process is missing, while the trace log always
 			// fires.
-			STester.Log(-1, !isInvaild, $"error: View process is not exist when exiting. name is {mapperName}{" process name is "}{viewProcessName}");
+			STester.Log(-1, !isValid, $"error: View process is not exist when exiting. name is {mapperName}{" process name is "}{viewProcessName}");
             STester.Log(-1, $"log: View process exiting. collection name is {mapperName}{" process name is "}{viewProcessName}");
         }
 
@@ -74,14 +74,14 @@ namespace Jalnera.Game
             mViewProcessEnterMethod.ReleaseVars();
 
 			var info = mViewProcessMpper.GetValue(mapperName)?.GetInfo(viewProcessName);
-			var isInvaild = info != null && info.viewProcess != null;
+			var isValid = info != null && info.viewProcess != null;
 
-            if (isInvaild)
+            if (isValid)
             {
                 info.viewProcess.EnterView();
             }
 
-     		STester.Log(-1, !isInvaild, $"error: View process is not exist when entering. collection name is {mapperName}{" process name is "}{viewProcessName}");
+     		STester.Log(-1, !isValid, $"error: View process is not exist when entering. collection name is {mapperName}{" process name is "}{viewProcessName}");
 			STester.Log(-1, $"log: View process entering. collection name is {mapperName}{" process name is "}{viewProcessName}");
         }
 

@@ -48,11 +48,11 @@ namespace Jalnera.Game
 		{
 			get
 			{
-				return ((Component)this).transform.localScale;
+				return transform.localScale;
 			}
 			set
 			{
-				((Component)this).transform.localScale = value;
+				transform.localScale = value;
 			}
 		}
 
@@ -63,8 +63,8 @@ namespace Jalnera.Game
 		public void SetBackGroundColor(Color color)
 		{
 			backGround.color = color;
-			((Component)backGround).transform.position = new Vector3(((Component)backGround).transform.position.x, ((Component)backGround).transform.position.y, 0f);
-			((Component)backGround).transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+			backGround.transform.position = new Vector3(backGround.transform.position.x, backGround.transform.position.y, 0f);
+			backGround.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 		}
 
 		/// <summary>
@@ -94,23 +94,22 @@ namespace Jalnera.Game
 			// A null entry hides the whole slot. The page uses this for empty non-loop slots.
 			if (data == null)
 			{
-				((Component)this).gameObject.SetActive(value: false);
+				gameObject.SetActive(value: false);
 				return;
 			}
-			((Component)this).gameObject.SetActive(value: true);
+			gameObject.SetActive(value: true);
 			CardItemData cardItemData = data as CardItemData;
 			texture.sprite = cardItemData.cardTexture;
-			((Graphic)texture).rectTransform.sizeDelta = new Vector2(cardItemData.cardTexture.rect.width, cardItemData.cardTexture.rect.height);
-			((Transform)((Graphic)texture).rectTransform).localScale = new Vector3(0.8f, 0.8f, 0.8f);
+			texture.rectTransform.sizeDelta = new Vector2(cardItemData.cardTexture.rect.width, cardItemData.cardTexture.rect.height);
+			texture.rectTransform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 			word.sprite = cardItemData.cardWord;
-			((Graphic)word).rectTransform.sizeDelta = new Vector2(cardItemData.cardWord.rect.width, cardItemData.cardWord.rect.height);
+			word.rectTransform.sizeDelta = new Vector2(cardItemData.cardWord.rect.width, cardItemData.cardWord.rect.height);
 			cardName = cardItemData.cardWordName;
-			m_CardAudioName = ((Object)cardItemData.cardWordAudio).name;
+			m_CardAudioName = cardItemData.cardWordAudio.name;
 			// Background colours repeat every 6 cards, so m_color needs at least 6 entries. A
-			// negative ItemDataIndex, such as -2 in non-loop mode, makes num negative and the
-			// index invalid.
-			int num = ItemDataIndex % 6;
-			SetBackGroundColor(m_color[num]);
+			// negative ItemDataIndex, such as -2 in non-loop mode, makes the index negative and
+			// invalid.
+			SetBackGroundColor(m_color[ItemDataIndex % 6]);
 		}
 
 		/// <summary>
@@ -119,7 +118,7 @@ namespace Jalnera.Game
 		/// </summary>
 		public int GetWordList(string _wordId)
 		{
-			ModelConfigBase tabelModel = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208).GetTabelModel(23);
+			ModelConfigBase tabelModel = Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.E_Proxy_EnMissions).GetTabelModel(23);
 			int result = 1;
 			if (tabelModel != null)
 			{
@@ -127,8 +126,7 @@ namespace Jalnera.Game
 				tabelModel.GetValue(ref value, _wordId, "en_name");
 				if (value != null)
 				{
-					string text = value.Substring(0, 1);
-					result = Encoding.ASCII.GetBytes(text)[0];
+					result = Encoding.ASCII.GetBytes(value.Substring(0, 1))[0];
 				}
 			}
 			return result;
@@ -150,8 +148,8 @@ namespace Jalnera.Game
 
 		public void PlayGameAudio()
 		{
-			Debug.Log((object)"#################################################");
-			Debug.Log((object)("m_CardAudioName : " + m_CardAudioName));
+			Debug.Log("#################################################");
+			Debug.Log("m_CardAudioName : " + m_CardAudioName);
 			PlayGameAudio(m_CardAudioName, 0f, isBGM: false, null);
 		}
 	}

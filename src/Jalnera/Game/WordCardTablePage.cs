@@ -101,10 +101,10 @@ namespace Jalnera.Game
 		protected override void Init()
 		{
 			base.Init();
-			mRect = ((Component)m_ScrollView).transform as RectTransform;
+			mRect = m_ScrollView.transform as RectTransform;
 			m_NextCard.onClick.AddListener(OnNextCard);
 			m_EnterWordCardGame.onClick.AddListener(OnEnterWordCardGame);
-			_modulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207);
+			_modulesData = ApplicationExtensions.GetDataProxy<ProxyModulesData>((int)DataProxyType.Modules);
 		}
 
 		protected override void OnOpen(object sender = null, IUIEventArg arg = null)
@@ -115,11 +115,11 @@ namespace Jalnera.Game
 			_mCurreTypeWordCardList = new List<string>();
 			m_BackgroundEffect.StartEffect();
 			// arg must be a UIWordCardArg with cardInfoRes set; otherwise the next lines throw.
-			UIWordCardArg uIWordCardArg = arg as UIWordCardArg;
+			UIWordCardArg wordCardArg = arg as UIWordCardArg;
 			m_SortList = new List<WordCardItem>();
 			m_Items = new ISlideUnit[m_Count];
-			m_WordcardList = new List<CardItemData>(uIWordCardArg.cardInfoRes.classifyList.ToArray());
-			m_TypeID = uIWordCardArg.typeID;
+			m_WordcardList = new List<CardItemData>(wordCardArg.cardInfoRes.classifyList.ToArray());
+			m_TypeID = wordCardArg.typeID;
 			OnCreateCardData();
 			IOCExtensions.AddNotices(OnEnterGameLoading);
 			m_isEntergame = false;
@@ -128,24 +128,24 @@ namespace Jalnera.Game
 		public void OnCreateCardData()
 		{
 			m_BackgroundEffect.RemoveCompletionEvent(OnCreateCardData);
-			((Component)m_EnterWordCardGame).gameObject.SetActive(value: false);
+			m_EnterWordCardGame.gameObject.SetActive(value: false);
 			// Counts cards in this type that the player owns. Only owned cards go into the game
 			// deck.
-			int num = 0;
+			int ownedCount = 0;
 			_mCardData4Game = new List<CardItemData>();
 			for (int i = 0; i < m_WordcardList.Count; i++)
 			{
 				if (_mHasCardList.Contains(m_WordcardList[i].cardWordName))
 				{
-					num++;
+					ownedCount++;
 					_mCardData4Game.Add(m_WordcardList[i]);
 				}
 			}
 			// The card game needs at least six owned cards, which OnEnterWordCardGame checks
 			// again.
-			if (num >= 6)
+			if (ownedCount >= 6)
 			{
-				((Component)m_EnterWordCardGame).gameObject.SetActive(value: true);
+				m_EnterWordCardGame.gameObject.SetActive(value: true);
 			}
 			for (int j = 0; j < m_Count; j++)
 			{
@@ -172,15 +172,13 @@ namespace Jalnera.Game
 			m_ScrollView.onChange += OnChange;
 			m_ScrollView.onStop += OnStop;
 			m_ScrollView.onUnitChange += UpdateState;
-			SlideView scrollView = m_ScrollView;
-			ISlideData[] wordCardList = m_WordcardList.ToArray();
-			scrollView.InitSlider(ref m_Items, wordCardList, m_IsLoop);
+			m_ScrollView.InitSlider(ref m_Items, m_WordcardList.ToArray(), m_IsLoop);
 			for (int k = 0; k < m_Count; k++)
 			{
 				WordCardItem wordCardItem = m_SortList[k];
-				((Component)wordCardItem).transform.localPosition = new Vector2(((Component)wordCardItem).transform.localPosition.x, ((Component)wordCardItem).transform.localPosition.y + 750f);
-				Vector2 vector = ((Component)wordCardItem).transform.localPosition;
-				Vector2 vector2 = new Vector2(vector.x, 0f);
+				wordCardItem.transform.localPosition = new Vector2(wordCardItem.transform.localPosition.x, wordCardItem.transform.localPosition.y + 750f);
+				Vector2 startPosition = wordCardItem.transform.localPosition;
+				Vector2 endPosition = new Vector2(startPosition.x, 0f);
 				float delayTime = 0.25f;
 				// Edge slots 0 and 4 wait 0.35 s, slots 1 and 3 wait 0.4 s, and the centre slot 2
 				// waits 0.25 s.
@@ -192,7 +190,7 @@ namespace Jalnera.Game
 				{
 					delayTime = 0.4f;
 				}
-				m_SortList[k].InitEffectPlay(vector, vector2, delayTime);
+				m_SortList[k].InitEffectPlay(startPosition, endPosition, delayTime);
 				wordCardItem.Visible(v: true);
 			}
 			m_EnterWordcardEffect.StartEffect();
@@ -200,10 +198,10 @@ namespace Jalnera.Game
 
 		private void CreateSlideUnitItem(int index)
 		{
-			WordCardItem wordCardItem = Object.Instantiate((Object)m_Template) as WordCardItem;
+			WordCardItem wordCardItem = Object.Instantiate(m_Template) as WordCardItem;
 			wordCardItem.Init();
 			m_SortList.Add(wordCardItem);
-			((Object)wordCardItem).name = index.ToString();
+			wordCardItem.name = index.ToString();
 			m_Items[index] = wordCardItem;
 			wordCardItem.Visible(v: false);
 		}
@@ -215,23 +213,23 @@ namespace Jalnera.Game
 			{
 				return;
 			}
-			ProxyModulesData dataProxy = ApplicationExtensions.GetDataProxy<ProxyModulesData>(207);
+			ProxyModulesData dataProxy = ApplicationExtensions.GetDataProxy<ProxyModulesData>((int)DataProxyType.Modules);
 			if (_mCardData4Game.Count >= 6)
 			{
-				List<string> list = new List<string>();
+				List<string> cards = new List<string>();
 				for (int i = 0; i < _mCardData4Game.Count; i++)
 				{
-					list.Add(_mCardData4Game[i].cardWordName);
+					cards.Add(_mCardData4Game[i].cardWordName);
 				}
-				dataProxy.SetWordCardGameInfo(m_TypeID, ref list);
+				dataProxy.SetWordCardGameInfo(m_TypeID, ref cards);
 				m_isEntergame = true;
 				Singletons<AllLettersData>.Instance.Init();
-				KeyValueList<int, bool> keyValueList = new KeyValueList<int, bool>();
-				keyValueList.Put(400002, val: true);
+				KeyValueList<int, bool> games = new KeyValueList<int, bool>();
+				games.Put(400002, val: true);
 				NormalLoadingWidget.Loading();
 				// Order matters: the game prefab is created first, then the UI widget bundle is
 				// loaded, then the game is instanced. GameReadyFinish runs last.
-				Singletons<GameInstanceManager>.Instance.InstanceGamePrefab(keyValueList, Vector3.zero, delegate
+				Singletons<GameInstanceManager>.Instance.InstanceGamePrefab(games, Vector3.zero, delegate
 				{
 					CreatAssetUpdate(null, "ui_game_ui_component_widget", delegate
 					{
@@ -252,7 +250,7 @@ namespace Jalnera.Game
 			}
 			CreateNamesForUpdate(loadKey, out var abName, out var dynamicLoadName);
 			// Combine appends onLoaded, so a reused loader keeps its earlier callbacks as well.
-			loader.OnLoaded = (Action<SimpleLoader>)Delegate.Combine(loader.OnLoaded, onLoaded);
+			loader.OnLoaded += onLoaded;
 			loader.AddABUpdate(abName, dynamicLoadName);
 		}
 
@@ -273,15 +271,15 @@ namespace Jalnera.Game
 		[RegisterNotification(3083, true, 4, false)]
 		private void OnEnterGameLoading(ref INotice param)
 		{
-			IUIAgent uIAgent = FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem");
-			uIAgent.IsViewVisible = false;
-			uIAgent.Vaild = true;
-			IUIAgent uIAgent2 = FinessECS.GetUIAgent<PartsUIAgent>("WordHomeCardPage");
-			uIAgent2.WillRelease = true;
-			uIAgent2.Vaild = true;
-			IUIAgent uIAgent3 = FinessECS.GetUIAgent<PartsUIAgent>("WordCardTablePage");
-			uIAgent3.WillRelease = true;
-			uIAgent3.Vaild = true;
+			IUIAgent mainestPageAgent = FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem");
+			mainestPageAgent.IsViewVisible = false;
+			mainestPageAgent.Vaild = true;
+			IUIAgent homePageAgent = FinessECS.GetUIAgent<PartsUIAgent>("WordHomeCardPage");
+			homePageAgent.WillRelease = true;
+			homePageAgent.Vaild = true;
+			IUIAgent tablePageAgent = FinessECS.GetUIAgent<PartsUIAgent>("WordCardTablePage");
+			tablePageAgent.WillRelease = true;
+			tablePageAgent.Vaild = true;
 			Singletons<GameInstanceManager>.Instance.EnterGame();
 		}
 
@@ -289,19 +287,19 @@ namespace Jalnera.Game
 		{
 		}
 
-		private void UpdateState(ISlideUnit arg0, ISlideData arg1)
+		private void UpdateState(ISlideUnit unit, ISlideData data)
 		{
-			if (arg1 == null)
+			if (data == null)
 			{
-				(arg0 as WordCardItem).SetBackGroundColor(Color.gray);
-				(arg0 as WordCardItem).UpdateContent(null);
-				Debug.Log((object)"@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@");
-				Debug.Log((object)"arg1 == null");
+				(unit as WordCardItem).SetBackGroundColor(Color.gray);
+				(unit as WordCardItem).UpdateContent(null);
+				Debug.Log("@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@@");
+				Debug.Log("arg1 == null");
 			}
 			else
 			{
-				(arg0 as WordCardItem).ItemDataIndex = m_WordcardList.IndexOf(arg1 as CardItemData);
-				(arg0 as WordCardItem).UpdateContent(arg1 as CardItemData);
+				(unit as WordCardItem).ItemDataIndex = m_WordcardList.IndexOf(data as CardItemData);
+				(unit as WordCardItem).UpdateContent(data as CardItemData);
 			}
 		}
 
@@ -311,15 +309,15 @@ namespace Jalnera.Game
 		/// </summary>
 		private void OnChange(int index)
 		{
-			Debug.Log((object)"#################################################");
-			Debug.Log((object)("cardName : " + m_SortList[index].cardName));
+			Debug.Log("#################################################");
+			Debug.Log("cardName : " + m_SortList[index].cardName);
 			if (_mHasCardList.Contains(m_SortList[index].cardName))
 			{
 				m_SortList[index].PlayGameAudio();
 			}
 			else
 			{
-				Debug.Log((object)"word card is locked !");
+				Debug.Log("word card is locked !");
 			}
 		}
 
@@ -365,62 +363,62 @@ namespace Jalnera.Game
 			for (int i = 0; i < items.Length; i++)
 			{
 				WordCardItem wordCardItem = items[i] as WordCardItem;
-				// num maps the card's x offset to 0..1 across the view width. Example: width 1000
+				// positionRatio maps the card's x offset to 0..1 across the view width. Example: width 1000
 				// and x -250 gives 0.25; x 0 (centre) gives 0.5.
-				float num = (width / 2f + (float)wordCardItem.Position2D.x) / width;
-				if (num > 0f && num < 1f)
+				float positionRatio = (width / 2f + wordCardItem.Position2D.x) / width;
+				if (positionRatio > 0f && positionRatio < 1f)
 				{
-					wordCardItem.ItemScale = m_Curve.Evaluate(num) * Vector3.one;
+					wordCardItem.ItemScale = m_Curve.Evaluate(positionRatio) * Vector3.one;
 					// Cards near the centre are brought to the front. Owned cards there show no
 					// mask; owned cards elsewhere stay masked.
 					if (Mathf.Abs(wordCardItem.Position2D.x) < m_ScrollView.UnitSpace - wordCardItem.Size.x / 2f)
 					{
-						((Component)wordCardItem).transform.SetAsLastSibling();
+						wordCardItem.transform.SetAsLastSibling();
 						if (_mHasCardList.Contains(wordCardItem.cardName))
 						{
-							((MonoBehaviour)wordCardItem.MaskGround).Visible(v: false);
-							((Component)wordCardItem.lockIcon).gameObject.SetActive(value: false);
+							wordCardItem.MaskGround.Visible(v: false);
+							wordCardItem.lockIcon.gameObject.SetActive(value: false);
 						}
 						else
 						{
-							((MonoBehaviour)wordCardItem.MaskGround).Visible(v: true);
-							((Component)wordCardItem.lockIcon).gameObject.SetActive(value: true);
+							wordCardItem.MaskGround.Visible(v: true);
+							wordCardItem.lockIcon.gameObject.SetActive(value: true);
 						}
 						if (_mNewWordCardList.Contains(wordCardItem.cardName))
 						{
-							((Component)wordCardItem.newIcon).gameObject.SetActive(value: true);
+							wordCardItem.newIcon.gameObject.SetActive(value: true);
 							_mCurreTypeWordCardList.Add(wordCardItem.cardName);
 						}
 						else
 						{
-							((Component)wordCardItem.newIcon).gameObject.SetActive(value: false);
+							wordCardItem.newIcon.gameObject.SetActive(value: false);
 						}
 					}
 					else
 					{
-						((MonoBehaviour)wordCardItem.MaskGround).Visible(v: true);
+						wordCardItem.MaskGround.Visible(v: true);
 						if (_mHasCardList.Contains(wordCardItem.cardName))
 						{
-							((Component)wordCardItem.lockIcon).gameObject.SetActive(value: false);
+							wordCardItem.lockIcon.gameObject.SetActive(value: false);
 						}
 						else
 						{
-							((Component)wordCardItem.lockIcon).gameObject.SetActive(value: true);
+							wordCardItem.lockIcon.gameObject.SetActive(value: true);
 						}
 						if (_mNewWordCardList.Contains(wordCardItem.cardName))
 						{
-							((Component)wordCardItem.newIcon).gameObject.SetActive(value: true);
+							wordCardItem.newIcon.gameObject.SetActive(value: true);
 							_mCurreTypeWordCardList.Add(wordCardItem.cardName);
 						}
 						else
 						{
-							((Component)wordCardItem.newIcon).gameObject.SetActive(value: false);
+							wordCardItem.newIcon.gameObject.SetActive(value: false);
 						}
 					}
 				}
 				// This runs for every card, even outside the 0..1 range, and overrides the scale
 				// set above with 1.2 times the curve value.
-				wordCardItem.ItemScale = m_Curve.Evaluate(num) * new Vector3(1.2f, 1.2f, 1.2f);
+				wordCardItem.ItemScale = m_Curve.Evaluate(positionRatio) * new Vector3(1.2f, 1.2f, 1.2f);
 			}
 		}
 
@@ -433,18 +431,18 @@ namespace Jalnera.Game
 			{
 				// Destroys the m_Count instantiated slots. Those slots are created again on the
 				// next OnOpen.
-				Object.Destroy((Object)((Component)((Component)m_SortList[i]).transform).gameObject);
+				Object.Destroy(m_SortList[i].transform.gameObject);
 			}
 			m_SortList.Clear();
 			m_Items.Clean();
 			m_WordcardList.Clear();
 			IOCExtensions.RemoveNotices(OnEnterGameLoading);
-			IUIAgent uIAgent = FinessECS.GetUIAgent<PartsUIAgent>("WordHomeCardPage");
-			uIAgent.IsOpen = true;
-			uIAgent.Vaild = true;
-			IUIAgent uIAgent2 = FinessECS.GetUIAgent<PartsUIAgent>("WordCardTablePage");
-			uIAgent2.WillRelease = true;
-			uIAgent2.Vaild = true;
+			IUIAgent homePageAgent = FinessECS.GetUIAgent<PartsUIAgent>("WordHomeCardPage");
+			homePageAgent.IsOpen = true;
+			homePageAgent.Vaild = true;
+			IUIAgent tablePageAgent = FinessECS.GetUIAgent<PartsUIAgent>("WordCardTablePage");
+			tablePageAgent.WillRelease = true;
+			tablePageAgent.Vaild = true;
 		}
 	}
 }
