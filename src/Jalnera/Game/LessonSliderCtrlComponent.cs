@@ -94,7 +94,7 @@ namespace Jalnera.Game
         public void InitLessonsData(ref List<IItemData> _mChangeLessonsDataList,Action played)
         {
             //实例Lessons列表
-            m_LessonsListView = GameObject.Instantiate(m_LessonsListTempView) as SlideView1;
+            m_LessonsListView = GameObject.Instantiate(m_LessonsListTempView);
             m_LessonsListObj = m_LessonsListView.gameObject;
             m_LessonsListObj.transform.SetParent (transform);
             // SetParent keeps the world scale by default, so the local scale is reset to take the

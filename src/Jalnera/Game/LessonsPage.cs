@@ -54,7 +54,7 @@ namespace Jalnera.Game
             m_Effect.StartEffect("LevelPageBgEnter");
             backToLevelBtn.onClick.AddListener (OpenChangeLevelPanel);
             // Every notice added here must be removed with the same handler in Purge.
-            NoticeManagerExtensions.AddNotice (2012, CheckPageOpen);
+            NoticeManagerExtensions.AddNotice (Consts.N_START_LOGIN, CheckPageOpen);
             NoticeManagerExtensions.AddNotice (3095, FromDecsToLevelPage);
             NoticeManagerExtensions.AddNotice (3201, FromLoginPage);
             NoticeManagerExtensions.AddNotice (3204, ForbiddenSliderHandle);
@@ -78,7 +78,7 @@ namespace Jalnera.Game
                 m_Effect.Clean();
                 m_Effect = null;
             }
-            NoticeManagerExtensions.RemoveNotice (2012, CheckPageOpen);
+            NoticeManagerExtensions.RemoveNotice (Consts.N_START_LOGIN, CheckPageOpen);
             NoticeManagerExtensions.RemoveNotice (3095, FromDecsToLevelPage);
             NoticeManagerExtensions.RemoveNotice (3201, FromLoginPage);
             NoticeManagerExtensions.RemoveNotice (3204, ForbiddenSliderHandle);
@@ -166,8 +166,7 @@ namespace Jalnera.Game
             mLevel = mSelectedLevelItem.level;
             var sdk = Singletons<SDKManager>.Instance.GetSDK<ITalkingDataSDK>();
             // For level 3 the event is "点击Level 3".
-            string evName = ("点击Level " + mLevel);
-            sdk.OnEvent(evName);
+            sdk.OnEvent("点击Level " + mLevel);
             /// 存储当前关卡ID
             ApplicationExtensions.GetDataProxy<ProxyModulesData>((int)DataProxyType.Modules).CurrentLevelId = mLevel;
             // Stays shown until OnGetNextStep calls Loaded.
@@ -179,7 +178,7 @@ namespace Jalnera.Game
         void OnGetNextStep(ref INotice param)
         {
             // Unregistering keeps a later notice 2088 from rerunning this step.
-            NoticeManagerExtensions.RemoveNotice (2088, OnGetNextStep);
+            NoticeManagerExtensions.RemoveNotice (LessonDataContainer.NOTICE_NEXT_LESSON, OnGetNextStep);
             NormalLoadingWidget.Loaded();
             IOCExtensions.Emit("SetLessonChooseLevel", mLevel, "GetIntNotice", "");
             IOCExtensions.Appoints<INotice>("UpdateCourseProgress", "Notice", null);

@@ -110,10 +110,10 @@ namespace Jalnera.Game
 
             // Only the latest completion is kept; an earlier request's completion is overwritten.
             mCompletion = completion;
-            var parames = mNetDistributer.SendGET(action, ref getParams, OnGetSuccess, OnGetFailed);
-            parames.ParamsCacher = new NetParamsCacher(parames);
+            var request = mNetDistributer.SendGET(action, ref getParams, OnGetSuccess, OnGetFailed);
+            request.ParamsCacher = new NetParamsCacher(request);
             //回调再刷新参数
-            parames.ParamsCacher.OnRefresh += RefreshNetAppVersionParams;
+            request.ParamsCacher.OnRefresh += RefreshNetAppVersionParams;
         }
 
         /// <summary>
@@ -142,10 +142,10 @@ namespace Jalnera.Game
         /// <summary>
         /// [回调]Raises the get success event.
         /// </summary>
-        /// <param name="obj">Object.</param>
-        private void OnGetSuccess(JSONObject obj)
+        /// <param name="data">Data.</param>
+        private void OnGetSuccess(JSONObject data)
         {
-            GetAppVersionUpdate result = JsonUtility.FromJson<GetAppVersionUpdate>(obj.ToString());
+            GetAppVersionUpdate result = JsonUtility.FromJson<GetAppVersionUpdate>(data.ToString());
             // Taken from every reply, so SUB_UPDATE_APP opens the URL from the most recent check.
             mNewerAppURL = result.resource_url;
             if (!string.IsNullOrEmpty(result.version_code))
@@ -258,14 +258,14 @@ namespace Jalnera.Game
         /// Raises the get new token event.
         /// </summary>
         /// <param name="param">Parameter.</param>
-        [RegisterNotification(3082, true)]
+        [RegisterNotification(NetDistributer.NOTICE_TOKEN_EXPIRED, true)]
         private void OnGetNewToken(ref INotice param)
         {
             // Handles only an expiry from the version check itself; other expiries are ignored.
             if (Singletons<NetDistributer>.Instance.TokenExpireAction == "v1/Version/getAppVersionIsUpdate")
             {
                 var playerLocate = Singletons<PlayerLocalData>.Instance;
-                var dataProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+                var dataProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>((int)DataProxyType.Profile);
                 if (dataProxy != null)
                 {
                     playerLocate?.CleanUserInfos(dataProxy.OnClearDataInfo);
@@ -293,7 +293,7 @@ namespace Jalnera.Game
         [RegisterNotification(2025, true)]
         private void OnGameDataInited(ref INotice param)
         {
-            var dataProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            var dataProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>((int)DataProxyType.Profile);
             dataProxy.OnClearDataInfo();
         }
     }

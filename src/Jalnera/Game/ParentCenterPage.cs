@@ -47,13 +47,13 @@ namespace Jalnera.Game
         {
             // Notice 3107 closes or steps back from this page; the handler removes itself, so it
             // fires once per opening.
-            NoticeManagerExtensions.AddNotice(3107, ClosePage);
+            NoticeManagerExtensions.AddNotice(ParentUnlockPage.NOTICE_GATE_BACK, ClosePage);
             IUIEventArg arg = new ParentUnlockArg();
             UIService<UIManager>.Instance.OpenUI(this, arg);
         }
         void ClosePage(ref INotice notice)
         {
-            NoticeManagerExtensions.RemoveNotice(3107, ClosePage);
+            NoticeManagerExtensions.RemoveNotice(ParentUnlockPage.NOTICE_GATE_BACK, ClosePage);
             BeforePageClose();
         }
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)
@@ -72,7 +72,7 @@ namespace Jalnera.Game
         protected override void Purge()
         {
             base.Purge();
-            NoticeManagerExtensions.RemoveNotice(3107, ClosePage);
+            NoticeManagerExtensions.RemoveNotice(ParentUnlockPage.NOTICE_GATE_BACK, ClosePage);
         }
         private void ChangeAppFSMToPrevState()
         {
@@ -111,7 +111,7 @@ namespace Jalnera.Game
             get
             {
                 if (proxyEnMissions == null)
-                    proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>(208);
+                    proxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>((int)DataProxyType.EnvelopMission);
                 return proxyEnMissions;
             }
         }

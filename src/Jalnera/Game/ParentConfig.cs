@@ -86,54 +86,54 @@ namespace Jalnera.Game
         /// </summary>
         public IParentConfig Init()
         {
-            ProxyModulesData modulesData = Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>(207);
+            ProxyModulesData modulesData = Singletons<DataManager>.Instance.GetDataProxy<ProxyModulesData>((int)DataProxyType.Modules);
 
             // Table 26 fills the root entries, 27 the sections, 30 the entries and 29 the nested
-            // entries; the variable names do not match the tables they hold.
-            JSONObject source = modulesData.GetTabelModel(26).Source;
-            JSONObject template = modulesData.GetTabelModel(27).Source;
-            JSONObject jsonRoot = modulesData.GetTabelModel(30).Source;
+            // entries.
+            JSONObject roots = modulesData.GetTabelModel(26).Source;
+            JSONObject sections = modulesData.GetTabelModel(27).Source;
+            JSONObject entries = modulesData.GetTabelModel(30).Source;
             JSONObject otherItems = modulesData.GetTabelModel(29).Source;
             JSONObject language = modulesData.GetTabelModel(31).Source;
 
-            for (int i = 0, count = source.Count; i < count; i++)
+            for (int i = 0, count = roots.Count; i < count; i++)
             {
                 // Rows are keyed by their own "id" column, so a repeated id silently replaces the
                 // earlier row instead of throwing.
-                this.mRoot[source[i].GetIntValue("id")] = new ParentContent()
+                this.mRoot[roots[i].GetIntValue("id")] = new ParentContent()
                 {
-                    NameId = source[i].GetIntValue("name_id"),
-                    KeyName = source[i].GetStringValue("key_name"),
-                    BlockStartId = source[i].GetIntValue("block_start_id"),
-                    BlockEndId = source[i].GetIntValue("block_end_id"),
-                    H5Url = source[i].GetStringValue("h5_url")
+                    NameId = roots[i].GetIntValue("name_id"),
+                    KeyName = roots[i].GetStringValue("key_name"),
+                    BlockStartId = roots[i].GetIntValue("block_start_id"),
+                    BlockEndId = roots[i].GetIntValue("block_end_id"),
+                    H5Url = roots[i].GetStringValue("h5_url")
                 };
             }
 
             // Section ids must be contiguous: a root's BlockStartId..BlockEndId range is walked
             // one id at a time, so a gap throws on lookup.
-            for (int i = 0, count = template.Count; i < count; i++)
+            for (int i = 0, count = sections.Count; i < count; i++)
             {
                 var item = new PartContent()
                 {
-                    NameId = template[i].GetIntValue("name_id"),
-                    BlockKeyName = template[i].GetStringValue("block_key_name"),
-                    PrefabName = template[i].GetStringValue("prefab_name"),
-                    ItemStartId = template[i].GetIntValue("items_start_id"),
-                    ItemEndId = template[i].GetIntValue("items_end_id"),
-                    IosValid = template[i].GetBoolValue("ios_valid"),
-                    AndroidValid = template[i].GetBoolValue("android_valid"),
-                    IsExamingItem = template[i].GetBoolValue("is_ios_examing_item")
+                    NameId = sections[i].GetIntValue("name_id"),
+                    BlockKeyName = sections[i].GetStringValue("block_key_name"),
+                    PrefabName = sections[i].GetStringValue("prefab_name"),
+                    ItemStartId = sections[i].GetIntValue("items_start_id"),
+                    ItemEndId = sections[i].GetIntValue("items_end_id"),
+                    IosValid = sections[i].GetBoolValue("ios_valid"),
+                    AndroidValid = sections[i].GetBoolValue("android_valid"),
+                    IsExamingItem = sections[i].GetBoolValue("is_ios_examing_item")
                 };
 
-                this.mSetting[template[i].GetIntValue("id")] = item;
+                this.mSetting[sections[i].GetIntValue("id")] = item;
             }
 
             // Entry ids form contiguous ranges too, referenced by each section's
             // ItemStartId..ItemEndId.
-            for (int i = 0, count = jsonRoot.Count; i < count; i++)
+            for (int i = 0, count = entries.Count; i < count; i++)
             {
-                var contentJson = jsonRoot[i];
+                var contentJson = entries[i];
 
                 var item = new ItemContent()
                 {
@@ -176,13 +176,11 @@ namespace Jalnera.Game
             // matter.
             for (int i = 0, count = language.Count; i < count; i++)
             {
-                var temp = new LanguageContent
+                this.mLanguage[language[i].GetIntValue("id")] = new LanguageContent
                 {
                     Chinese = language[i].GetStringValue("chinese_name"),
                     English = language[i].GetStringValue("english_name")
                 };
-
-                this.mLanguage[language[i].GetIntValue("id")] = temp;
             }
 
             return this;

@@ -51,7 +51,7 @@ namespace Jalnera.Game
 
             IOCExtensions.RemoveNotices(AfterSignOut);
             NoticeManager.Instance.Unregister(2068, UpdateChildData);
-            NoticeManager.Instance.Unregister(2012, UpdateInfo);
+            NoticeManager.Instance.Unregister(Consts.N_START_LOGIN, UpdateInfo);
         }
 
         /// <summary>
@@ -67,9 +67,9 @@ namespace Jalnera.Game
             SortBlock();
 
             this.mPlayer = PlayerLocalData.Instance;
-            this.mProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>(200);
+            this.mProxy = ApplicationExtensions.GetDataProxy<ProfileProxy>((int)DataProxyType.Profile);
             this.mProxy.AddLoginStatuReceiver(this);
-            this.mGameSetting = ApplicationExtensions.GetDataProxy<ProxyGameSettings>(206);
+            this.mGameSetting = ApplicationExtensions.GetDataProxy<ProxyGameSettings>((int)DataProxyType.GameSettings);
 
             InitItemCallback(config);
 
@@ -84,7 +84,7 @@ namespace Jalnera.Game
             else
             {
                 this.GetBlock("quit").IsVisable = false;
-                NoticeManager.Instance.Register(2012, UpdateInfo);
+                NoticeManager.Instance.Register(Consts.N_START_LOGIN, UpdateInfo);
             }
         }
 
@@ -103,14 +103,14 @@ namespace Jalnera.Game
                 if (!block.AndroidValid)
                     continue;
 
-                var temp = Instantiate(this.m_Template);
-                temp.RectTran.SetParent(this.transform);
-                temp.RectTran.localScale = Vector3.one;
-                temp.BlockKeyName = block.BlockKeyName;
-                temp.Init(config, block.ItemStartId, block.ItemEndId, this.m_ItemOffset);
+                var newBlock = Instantiate(this.m_Template);
+                newBlock.RectTran.SetParent(this.transform);
+                newBlock.RectTran.localScale = Vector3.one;
+                newBlock.BlockKeyName = block.BlockKeyName;
+                newBlock.Init(config, block.ItemStartId, block.ItemEndId, this.m_ItemOffset);
                 // The label is set after Init, so it is the last thing applied to each section.
-                temp.BlockName = config[block.NameId];
-                this.mBlocks.Add(temp);
+                newBlock.BlockName = config[block.NameId];
+                this.mBlocks.Add(newBlock);
             }
         }
 
@@ -136,17 +136,17 @@ namespace Jalnera.Game
         /// <summary>
         /// Writes both the live setting and the saved player info so the value survives restarts.
         /// </summary>
-        private void SetSoundVol(float arg0)
+        private void SetSoundVol(float volume)
         {
-            this.mGameSetting.SoundVolume = arg0;
-            this.mPlayer.PlayerInfo.sound_vol = arg0;
+            this.mGameSetting.SoundVolume = volume;
+            this.mPlayer.PlayerInfo.sound_vol = volume;
             this.mPlayer.Save();
         }
 
-        private void SetMusicVol(float arg0)
+        private void SetMusicVol(float volume)
         {
-            this.mGameSetting.MusicVolume = arg0;
-            this.mPlayer.PlayerInfo.music_vol = arg0;
+            this.mGameSetting.MusicVolume = volume;
+            this.mPlayer.PlayerInfo.music_vol = volume;
             this.mPlayer.Save();
         }
 
@@ -252,15 +252,15 @@ namespace Jalnera.Game
         /// <summary>
         /// Shows the "New" badge when any mail has is_accept other than 1; an empty list clears it.
         /// </summary>
-        private void CheckHasNewMail(JSONObject notice)
+        private void CheckHasNewMail(JSONObject mails)
         {
             CommonItem item = GetItem<CommonItem>("information", "message_notify");
-            if (notice.Count <= 0)
+            if (mails.Count <= 0)
                 item.SetTipsState(false, "New");
 
-            for (int i = 0; i < notice.Count; i++)
+            for (int i = 0; i < mails.Count; i++)
             {
-                if (notice[i].GetIntValue("is_accept") != 1)
+                if (mails[i].GetIntValue("is_accept") != 1)
                 {
                     item.SetTipsState(true, "New");
                     return;
@@ -283,7 +283,7 @@ namespace Jalnera.Game
         /// Runs on notice 3212 after sign-out: hides the sign-out section and switches the profile
         /// entry back to its logged-out look.
         /// </summary>
-        [RegisterNotification(3212, false, 4)]
+        [RegisterNotification(ProfileContainer.NOTICE_SIGNED_OUT, false, 4)]
         private void AfterSignOut(ref INotice param)
         {
             NoticeManagerExtensions.Dispatch(3096, false);
@@ -380,8 +380,8 @@ namespace Jalnera.Game
         /// </summary>
         private void DeleteCache(string s)
         {
-            var notice = JSONObject.Create(s);
-            if (notice.GetIntValue("select_code") <= 0)
+            var json = JSONObject.Create(s);
+            if (json.GetIntValue("select_code") <= 0)
                 return;
 
             this.mPlayer.ResCachesInfo.ResetCachedPrivRes();

@@ -42,7 +42,7 @@ namespace Jalnera.Game
         #endregion
 
         #region 获取部分系统数据请求参数
-        [CommandSender(101, 1002, 0, 4)]
+        [CommandSender(AppStartContainer.NET_CONTROLLER, 1002, 0, 4)]
         void GetParentsCenterNetData<I>(ref I target)
         {
             // The notice is resolved through the container, not created here; the caller receives

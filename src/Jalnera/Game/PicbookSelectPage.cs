@@ -116,7 +116,7 @@ namespace Jalnera.Game
         /// <summary>
         /// Matches CENTER_BOOK_INDEX: with five slots at positions -2 to 2, slot 2 is the centre.
         /// </summary>
-        private int tempCenterIndex = 2;
+        private int tempCenterIndex = CENTER_BOOK_INDEX;
 
         public bool IsOpen { get; private set; }
 
@@ -180,7 +180,7 @@ namespace Jalnera.Game
             {
                 // With no picbook data the counter starts at the first book, e.g. "1/8" with the
                 // default count.
-                m_bookTotal.text = GExtension.Append(1.ToString() + "/", mBookCount.ToString()); ;
+                m_bookTotal.text = GExtension.Append(START_BOOK_ID.ToString() + "/", mBookCount.ToString()); ;
             }
             else
             {
@@ -299,7 +299,7 @@ namespace Jalnera.Game
         private void InitBookCountProxy()
         {
             mProxyEnMissions = ApplicationExtensions.GetDataProxy<ProxyEnMissions>((int)AppDataProxyType.AppEnglishTeacherDataProxy);
-            mPicbookModuleMainModel = mProxyEnMissions.GetTabelModel(52);
+            mPicbookModuleMainModel = mProxyEnMissions.GetTabelModel(PicturebookData.BOOKS);
             if (mPicbookModuleMainModel != null)
             {
                 // mBookCount keeps its default of 8 when the table model is missing.
@@ -321,10 +321,10 @@ namespace Jalnera.Game
                 m_ScrollView.InitSlider(ref m_Items, mChangeBookDataList.ToArray(), false);
             }
         }
-        private void OnChangeData(ISlideUnit arg0, ISlideData arg1)
+        private void OnChangeData(ISlideUnit unit, ISlideData slideData)
         {
-            PicbookViewUnit childItem = arg0 as PicbookViewUnit;
-            PicbookItemRes data = arg1 as PicbookItemRes;
+            PicbookViewUnit childItem = unit as PicbookViewUnit;
+            PicbookItemRes data = slideData as PicbookItemRes;
 
             // A unit without a book item, or past the ends of the list (no data), gets no data
             // update.
@@ -410,10 +410,10 @@ namespace Jalnera.Game
         /// <param name="items"></param>
         void ScaleAndColorItems(ISlideUnit[] items)
         {
-            // Despite the name this is the full width. factor = (width/2 + x) / width maps x = 0
+            // factor = (width/2 + x) / width maps x = 0
             // to 0.5, the left edge to 0 and the right edge to 1; on a 1000 wide page x = 100
             // gives 0.6.
-            float halfRectWidth = mRect.rect.width;
+            float rectWidth = mRect.rect.width;
             Color color = Color.white;
             Color skeleColor = Color.white;
             PicbookItem tmp;
@@ -424,7 +424,7 @@ namespace Jalnera.Game
                 // Assumes items has no more entries than bookItems.
                 tmp = bookItems[i];
                 childRect = items[i] as PicbookViewUnit;
-                var factor = (halfRectWidth / 2 + childRect.Position2D.x) / halfRectWidth;
+                var factor = (rectWidth / 2 + childRect.Position2D.x) / rectWidth;
                 SetItemColorAndBtnEnable(factor, ref color, ref skeleColor, ref tmp);
                 SetItemScale(factor, ref tmp);
             }
@@ -539,7 +539,7 @@ namespace Jalnera.Game
             if (m_ScrollView != null) m_ScrollView.IsForbiddenSlide = true;
         }
 
-        private void OnOpenPicbookHomePage(INotice arg0)
+        private void OnOpenPicbookHomePage(INotice notice)
         {
             // The home data notice is sent once, after the 0.7 second open delay.
             new FramesTimer(OPEN_PICBOOK_HOME_PAGE_TIME, 1).Start(() =>
@@ -573,7 +573,7 @@ namespace Jalnera.Game
             tmpData.IsPicbookSelectFristOpen = true;
             // Picbook data is disposed and the first-open flag is reset, so the next open plays
             // the full entrance again.
-            Utils.Reclaim((IDispose)tmpData.PicbookData);
+            Utils.Reclaim(tmpData.PicbookData);
             IsOpen = false;
             IsLoginedButPageOpen = false;
 

@@ -44,11 +44,11 @@ namespace Jalnera.Game
         void ChangeAni()
         {
             // Each click adds a new Complete handler to its own track entry; when the click
-            // animation ends, T brings back the looping waiting animation.
-            m_PosiyioningAni.AnimationState.SetAnimation(0, m_AnimationNamem, false).Complete += T;
+            // animation ends, OnClickAnimationComplete brings back the looping waiting animation.
+            m_PosiyioningAni.AnimationState.SetAnimation(0, m_AnimationNamem, false).Complete += OnClickAnimationComplete;
         }
 
-        void T (Spine.TrackEntry trackEntry)
+        void OnClickAnimationComplete (Spine.TrackEntry trackEntry)
         {
             m_PosiyioningAni.AnimationState.SetAnimation(0, m_WaimtAnimationName, true);
         }
