@@ -22,7 +22,7 @@ namespace Game.Components.TenonGameFacade.VideoGame1
         /// isStu defaults to false.
         /// </summary>
         void SetTeacherWriteLineColor(bool isStu = false);
-        void ShowRight(GameObject id);
-        void ShowWrong(GameObject id);
+        void ShowRight(GameObject go);
+        void ShowWrong(GameObject go);
     }
 }
