@@ -89,7 +89,7 @@ namespace Jalnera.Game
         }
         protected override void OnOpen(object sender = null, IUIEventArg arg = null)
         {
-            Singletons<Tester>.Instance.Log(-1, new string[] { "log: 开始二级导航" });
+            Singletons<Tester>.Instance.Log(-1, "log: 开始二级导航");
             base.OnOpen(sender, arg);
             IsOpen = true;
             IsFromStudyDeinitState = false;
@@ -102,7 +102,7 @@ namespace Jalnera.Game
         protected override void BeforePageClose ()
         {
             "ChangeTopicsWithUI".Var("MainestPage").VarEnd();
-            var uiAgent = FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", new string[] { "UISystem" });
+            var uiAgent = FinessECS.GetUIAgent<PartsUIAgent>("MainestPage", "UISystem");
             if(uiAgent != null)
             {
                 uiAgent.ABName =  Consts.GetUIABName("ui_mainest_page", true);
@@ -267,7 +267,7 @@ namespace Jalnera.Game
             backToLevelBtn.Visible(false);
             ProxyEnMissions?.UnRegister(this);
             Profile?.UnRegister(this);
-            var uiAgent = FinessECS.GetUIAgent<PartsUIAgent>("LessonsPage", new string[] { "UISystem" });
+            var uiAgent = FinessECS.GetUIAgent<PartsUIAgent>("LessonsPage", "UISystem");
             uiAgent.WillRelease = true;
             uiAgent.ABUnloads = new List<string>() {Consts.GetUIABName("ui_lessons_page", true)};
             uiAgent.Vaild = true;

@@ -5,6 +5,7 @@ using Jalnera.Framework.Interfaces;
 using Jalnera.Framework.Managers;
 using Jalnera.Framework.ObjectPool;
 using Jalnera.Framework.Tools;
+using Jalnera.Game;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -77,8 +78,7 @@ namespace Jalnera.AppointerIOC.IOC
                 mPriorAttributesItem = (mInitPriorAttrs[0] as ContainerInitPriority);
                 if (mPriorAttributesItem != null)
                 {
-                    var priorLevel = mPriorAttributesItem.Priority;
-                    container.ContainerInitPrioriity = priorLevel;
+                    container.ContainerInitPrioriity = mPriorAttributesItem.Priority;
                 }
 
             }
@@ -94,7 +94,7 @@ namespace Jalnera.AppointerIOC.IOC
             // carries into the next call.
             mInitPriorAttrs = null;
         }
-        void CheckContainerList(int obj)
+        void CheckContainerList(int time)
         {
             // New containers are moved into the check list in one step. The final argument clears
             // mNewContainers, which lets SortContainerForPriority tell whether more arrived in the
@@ -167,7 +167,7 @@ namespace Jalnera.AppointerIOC.IOC
         /// This handler tears down every cache and disposes every registered container. Afterwards
         /// the registry can be filled again through Add.
         /// </summary>
-        [RegisterNotification(-1000, true, 4, false)]
+        [RegisterNotification(GameLauncher.NOTICE_APPLICATION_EXIT, true, 4, false)]
         void OnApplicationExited(ref INotice param)
         {
             mCanCheckContaienrs = false;
@@ -224,10 +224,9 @@ namespace Jalnera.AppointerIOC.IOC
                     break;
             }
             // Remove also returns the key to the pool, whatever the result.
-            var result = mTempContainerCacheMap.Remove(key);
-            if (!result)
+            if (!mTempContainerCacheMap.Remove(key))
             {
-                Tester.Instance.Log(TesterIOC.Instance, 3, key.resolveID.ToString());
+                Tester.Instance.Log(TesterIOC.Instance, TesterIOC.LOG3, key.resolveID.ToString());
             }
         }
         public void AddContainerInfoKey(ContainerID key, IContainerIOC container, int mode)
@@ -244,10 +243,9 @@ namespace Jalnera.AppointerIOC.IOC
                     mTempContainerCacheMap = mContainerCacheByAppointerID;
                     break;
             }
-            var result = mTempContainerCacheMap.Add(key, container);
-            if (!result)
+            if (!mTempContainerCacheMap.Add(key, container))
             {
-                Tester.Instance.Log(TesterIOC.Instance, 4, key.resolveID.ToString(), container.ContainerName);
+                Tester.Instance.Log(TesterIOC.Instance, TesterIOC.LOG4, key.resolveID.ToString(), container.ContainerName);
             }
         }
         int ComparerPriority(IContainerIOC x, IContainerIOC y)
@@ -313,7 +311,7 @@ namespace Jalnera.AppointerIOC.IOC
             if (!Instance.mContainerCachedTypesByAlias.IsContainsKey(aliasID))
             {
                 Instance.mContainerCachedTypesByAlias[aliasID] = interfaceType;
-                Tester.Instance.Log(TesterIOC.Instance, 0, interfaceType.FullName);
+                Tester.Instance.Log(TesterIOC.Instance, TesterIOC.LOG0, interfaceType.FullName);
             }
             return aliasID;
         }
@@ -522,8 +520,7 @@ namespace Jalnera.AppointerIOC.IOC
             {
                 return default(InterfaceT);
             }
-            InterfaceT result = container.Resolve<InterfaceT>(interfaceType, resolveKey, alias, resolverName);
-            return result;
+            return container.Resolve<InterfaceT>(interfaceType, resolveKey, alias, resolverName);
         }
 
 
@@ -618,7 +615,7 @@ namespace Jalnera.AppointerIOC.IOC
             IContainerIOC container = Instance.GetContainerByResolveKey(containerID, MODE_APPOINTER);
             if (container == null)
             {
-                Tester.Instance.Log(TesterIOC.Instance, 2, aliasID.ToString());
+                Tester.Instance.Log(TesterIOC.Instance, TesterIOC.LOG2, aliasID.ToString());
                 return default(InterfaceT);
             }
 
@@ -707,7 +704,7 @@ namespace Jalnera.AppointerIOC.IOC
             IContainerIOC container = Instance.GetContainerByResolveKey(containerID, MODE_APPOINTER);
             if (container == null)
             {
-                Tester.Instance.Log(TesterIOC.Instance, 2, aliasID.ToString());
+                Tester.Instance.Log(TesterIOC.Instance, TesterIOC.LOG2, aliasID.ToString());
                 return default(InterfaceT);
             }
             return container.AppointAndRemove<InterfaceT>(key, target);

@@ -2,6 +2,6 @@ namespace Jalnera.Framework.Interfaces
 {
     public interface ICommandSender
     {
-        void SendCommand(int controllerName, int subCommandName, ICommandParam param = null);
+        void SendCommand(int controllerName, int commandName, ICommandParam param = null);
     }
 }

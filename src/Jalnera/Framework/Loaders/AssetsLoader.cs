@@ -188,7 +188,7 @@ namespace Jalnera.Framework.Loaders
                 // Reached once a request has been sent, until Clear or ResetLoader resets
                 // mAsyncOperation. The call is only logged, but the responder set above has still
                 // been replaced.
-                Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, 9, ABLoadName);
+                Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, TesterAssets.LOG9, ABLoadName);
             }
         }
 
@@ -268,7 +268,7 @@ namespace Jalnera.Framework.Loaders
 
                 if (RetryCount >= retryMax)
                 {
-                    Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, 10, mUrl);
+                    Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, TesterAssets.LOG10, mUrl);
                     LoadFailed();
                 }
                 else
@@ -322,8 +322,8 @@ namespace Jalnera.Framework.Loaders
             // LoadError and the log lines read mRequester, so this must run before the requester
             // is disposed.
             LoadError = mRequester.error;
-            Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, 14, LoadError, mRequester.responseCode.ToString(), mRequester.url);
-            Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, 18, mRequester.url);
+            Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, TesterAssets.LOG14, LoadError, mRequester.responseCode.ToString(), mRequester.url);
+            Singletons<Tester>.Instance.Log(Singletons<TesterAssets>.Instance, TesterAssets.LOG18, mRequester.url);
             NotifyLoaderCompleteListener(false);
         }
 
@@ -357,7 +357,7 @@ namespace Jalnera.Framework.Loaders
                 case AssetsLoaderType.ASSET_BUNDLE:
                     // For a bundle only Assets is set. DonwloadData stays null.
                     Assets = DownloadHandlerAssetBundle.GetContent(mRequester);
-                    Singletons<TesterAssets>.Instance.LogAfterLoaded(11, Assets, mUrl);
+                    Singletons<TesterAssets>.Instance.LogAfterLoaded(TesterAssets.LOG11, Assets, mUrl);
                     break;
                 //audio
                 case AssetsLoaderType.AUDIO_CLIP:

@@ -23,13 +23,12 @@ namespace Jalnera.Framework.Loaders
             mMainAssetName = ABName;
             // ABName needs a '/' with a part after it, or this throws. For "ui/main" this gives
             // "main", and for "a/b/c" it gives "b".
-            string dependenceName = mMainAssetName.Split('/')[1];
+            string mainShortName = mMainAssetName.Split('/')[1];
             mOnLoaded = loaded;
 
             mLoader = new SimpleLoader() { OnLoaded = OnAssetsLoaded };
             mLoader.IsAutoRelease = isAutoReleaseLoader;
-            string[] singleName;
-            singleName = null;
+            string[] singleName = null;
             // The manifest has to be loaded; it is not checked for null here.
             string[] dependencesName = Singletons<AssetBundlesManager>.Instance.ABManifest.GetAllDependencies(mMainAssetName);
             int i = 0, count = dependencesName.Length;
@@ -41,7 +40,7 @@ namespace Jalnera.Framework.Loaders
             }
 
             // The main bundle is added last, after all its dependencies.
-            mLoader.AddABUpdate(mMainAssetName, dependenceName, true);
+            mLoader.AddABUpdate(mMainAssetName, mainShortName, true);
 
             Utils.Reclaim(ref singleName);
             Utils.Reclaim(ref dependencesName);

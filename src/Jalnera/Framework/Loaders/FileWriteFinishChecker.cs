@@ -12,13 +12,13 @@ namespace Jalnera.Framework.Loaders
         public Action<AssetsLoader> OnFinish { get; private set; }
         public float CheckTime { get; set; } = 1;
         public float TotalTime { get; set; } = 15;
-        private float mTimeTotal = 1;
+        private float mTimeLeft = 1;
         public void StartCheck(IQueueExecuter queueExecuter, AssetsLoader loader, Action<AssetsLoader> onFinish)
         {
             Executer = queueExecuter;
             ResLoader = loader;
             OnFinish = onFinish;
-            mTimeTotal = TotalTime;
+            mTimeLeft = TotalTime;
             // Polls every CheckTime seconds until the file exists, then advances the queue and calls
             // OnFinish.
             OnTimer();
@@ -31,8 +31,8 @@ namespace Jalnera.Framework.Loaders
                 CheckFinish();
                 return; 
             }
-            mTimeTotal -= CheckTime;
-            if (mTimeTotal <= 0)
+            mTimeLeft -= CheckTime;
+            if (mTimeLeft <= 0)
             {
                 UIUtils.OpenAlert("提示", "资源更新失败", s =>
                 {

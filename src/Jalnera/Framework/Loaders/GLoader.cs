@@ -127,11 +127,11 @@ namespace Jalnera.Framework.Loaders
         }
 
         //发送广播
-        public void SendCommand(int controllerName, int subCommandName, ICommandParam param = null)
+        public void SendCommand(int controllerName, int commandName, ICommandParam param = null)
         {
             if (mNoticeManager != null)
             {
-                mNoticeManager.SendCommand(controllerName, subCommandName, param);
+                mNoticeManager.SendCommand(controllerName, commandName, param);
             }
         }
 

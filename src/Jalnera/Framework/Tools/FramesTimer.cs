@@ -168,11 +168,11 @@ namespace Jalnera.Framework.Tools
             }
         }
 
-        private void InvokeUpdate(float dTime) {
+        private void InvokeUpdate(float remainingTime) {
             if (mOnTimerUpdate != null)
             {
                 // Remaining over total, falling from 1 toward 0; 1500 of 3000 ms left gives 0.5.
-                float dProcess = dTime / mEndTime;
+                float dProcess = remainingTime / mEndTime;
                 mOnTimerUpdate(dProcess);
             }
             if (mIsTimeEnd)

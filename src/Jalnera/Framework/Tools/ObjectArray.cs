@@ -183,8 +183,7 @@ namespace Jalnera.Framework.Tools
 
         public object Shift()
         {
-            object obj = null;
-            obj = mSource[0];
+            object obj = mSource[0];
             Del(obj);
             return obj;
         }

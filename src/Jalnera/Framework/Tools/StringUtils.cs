@@ -74,18 +74,12 @@ namespace Jalnera.Framework.Tools
         /// <returns></returns>
         public static string ResourceReadWritePath(string path, string fileName, bool isText = false)
         {
-            mResourcePathTemp = Application.persistentDataPath.Append(ref mSbd, new string[]
-            {
-                path, fileName
-            });
+            mResourcePathTemp = Application.persistentDataPath.Append(ref mSbd, path, fileName);
 
             // The file:/ scheme is added only after path and fileName are joined, so it always
             // lands at the very start.
             if (isText)
-                mResourcePathTemp = PATH_FILE.Append(ref mSbd, new string[]
-                {
-                    mResourcePathTemp
-                });
+                mResourcePathTemp = PATH_FILE.Append(ref mSbd, mResourcePathTemp);
 
             return mResourcePathTemp;
         }
@@ -101,16 +95,10 @@ namespace Jalnera.Framework.Tools
         {
             // Same as the read-write version, but rooted at streamingAssetsPath instead of
             // persistentDataPath.
-            mResourcePathTemp = Application.streamingAssetsPath.Append(ref mSbd, new string[]
-            {
-                path, fileName
-            });
+            mResourcePathTemp = Application.streamingAssetsPath.Append(ref mSbd, path, fileName);
 
             if (isText)
-                mResourcePathTemp = PATH_FILE.Append(ref mSbd, new string[]
-                {
-                    mResourcePathTemp
-                });
+                mResourcePathTemp = PATH_FILE.Append(ref mSbd, mResourcePathTemp);
 
             return mResourcePathTemp;
         }

@@ -77,15 +77,15 @@ namespace Jalnera.Framework.Tools
         /// 资源加载完成后输出 log
         /// </summary>
         /// <param name="logID"></param>
-        /// <param name="Assets"></param>
-        /// <param name="mUrl"></param>
+        /// <param name="assets"></param>
+        /// <param name="url"></param>
         [System.Diagnostics.Conditional("G_LOG")]
-        public void LogAfterLoaded(int logID, UnityEngine.AssetBundle Assets, string mUrl)
+        public void LogAfterLoaded(int logID, UnityEngine.AssetBundle assets, string url)
         {
-            // When Assets is null, the caller's logID is ignored and LOG13 is logged instead, with
+            // When assets is null, the caller's logID is ignored and LOG13 is logged instead, with
             // no url.
-            if (Assets != null)
-                Tester.Instance.Log(TesterAssets.Instance, logID, mUrl);
+            if (assets != null)
+                Tester.Instance.Log(TesterAssets.Instance, logID, url);
             else
                 Tester.Instance.Log(TesterAssets.Instance, LOG13);
         }
@@ -141,10 +141,7 @@ namespace Jalnera.Framework.Tools
                     // returns null.
                     var itemObj = ab.LoadAsset(abNames[i]);
                     var typeName = itemObj != null ? itemObj.GetType().Name : "nil";
-                    Tester.Instance.Log(TesterBaseApp.Instance, -1, "warning: Asset in AB ".Append(new string[]
-                    {
-                        abName, ", sub asset - ", abNames[i], ", type is - ", typeName
-                    }));
+                    Tester.Instance.Log(TesterBaseApp.Instance, -1, "warning: Asset in AB ".Append(abName, ", sub asset - ", abNames[i], ", type is - ", typeName));
                 }
             }
         }

@@ -17,7 +17,7 @@ namespace Jalnera.Framework.Tools
         public void Update()
         {
             // Time only advances in the STARTED state.
-            if (mState == 1)
+            if (mState == STARTED)
             {
                 mTime += Time.deltaTime;
                 if (mTime >= TotalTime)

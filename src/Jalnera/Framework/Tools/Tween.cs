@@ -38,17 +38,17 @@ namespace Jalnera.Framework.Tools
             return mTweenInfo;
         }
 
-        public static void CancelTween(Tween info, bool invokeCallBack = false)
+        public static void CancelTween(Tween tween, bool invokeCallBack = false)
         {
             // A tween that was never started has no info and is not handed back to the pool here.
-            if (info == null || info.mTweenInfo == null)
+            if (tween == null || tween.mTweenInfo == null)
                 return;
 
             // The completion callback runs before the tween is pooled, while its info is still
             // filled in.
-            if (invokeCallBack && info.mTweenInfo.onComplete != null)
-                info.mTweenInfo.onComplete();
-            Pooling<Tween>.To(info);
+            if (invokeCallBack && tween.mTweenInfo.onComplete != null)
+                tween.mTweenInfo.onComplete();
+            Pooling<Tween>.To(tween);
         }
 
         float ComputeNormalizedTime(float current, float duration, EaseType ease)
