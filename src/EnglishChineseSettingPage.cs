@@ -20,14 +20,14 @@ public class EnglishChineseSettingPage : UIPage
     protected override void Init()
     {
         base.Init();
-        this.btn.onClick.AddListener(this.ClosePage);
-        this.proxyEnMissions=Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(208);
+        this.btn.onClick.AddListener(this.ToggleLanguage);
+        this.proxyEnMissions=Singletons<DataManager>.Instance.GetDataProxy<ProxyEnMissions>(Consts.E_Proxy_EnMissions);
     }
     /// <summary>
     /// Toggles narration language on each click; the first click switches to Chinese, since isCn
     /// starts false.
     /// </summary>
-    private void ClosePage()
+    private void ToggleLanguage()
     {
         isCn = !isCn;
         if (isCn)

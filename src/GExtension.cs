@@ -147,8 +147,7 @@ public static class GExtension {
             // past the end, the last element is taken instead, once.
             len = start >= target.Count ? (target.Count - 1) : start;
             len = Mathf.Max(len, 0);
-            T tk = target[len];
-            list.Add(tk);
+            list.Add(target[len]);
             target.RemoveAt(len);
             if (target.Count == 0) {
                 break;
@@ -161,9 +160,9 @@ public static class GExtension {
     /// </summary>
     /// <typeparam name="T"></typeparam>
     /// <param name="target"></param>
-    /// <param name="X"></param>
+    /// <param name="separator"></param>
     /// <returns></returns>
-    public static string ToStringBy<T>(this List<T> target, string X) {
+    public static string ToStringBy<T>(this List<T> target, string separator) {
         int size = target.Count;
         StringBuilder sb = new StringBuilder(string.Empty);
         // The separator goes only between elements, so [1,2,3] with "," gives "1,2,3". A null
@@ -171,18 +170,18 @@ public static class GExtension {
         for (int i = 0; i < size; ++i) {
             sb.Append(target[i].ToString());
             if (i < size - 1) {
-                sb.Append(X);
+                sb.Append(separator);
             }
         }
         return sb.ToString();
     }
-    public static string ToStringBy<T>(this T[] target, string X) {
+    public static string ToStringBy<T>(this T[] target, string separator) {
         int size = target.Length;
         StringBuilder sb = new StringBuilder(string.Empty);
         for (int i = 0; i < size; ++i) {
             sb.Append(target[i].ToString());
             if (i < size - 1) {
-                sb.Append(X);
+                sb.Append(separator);
             }
         }
         return sb.ToString();

@@ -33,7 +33,6 @@ public class LyricsEffectColorable : ILyricsEffect
     }
     public void StartRunning(float delay, float duration, TweenCallback completion = null)
     {
-        var mWaitTime=mWaitAniDuration;
         // The mask grows to the word width plus 20 so the right edge is fully covered; completion
         // fires only after delay plus duration.
         this.mMaskTranform.DOSizeDelta(new Vector2(mCurWord.sizeDelta.x+20f, this.mMaskTranform.sizeDelta.y), duration).SetEase(Ease.Linear).OnComplete(completion).SetDelay(delay);
@@ -41,7 +40,7 @@ public class LyricsEffectColorable : ILyricsEffect
 
         // Play the wait animation only if it fits inside the delay; e.g. delay 3 and duration 1.2
         // start it at 1.8 so it ends at 3.
-        if ((delay-mWaitTime)>=0)
+        if ((delay-mWaitAniDuration)>=0)
         {
             StartWaitAni(delay-mWaitAniDuration);
         }

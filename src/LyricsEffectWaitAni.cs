@@ -18,9 +18,8 @@ public class LyricsEffectWaitAni : ILyricsEffect
         this.mWaitAni.transform.DOScale(1f, delay + duration).OnComplete(completion);
         this.mWaitAniName = this.mWaitAni.SkeletonData.animations.Items[0].name;
 
-        var delayTime = 0f;
         // The animation ends as the line ends; if it is longer than the line the delay goes negative.
-        delayTime = delay + duration - this.mWaitAni.SkeletonData.animations.Items[0].duration;
+        var delayTime = delay + duration - this.mWaitAni.SkeletonData.animations.Items[0].duration;
         this.mWaitAni.transform.DOScale(1f, delayTime).OnComplete(PlayWaitAni);
     }
     private void PlayWaitAni()

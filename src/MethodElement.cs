@@ -12,9 +12,9 @@ public class MethodElement: IDispose {
     private object mResult;//方法执行返回结果
 
 
-    public MethodElement(ArgsDelegate f, ObjectArray param) {
-        mArgs = param;
-        mMethod = f;
+    public MethodElement(ArgsDelegate method, ObjectArray args) {
+        mArgs = args;
+        mMethod = method;
     }
     /// <summary>
     /// Null args are replaced with an empty ObjectArray, so the method always gets an array after

@@ -226,14 +226,14 @@ public class PicbookAutoPlayCom : PicbookBase
     void RenegeShowText()
     {
         Utils.Reclaim(mTxtTimer);
-        // Clearing misAutoPlay here stops the whole auto play chain. ResngeShowTextNoMis resets
+        // Clearing misAutoPlay here stops the whole auto play chain. RenegeShowTextNoMis resets
         // the caption but keeps auto play running.
         misAutoPlay = false;
         m_ConnectHitCard.DOKill();
         m_ConnectHitCard.color = m_OriginColor;
     }
 
-    void ResngeShowTextNoMis()
+    void RenegeShowTextNoMis()
     {
         Utils.Reclaim(mTxtTimer);
         m_ConnectHitCard.DOKill();
@@ -415,7 +415,7 @@ public class PicbookAutoPlayCom : PicbookBase
         Singletons<GameUpdater>.Instance.CallLater(SetSliding);
     }
 
-    void SetSliding(int obj)
+    void SetSliding(int time)
     {
         canSlider = true;
     }
@@ -466,7 +466,7 @@ public class PicbookAutoPlayCom : PicbookBase
         ResetAllTimer();
         isWaitingState = false;
         currentVector = slideVector.nullVector;
-        ResngeShowTextNoMis();
+        RenegeShowTextNoMis();
         SetColor(m_OriginColor, m_TxtEffTime);
         if(!misAutoPlay)
         {
@@ -482,7 +482,7 @@ public class PicbookAutoPlayCom : PicbookBase
     {
         ResetAllTimer();
         currentVector = slideVector.nullVector;
-        ResngeShowTextNoMis();
+        RenegeShowTextNoMis();
         SetColor(m_OriginColor, m_TxtEffTime);
         if (!misAutoPlay)
         {

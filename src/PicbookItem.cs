@@ -41,7 +41,7 @@ public class PicbookItem : MonoBehaviour, ISlideUnit
     public int increaseCount;
     public int starCountFromCSV;
 
-    private bool mIsClickm;
+    private bool mIsClicked;
     private RectTransform mRectTrans;
     private MaskableGraphic[] mGraphics;
     private ProfileProxy mProfileProxy;
@@ -49,7 +49,7 @@ public class PicbookItem : MonoBehaviour, ISlideUnit
     public void Init(Transform parent, bool isSelectFristOpen)
     {
         m_Effects.Init();
-        ((Behaviour)SelfBtn).enabled = false;
+        SelfBtn.enabled = false;
 
         mRectTrans = this.transform as RectTransform;
         this.transform.SetParent(parent);
@@ -94,10 +94,10 @@ public class PicbookItem : MonoBehaviour, ISlideUnit
     public void OnPicClick()
     {
         // Repeat taps are blocked while the book loads. Only ResetItem clears this flag.
-        if (mIsClickm)
+        if (mIsClicked)
             return;
 
-        mIsClickm = true;
+        mIsClicked = true;
         Debug.Log("当前点击的绘本: " + bookIndex);
         NormalLoadingWidget.Loading();
         Singletons<PicturebookData>.Instance.LoadABRes(bookIndex, PicResLoaded);
@@ -141,7 +141,7 @@ public class PicbookItem : MonoBehaviour, ISlideUnit
     //外部调用
     public void ResetItem()
     {
-        mIsClickm = false;
+        mIsClicked = false;
         m_selfBtn.enabled = true;
         m_ItemAnimation.PlayResetAnimation();
         // Removing the main-open listener here means only an item that was opened reacts to the
@@ -207,8 +207,7 @@ public class PicbookItem : MonoBehaviour, ISlideUnit
         Singletons<Tester>.Instance.Log(-1, "warning: 绘本单元：现在绘本评分：" + (bookIndex.ToString() + "  ... 分数： " + score.ToString()));
         ScoreRule(ref score, ref starCountFromCSV);
 
-        int STAR_TOTAL = m_HightStar.Length;
-        ShowStar(STAR_TOTAL, score);
+        ShowStar(m_HightStar.Length, score);
     }
 
     //连线评分规则

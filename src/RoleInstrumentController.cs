@@ -443,8 +443,7 @@ public class RoleInstrumentController : MonoBehaviour
 
     string GetBgClipName(string num)
     {
-        var bgClipName = "song_" + num + "_12";
-        return bgClipName;
+        return "song_" + num + "_12";
     }
 
     void SetCycles()

@@ -176,8 +176,8 @@ public class SkeletonGraphicPlay : MonoBehaviour
             {
                 m_StatisticalTime += skeletonAnimation.Skeleton.Data.animations.Items[m_Index - 1].duration;
             }
-            // T removes this handler after each clip so handlers do not pile up.
-            skeletonAnimation.AnimationState.SetAnimation(0, m_AnimationName, false).Complete += T;
+            // OnAnimationComplete removes this handler after each clip so handlers do not pile up.
+            skeletonAnimation.AnimationState.SetAnimation(0, m_AnimationName, false).Complete += OnAnimationComplete;
         }
         else
         {
@@ -193,7 +193,7 @@ public class SkeletonGraphicPlay : MonoBehaviour
                 skeletonGraphic.Skeleton.SetSlotsToSetupPose();
                 skeletonGraphic.AnimationState.ClearTracks();
             }
-            skeletonGraphic.AnimationState.SetAnimation(trackNum, m_AnimationName, false).Complete += T;
+            skeletonGraphic.AnimationState.SetAnimation(trackNum, m_AnimationName, false).Complete += OnAnimationComplete;
         }
     }
 
@@ -201,15 +201,15 @@ public class SkeletonGraphicPlay : MonoBehaviour
     /// 动画播放结束后去除监听事件 并继续执行下一个片段动画
     /// </summary>
     /// <param name="trackEntry"></param>
-    void T(Spine.TrackEntry trackEntry)
+    void OnAnimationComplete(Spine.TrackEntry trackEntry)
     {
         if (IsAnimation)
         {
-            skeletonAnimation.AnimationState.Complete -= T;
+            skeletonAnimation.AnimationState.Complete -= OnAnimationComplete;
         }
         else
         {
-            skeletonGraphic.AnimationState.Complete -= T;
+            skeletonGraphic.AnimationState.Complete -= OnAnimationComplete;
         }
 
         // m_Index above m_Max does nothing, and playback stops.

@@ -15,7 +15,7 @@ public class Temp : MonoBehaviour
     void Update()
     { if (Input.GetKeyDown(KeyCode.J))
         {
-            FinessECS.SearchComponent<AppFSMComponent>("appFSM").StateName = 2;
+            FinessECS.SearchComponent<AppFSMComponent>("appFSM").StateName = (int)EnumApplicationState.StudyingPage;
         }
     }
 }

@@ -65,21 +65,21 @@ internal class VirtualHeap<T> where T : new(){
         mUsed.Clear();
         mHeapKey.Clear();
         int count = mHeapValue.Count;
-        List<T[]> mAll = new List<T[]>();
+        List<T[]> all = new List<T[]>();
         for (int i = 0; i < count; ++i) {
-            mAll.AddRange(mHeapValue[i]);
+            all.AddRange(mHeapValue[i]);
         }
-        count = mAll.Count;
+        count = all.Count;
         for (int i = 0; i < count; ++i) {
-            int len = mAll[i].Length;
+            int len = all[i].Length;
             int j = 0;
             while (j < len) {
-                if (mAll[i][j] is IDisposable) {
-                    (mAll[i][j] as IDisposable).Dispose();
+                if (all[i][j] is IDisposable) {
+                    (all[i][j] as IDisposable).Dispose();
                 }
                 j += 1;
             }
-            Array.Clear(mAll[i], 0, mAll[i].Length);
+            Array.Clear(all[i], 0, all[i].Length);
         }
         mHeapValue.Clear();
         mUsed = null;

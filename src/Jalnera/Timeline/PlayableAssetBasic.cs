@@ -528,8 +528,8 @@ namespace Jalnera.Timeline
             _graph = graph;
             _owner = owner;
             ScriptPlayable<DelayerBehaviour> playable = ScriptPlayable<DelayerBehaviour>.Create(graph);
-            DelayerBehaviour playableAsset = playable.GetBehaviour();
-            playableAsset.SetAsset(this);
+            DelayerBehaviour behaviour = playable.GetBehaviour();
+            behaviour.SetAsset(this);
             return playable;
         }
     }
